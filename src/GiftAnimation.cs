@@ -1,0 +1,21 @@
+using UnityEngine;
+using DG.Tweening;
+
+
+/// <summary>
+/// Holds no behaviour yet; both Unity callbacks are empty.
+/// </summary>
+public class GiftAnimation : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+       
+    } 
+
+    // Update is called once per frame
+    void Update()
+    {
+       
+    }
+}
