@@ -423,6 +423,6 @@ public class BridgeSceneManager : MonoBehaviour
             (GameObject obj)=> {
                 obj.GetComponent<SW_BalanceManager>().Init("CardScene");
             },
-            _LayerOrder: 0);
+            layer: 0);
     }
 }

@@ -149,7 +149,7 @@ public class ChangeSkinLevelManager : MonoBehaviour
             "BalancePanel",
             (GameObject obj) => {
             obj.GetComponent<SW_BalanceManager>().Init("CardScene");
-        }, _LayerOrder: 0);
+        }, layer: 0);
     }
 
 }

@@ -55,7 +55,7 @@ public class ExitTipController : MonoBehaviour
 		NativeManager.StatisticFunc("BackClick", "progress2");
 		UnitySingleton<LoadSceneManager>.Instance.OpenScene("TownMenu", delegate
 		{
-			UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(isc: false, isl: false);
+			UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(l: false, r: false);
 		});
 	}
 

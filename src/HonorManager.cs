@@ -96,7 +96,7 @@ public class HonorManager : MonoBehaviour, IPointerDownHandler, IEventSystemHand
 		UnitySingleton<LoadSceneManager>.Instance.OpenScene("TownMenu", delegate
 		{
 			UnitySingleton<ResLoadingManager>.Instance.HideLoadingImg();
-			UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(isc: false, isl: false);
+			UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(l: false, r: false);
 		});
 	}
 
@@ -112,14 +112,14 @@ public class HonorManager : MonoBehaviour, IPointerDownHandler, IEventSystemHand
 		{
 			UnitySingleton<LoadSceneManager>.Instance.OpenScene("TownFitting", delegate
 			{
-				UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(isc: true, isl: true);
+				UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(l: true, r: true);
 			});
 		}
 		else if (AppConst.sec_id == 8)
 		{
 			UnitySingleton<LoadSceneManager>.Instance.OpenScene(TownSceneNameManager.GetSceneName(), delegate
 			{
-				UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(isc: true, isl: true);
+				UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(l: true, r: true);
 			});
 		}
 	}

@@ -646,7 +646,7 @@ public class Launch : UnitySingleton<Launch>, IReturnInterface
                 PYGetValue.SetPYClassValue(item_id);
                 if (Util.CurSelectPName == "PY")
                 {
-                    UnitySingleton<DownloadManager>.Instance.Download("PY", GetPYDownloadBundleList.GetBundleList(), (cur, total) =>
+                    UnitySingleton<DownloadManager>.Instance.Download("PY", GetYYDownloadBundleList.GetBundleList(), (cur, total) =>
                     {
                         Debug.Log("Enter_External_PY2");
                         UnitySingleton<ResLoadingManager>.Instance.ShowProgress(cur, total, ResLoadingManager.ProgressType.Download);
@@ -683,7 +683,7 @@ public class Launch : UnitySingleton<Launch>, IReturnInterface
                     Util.ResVersion = "3_2";
                     UnitySingleton<GameManager>.Instance.OpenProject("PY", () =>
                     {
-                        UnitySingleton<DownloadManager>.Instance.Download("PY", GetPYDownloadBundleList.GetBundleList(), (cur, total) =>
+                        UnitySingleton<DownloadManager>.Instance.Download("PY", GetYYDownloadBundleList.GetBundleList(), (cur, total) =>
                         {
                             Debug.Log("Enter_External_PY2");
                             UnitySingleton<ResLoadingManager>.Instance.ShowProgress(cur, total, ResLoadingManager.ProgressType.Download);

@@ -27,7 +27,7 @@ public class Level11 : SXBasePanel
 	{
 		base.StartAnimComplete();
 		shopPanel.Init();
-		UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l11_q01" }, SoundType.Scene, isLinkUp: true);
+		UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l11_q01" }, SoundType.Scene, nextPlay: true);
 	}
 
 	public override void OnRestart()
@@ -39,11 +39,11 @@ public class Level11 : SXBasePanel
 		payPanel.Init(curLv);
 		if (curLv > 3)
 		{
-			UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l11_q03" }, SoundType.Scene, isLinkUp: true);
+			UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l11_q03" }, SoundType.Scene, nextPlay: true);
 		}
 		else
 		{
-			UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l11_q01" }, SoundType.Scene, isLinkUp: true);
+			UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l11_q01" }, SoundType.Scene, nextPlay: true);
 		}
 	}
 
@@ -54,7 +54,7 @@ public class Level11 : SXBasePanel
 		shopPanel.Move();
 		payPanel.Move();
 		payPanel.SetTotalPrice(price);
-		UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l11_q02" }, SoundType.Scene, isLinkUp: true);
+		UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l11_q02" }, SoundType.Scene, nextPlay: true);
 	}
 
 	private void OnPayComplete()
@@ -78,11 +78,11 @@ public class Level11 : SXBasePanel
 		payPanel.Init(curLv);
 		if (curLv > 3)
 		{
-			UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l11_q03" }, SoundType.Scene, isLinkUp: true);
+			UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l11_q03" }, SoundType.Scene, nextPlay: true);
 		}
 		else
 		{
-			UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l11_q01" }, SoundType.Scene, isLinkUp: true);
+			UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l11_q01" }, SoundType.Scene, nextPlay: true);
 		}
 	}
 }

@@ -65,7 +65,7 @@ public class Level12 : SXBasePanel
 	public override void StartAnimComplete()
 	{
 		base.StartAnimComplete();
-		UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l12_q01" }, SoundType.Scene, isLinkUp: true);
+		UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l12_q01" }, SoundType.Scene, nextPlay: true);
 	}
 
 	public override void OnRestart()
@@ -82,7 +82,7 @@ public class Level12 : SXBasePanel
 		minuteDrag.ResetPosition();
 		hourDrag.ResetPosition();
 		Begin();
-		UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l12_q01" }, SoundType.Scene, isLinkUp: true);
+		UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l12_q01" }, SoundType.Scene, nextPlay: true);
 	}
 
 	private void Begin()
@@ -150,7 +150,7 @@ public class Level12 : SXBasePanel
 					minuteDrop.gameObject.SetActive(value: false);
 					hourDrop.gameObject.SetActive(value: false);
 					clockObj.SetActive(value: false);
-					UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l12_q02" }, SoundType.Scene, isLinkUp: false, SetTime);
+					UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l12_q02" }, SoundType.Scene, nextPlay: false, SetTime);
 				};
 			}
 		}
@@ -164,9 +164,9 @@ public class Level12 : SXBasePanel
 	{
 		if (curLv == 6)
 		{
-			UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "clock6" }, SoundType.Scene, isLinkUp: false, delegate
+			UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "clock6" }, SoundType.Scene, nextPlay: false, delegate
 			{
-				UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l12_result5" }, SoundType.Scene, isLinkUp: false, HappyBritday);
+				UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l12_result5" }, SoundType.Scene, nextPlay: false, HappyBritday);
 			});
 			return;
 		}
@@ -187,7 +187,7 @@ public class Level12 : SXBasePanel
 				{
 					"l12_num" + timeNum,
 					"l12_result1"
-				}, SoundType.Scene, isLinkUp: false, SetClock);
+				}, SoundType.Scene, nextPlay: false, SetClock);
 				break;
 			case 3:
 				timeNum = UnityEngine.Random.Range(9, 12);
@@ -195,7 +195,7 @@ public class Level12 : SXBasePanel
 				{
 					"l12_num" + timeNum,
 					"l12_result2"
-				}, SoundType.Scene, isLinkUp: false, SetClock);
+				}, SoundType.Scene, nextPlay: false, SetClock);
 				break;
 			case 4:
 				timeNum = UnityEngine.Random.Range(12, 15);
@@ -209,7 +209,7 @@ public class Level12 : SXBasePanel
 				{
 					"l12_num" + timeNum,
 					"l12_result3"
-				}, SoundType.Scene, isLinkUp: false, SetClock);
+				}, SoundType.Scene, nextPlay: false, SetClock);
 				break;
 			case 5:
 				timeNum = UnityEngine.Random.Range(3, 6);
@@ -217,7 +217,7 @@ public class Level12 : SXBasePanel
 				{
 					"l12_num" + timeNum,
 					"l12_result4"
-				}, SoundType.Scene, isLinkUp: false, SetClock);
+				}, SoundType.Scene, nextPlay: false, SetClock);
 				break;
 			}
 		};
@@ -243,7 +243,7 @@ public class Level12 : SXBasePanel
 		{
 			"l12_q03",
 			timeNum.ToString()
-		}, SoundType.Scene, isLinkUp: true);
+		}, SoundType.Scene, nextPlay: true);
 	}
 
 	private void OnRotAngles(float angles)
@@ -262,7 +262,7 @@ public class Level12 : SXBasePanel
 				SetFillAmount(curLv);
 				curLv++;
 				clockObj.SetActive(value: false);
-				UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l12_q02" }, SoundType.Scene, isLinkUp: false, SetTime);
+				UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l12_q02" }, SoundType.Scene, nextPlay: false, SetTime);
 			};
 		}
 		else

@@ -93,7 +93,7 @@ public class Level2 : SXBasePanel
 			{
 				"findNum",
 				num.ToString()
-			}, SoundType.Scene, isLinkUp: true);
+			}, SoundType.Scene, nextPlay: true);
 		}
 		else if (curLv >= 3 && curLv <= 4)
 		{
@@ -146,11 +146,11 @@ public class Level2 : SXBasePanel
 	{
 		if (curType == 0)
 		{
-			UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l02_q01" }, SoundType.Scene, isLinkUp: true);
+			UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l02_q01" }, SoundType.Scene, nextPlay: true);
 		}
 		else
 		{
-			UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l02_q02" }, SoundType.Scene, isLinkUp: true);
+			UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[1] { "l02_q02" }, SoundType.Scene, nextPlay: true);
 		}
 	}
 

@@ -116,14 +116,14 @@ public class LoadingSceneController : MonoBehaviour
 			{
 				UnitySingleton<LoadSceneManager>.Instance.OpenScene("TownFitting", delegate
 				{
-					UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(isc: true, isl: true);
+					UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(l: true, r: true);
 				});
 			}
 			else
 			{
 				UnitySingleton<LoadSceneManager>.Instance.OpenScene("TownSpaceControl", delegate
 				{
-					UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(isc: true, isl: true);
+					UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(l: true, r: true);
 				});
 			}
 		}
@@ -271,7 +271,7 @@ public class LoadingSceneController : MonoBehaviour
 	{
 		UnitySingleton<LoadSceneManager>.Instance.OpenScene("TownMenu", delegate
 		{
-			UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(isc: false, isl: false);
+			UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(l: false, r: false);
 		});
 	}
 

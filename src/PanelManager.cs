@@ -146,7 +146,7 @@ public class PanelManager : UnitySingleton<PanelManager>
     /// Unlike the other overload, this one has no single-load guard and no sizing, and name is used
     /// as given.
     /// </summary>
-    public void OpenPanel(string abName, string name, Action<GameObject> action, int layer = 0)
+    public void OpenPanel(string abName, string name, Action<GameObject> action = null, int layer = 0)
     {
         Debug.Log(abName);
         Debug.Log(name);

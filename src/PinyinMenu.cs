@@ -219,7 +219,7 @@ public class PinyinMenu : MonoBehaviour
         }
         else
         {
-            UnitySingleton<DownloadManager>.Instance.Download("PY", GetPYDownloadBundleList.GetBundleList(), (cur, total) =>
+            UnitySingleton<DownloadManager>.Instance.Download("PY", GetYYDownloadBundleList.GetBundleList(), (cur, total) =>
             {
                 UnitySingleton<ResLoadingManager>.Instance.ShowProgress(cur, total, ResLoadingManager.ProgressType.Download);
                 // The completion handler is set again on every progress report; ResLoadingManager

@@ -286,7 +286,7 @@ public class Pinyin_LianxiMenu : MonoBehaviour {
     {
         // With the HaveDownloadTips type the scene opens straight away and the download is
         // skipped.
-        if (UnitySingleton<GameManager>.Instance.GetResloadingTypeByPName(Pinyin_Const.abName) == ResloadingType.HaveDownloadTips)
+        if (UnitySingleton<GameManager>.Instance.GetResloadingTypeByPName(Pinyin_Const.abName) == ResLoadingType.HaveDownloadTips)
         {
             UnitySingleton<LoadSceneManager>.Instance.OpenScene("PYPracticeScene", () =>
             {
@@ -295,7 +295,7 @@ public class Pinyin_LianxiMenu : MonoBehaviour {
         }
         else
         {
-            UnitySingleton<DownloadManager>.Instance.Download(Pinyin_Const.abName, GetPYDownloadBundleList.GetPracticeBundleList(allBtnIndex), (cur, total) =>
+            UnitySingleton<DownloadManager>.Instance.Download(Pinyin_Const.abName, GetYYDownloadBundleList.GetPracticeBundleList(allBtnIndex), (cur, total) =>
             {
                 UnitySingleton<ResLoadingManager>.Instance.ShowProgress(cur, total, ResLoadingManager.ProgressType.Download);
 

@@ -49,14 +49,14 @@ public class TownLoadingScene : MonoBehaviour
 		{
 			UnitySingleton<LoadSceneManager>.Instance.OpenScene("TownFitting", delegate
 			{
-				UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(isc: true, isl: true);
+				UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(l: true, r: true);
 			});
 		}
 		else if (AppConst.sec_id == 8)
 		{
 			UnitySingleton<LoadSceneManager>.Instance.OpenScene(TownSceneNameManager.GetSceneName(), delegate
 			{
-				UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(isc: true, isl: true);
+				UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(l: true, r: true);
 			});
 		}
 		else
@@ -64,7 +64,7 @@ public class TownLoadingScene : MonoBehaviour
 			AppConst.cate_id = 1;
 			UnitySingleton<LoadSceneManager>.Instance.OpenScene("YYGroupMenuScene", delegate
 			{
-				UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(isc: false, isl: false);
+				UnitySingleton<ResLoadingManager>.Instance.ShowLRImage(l: false, r: false);
 			});
 		}
 	}
