@@ -392,12 +392,14 @@ namespace UnityEngine
             if (t.m_Parent != null) t.m_Parent.children.Remove(t); else roots.Remove(t.m_GameObject);
         }
 
+        static readonly Dictionary<Type, Type[]> required = new Dictionary<Type, Type[]>();
         internal static Component NewComponent(Type type, GameObject go)
         {
             if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
                 throw new ArgumentException($"AddComponent: '{type}' is not a component type that can be added.");
-            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (rc.type != null && go.GetComponent(rc.type) == null) NewComponent(rc.type, go);
+            if (!required.TryGetValue(type, out var req))
+                required[type] = req = Array.ConvertAll(type.GetCustomAttributes(typeof(RequireComponent), true), a => ((RequireComponent)a).type);
+            foreach (var rt in req) if (rt != null && go.GetComponent(rt) == null) NewComponent(rt, go);
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = go;
             go.comps.Add(c);

@@ -24,14 +24,17 @@ namespace UnityEngine
         internal virtual Object Clone() => (Object)MemberwiseClone();
         internal static bool Alive(Object o) => (object)o != null && !o.destroyed;
         public static implicit operator bool(Object o) => Alive(o);
+        // A destroyed object equals null; two distinct objects never equal each other.
         public static bool operator ==(Object a, Object b)
         {
-            bool an = !Alive(a), bn = !Alive(b);
-            if (an || bn) return an && bn;
+            bool an = (object)a == null, bn = (object)b == null;
+            if (an && bn) return true;
+            if (bn) return !Alive(a);
+            if (an) return !Alive(b);
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public override bool Equals(object o) => o is Object u ? this == u : o == null && !Alive(this);
+        public override bool Equals(object o) => o == null ? !Alive(this) : ReferenceEquals(this, o);
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => Alive(this) ? $"{name} ({GetType().FullName})" : "null";
 
