@@ -201,7 +201,6 @@ namespace UnityEngine
                 if (go.m_Tag == tag && go.activeInHierarchy) return go;
             return null;
         }
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
 
     public class Component : Object
@@ -259,6 +258,9 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) => World.StopCoroutines(co => co.owner == this && co.methodName == methodName);
         public void StopAllCoroutines() => World.StopCoroutines(co => co.owner == this);
     }
+
+    // Base of data assets (Spine's SkeletonDataAsset derives from it).
+    public class ScriptableObject : Object { }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }

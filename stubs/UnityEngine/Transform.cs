@@ -46,7 +46,6 @@ namespace UnityEngine
             return new Vector3(Div(p.x, m_LocalScale.x), Div(p.y, m_LocalScale.y), Div(p.z, m_LocalScale.z));
         }
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
         public void Translate(Vector3 translation) => position += rotation * translation;
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
@@ -122,7 +121,6 @@ namespace UnityEngine
         public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
         public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
-        public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
 
         // A root's parent area is the screen.
         Rect ParentRect => m_Parent is RectTransform pr ? pr.rect
@@ -160,16 +158,6 @@ namespace UnityEngine
                 Vector2 d = value - offsetMax;
                 m_SizeDelta += d;
                 anchoredPosition += Vector2Scale(d, m_Pivot);
-            }
-        }
-        public Vector2 offsetMin
-        {
-            get => anchoredPosition - Vector2Scale(m_SizeDelta, m_Pivot);
-            set
-            {
-                Vector2 d = value - offsetMin;
-                m_SizeDelta -= d;
-                anchoredPosition += Vector2Scale(d, Vector2.one - m_Pivot);
             }
         }
     }
