@@ -28,6 +28,11 @@ namespace DG.Tweening
             => Make<Vector3, Vector3, VectorOptions>(target, d, () => { var f = at(get()); return k => set(f(k)); });
         static TweenerCore<Vector3, Vector3, VectorOptions> V3(object target, float d, Func<Vector3> get, Action<Vector3> set, Func<Vector3, Vector3> end)
             => Vec(target, d, get, set, a => { var b = end(a); return k => Vector3.Lerp(a, b, k); });
+        // Moves one axis (0 x, 1 y, 2 z) and leaves the others to whatever else changes them.
+        static TweenerCore<Vector3, Vector3, VectorOptions> Axis(object target, float d, Func<Vector3> get, Action<Vector3> set, int axis, float b)
+            => Make<Vector3, Vector3, VectorOptions>(target, d, () => { float a = On(get(), axis); return k => set(On(get(), axis, a + (b - a) * k)); });
+        static float On(Vector3 v, int axis) => axis == 0 ? v.x : axis == 1 ? v.y : v.z;
+        static Vector3 On(Vector3 v, int axis, float f) { if (axis == 0) v.x = f; else if (axis == 1) v.y = f; else v.z = f; return v; }
         static TweenerCore<float, float, FloatOptions> F(object target, float d, Func<float> get, Action<float> set, float b)
             => Make<float, float, FloatOptions>(target, d, () => { float a = get(); return k => set(a + (b - a) * k); });
         static TweenerCore<Color, Color, ColorOptions> C(Image t, float d, Func<Color, Color> end)
@@ -36,25 +41,25 @@ namespace DG.Tweening
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
             => V3(target, duration, () => target.position, v => target.position = v, a => endValue);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
-            => V3(target, duration, () => target.position, v => target.position = v, a => new Vector3(endValue, a.y, a.z));
+            => Axis(target, duration, () => target.position, v => target.position = v, 0, endValue);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
-            => V3(target, duration, () => target.position, v => target.position = v, a => new Vector3(a.x, endValue, a.z));
+            => Axis(target, duration, () => target.position, v => target.position = v, 1, endValue);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
             => V3(target, duration, () => target.localPosition, v => target.localPosition = v, a => endValue);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
-            => V3(target, duration, () => target.localPosition, v => target.localPosition = v, a => new Vector3(endValue, a.y, a.z));
+            => Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 0, endValue);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
-            => V3(target, duration, () => target.localPosition, v => target.localPosition = v, a => new Vector3(a.x, endValue, a.z));
+            => Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 1, endValue);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveZ(this Transform target, float endValue, float duration, bool snapping = false)
-            => V3(target, duration, () => target.localPosition, v => target.localPosition = v, a => new Vector3(a.x, a.y, endValue));
+            => Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 2, endValue);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, Vector3 endValue, float duration)
             => V3(target, duration, () => target.localScale, v => target.localScale = v, a => endValue);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, float endValue, float duration)
             => target.DOScale(new Vector3(endValue, endValue, endValue), duration);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScaleX(this Transform target, float endValue, float duration)
-            => V3(target, duration, () => target.localScale, v => target.localScale = v, a => new Vector3(endValue, a.y, a.z));
+            => Axis(target, duration, () => target.localScale, v => target.localScale = v, 0, endValue);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScaleY(this Transform target, float endValue, float duration)
-            => V3(target, duration, () => target.localScale, v => target.localScale = v, a => new Vector3(a.x, endValue, a.z));
+            => Axis(target, duration, () => target.localScale, v => target.localScale = v, 1, endValue);
         public static TweenerCore<Vector2, Vector2, VectorOptions> DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
             => Make<Vector2, Vector2, VectorOptions>(target, duration, () => { var a = target.sizeDelta; return k => target.sizeDelta = Vector2.Lerp(a, endValue, k); });
 
@@ -179,3 +184,6 @@ namespace DG.Tweening
         public void DORestart(bool fromHere = false) { }
     }
 }
+
+// The scripts import DG.DOTweenPro and take nothing from it; a namespace only exists for another assembly when it holds a type.
+namespace DG.DOTweenPro { static class NamespaceHolder { } }
