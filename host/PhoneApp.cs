@@ -80,11 +80,13 @@ public class PhoneApp
         return Messages.FindAll(m => TypeOf(m) == type);
     }
 
-    /// <summary>Answers a message now: SendMessage(json) to its obj_name / func_name (or func).</summary>
+    /// <summary>Answers a message now: SendMessage(json) to its obj_name / func_name (or func); the
+    /// older messages name them goName / funcName.</summary>
     public void Answer(JsonData msg, string json, string func = null)
     {
-        string objName = (string)msg["obj_name"];
-        func = func ?? (string)msg["func_name"];
+        bool older = !msg.ContainsKey("obj_name");
+        string objName = (string)msg[older ? "goName" : "obj_name"];
+        func = func ?? (string)msg[older ? "funcName" : "func_name"];
         if (Out != null) Out.WriteLine("app -> game: " + objName + "." + func + " " + json);
         GameObject.Find(objName).SendMessage(func, json);
     }
