@@ -26,8 +26,8 @@ namespace DG.Tweening
         // A Vector3 tween: `at` gets the start value and gives the value for each 0..1 point.
         static TweenerCore<Vector3, Vector3, VectorOptions> Vec(object target, float d, Func<Vector3> get, Action<Vector3> set, Func<Vector3, Func<float, Vector3>> at)
             => Make<Vector3, Vector3, VectorOptions>(target, d, () => { var f = at(get()); return k => set(f(k)); });
-        static TweenerCore<Vector3, Vector3, VectorOptions> V3(object target, float d, Func<Vector3> get, Action<Vector3> set, Func<Vector3, Vector3> end)
-            => Vec(target, d, get, set, a => { var b = end(a); return k => Vector3.Lerp(a, b, k); });
+        static TweenerCore<Vector3, Vector3, VectorOptions> V3(object target, float d, Func<Vector3> get, Action<Vector3> set, Vector3 b)
+            => Vec(target, d, get, set, a => k => Vector3.Lerp(a, b, k));
         // Moves one axis (0 x, 1 y, 2 z) and leaves the others to whatever else changes them.
         static TweenerCore<Vector3, Vector3, VectorOptions> Axis(object target, float d, Func<Vector3> get, Action<Vector3> set, int axis, float b)
             => Make<Vector3, Vector3, VectorOptions>(target, d, () => { float a = On(get(), axis); return k => set(On(get(), axis, a + (b - a) * k)); });
@@ -39,13 +39,13 @@ namespace DG.Tweening
             => Make<Color, Color, ColorOptions>(t, d, () => { var a = t.color; var b = end(a); return k => t.color = Color.Lerp(a, b, k); });
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
-            => V3(target, duration, () => target.position, v => target.position = v, a => endValue);
+            => V3(target, duration, () => target.position, v => target.position = v, endValue);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
             => Axis(target, duration, () => target.position, v => target.position = v, 0, endValue);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
             => Axis(target, duration, () => target.position, v => target.position = v, 1, endValue);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
-            => V3(target, duration, () => target.localPosition, v => target.localPosition = v, a => endValue);
+            => V3(target, duration, () => target.localPosition, v => target.localPosition = v, endValue);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
             => Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 0, endValue);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
@@ -53,7 +53,7 @@ namespace DG.Tweening
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveZ(this Transform target, float endValue, float duration, bool snapping = false)
             => Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 2, endValue);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, Vector3 endValue, float duration)
-            => V3(target, duration, () => target.localScale, v => target.localScale = v, a => endValue);
+            => V3(target, duration, () => target.localScale, v => target.localScale = v, endValue);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, float endValue, float duration)
             => target.DOScale(new Vector3(endValue, endValue, endValue), duration);
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScaleX(this Transform target, float endValue, float duration)
@@ -184,6 +184,3 @@ namespace DG.Tweening
         public void DORestart(bool fromHere = false) { }
     }
 }
-
-// The scripts import DG.DOTweenPro and take nothing from it; a namespace only exists for another assembly when it holds a type.
-namespace DG.DOTweenPro { static class NamespaceHolder { } }
