@@ -76,6 +76,14 @@ public abstract class TestKit
         return component;
     }
 
+    /// <summary>A child named name under parent (dormant under a prefab), for the children scripts Find.</summary>
+    protected static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go;
+    }
+
     /// <summary>Registers a scene whose builder puts a copy of each dormant object (see Prefab) into
     /// it under the object's own name, so Awake runs with the fields filled.</summary>
     protected static void Scene(string name, params Component[] objects)
@@ -149,8 +157,7 @@ public abstract class TestKit
     {
         if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
         {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(root.transform);
+            GameObject go = Child(root, name);
             if (type == typeof(GameObject)) return go;
             Component c = go.GetComponent(type);
             return c != null ? c : type.IsAbstract ? null : go.AddComponent(type);
