@@ -55,7 +55,9 @@ public class PhoneApp
                 Later(msg, null, "{\"type\":\"cb_get_one_lock_status\",\"data\":{\"status\":\"fail\"}}");
                 break;
             case "get_all_lock_status":
-                Later(msg, null, "{\"type\":\"cb_get_all_lock_status\",\"data\":{\"sec_list\":[]}}");
+                // Not bought is said by listing a section as such: an empty list leaves a menu's
+                // own default, which is "bought" for the jigsaw's pictures.
+                Later(msg, null, "{\"type\":\"cb_get_all_lock_status\",\"data\":{\"sec_list\":[{\"sec_id\":\"1\",\"status\":\"fail\"}]}}");
                 break;
             case "get_unity_quit":
                 QuitAsked = true;
