@@ -1,3 +1,4 @@
+// Stands in for the phone app that embeds Unity and the game.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,3 +1,4 @@
+// The start: stands in for Unity's player loop and the phone app around the game's Launch.
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -1,3 +1,4 @@
+// Stands in for the game's start scene "MainScene", which is not written: builds only the objects Launch and ResLoadingManager look up.
 using UnityEngine;
 using UnityEngine.UI;
 
