@@ -1,0 +1,265 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>The older apps (issue 13): the maths app (MainUI, balloons, bath counting) and the older town loader.</summary>
+public class LegacyTests : TestKit
+{
+    public LegacyTests()
+    {
+        // The rounds draw at random; a fixed seed makes each test play the same round every time.
+        typeof(UnityEngine.Random).GetField("rng", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new System.Random(3));
+    }
+
+    // The maths app's menu (scene MainLevel) with its 12 levels, Lock1..Lock12 frames, the gate and pay prefabs.
+    MainUI MathApp()
+    {
+        MainUI ui = Prefab<MainUI>("MainPanel", 12);
+        Fill(ui.loading);
+        for (int i = 0; i < 12; i++)
+        {
+            ui.levelBtnList[i].name = "Level" + (i + 1);
+            new GameObject("Lock" + (i + 1)).transform.SetParent(ui.lockFrame.transform);
+        }
+        new GameObject("BG").transform.SetParent(Prefab<LockManager>("LockPanel").transform);
+        GameObject pay = StandIn.Prefab("PayPanel");
+        new GameObject("Bg").transform.SetParent(pay.transform);
+        Transform box = new GameObject("Box").transform;
+        box.SetParent(pay.transform);
+        foreach (string n in new[] { "Price", "Text", "ShareBtn", "PayBtn" }) new GameObject(n).transform.SetParent(box);
+        box.Find("Text").gameObject.AddComponent<Text>();
+        box.Find("ShareBtn").gameObject.AddComponent<Button>();
+        box.Find("ShareBtn").gameObject.AddComponent<MoveUnlock>();
+        box.Find("PayBtn").gameObject.AddComponent<RightMoveUnlockManager>();
+        // The scene bundle the menu waits for before it takes taps.
+        Func<string, byte[]> server = StandIn.Web;
+        StandIn.Web = url => url.EndsWith("!/assets/scene.unity3d") ? new byte[1] : server(url);
+        Scene("MainLevel", ui);
+        Application.LoadLevel("MainLevel");
+        Frames(3);
+        return GameObject.Find("MainPanel").GetComponent<MainUI>();
+    }
+
+    [Fact]
+    public void TheMathAppSaysInitAndALockedLevelStaysShutUntilThePhoneAppSaysPaid()
+    {
+        MainUI ui = MathApp();
+        Assert.Equal("CallBackInit", (string)Sent("init").Single()["funcName"]);
+        Answer(Sent("LevelLock").Single(), "{\"type\":\"LevelLock\",\"result\":[{\"LevelLock1\":0},{\"LevelLock2\":0},{\"LevelLock3\":1}]}");
+        Assert.True(ui.lockFrame.transform.Find("Lock3").gameObject.activeSelf);
+        Assert.False(ui.lockFrame.transform.Find("Lock1").gameObject.activeSelf);
+        Assert.Same(ui.defaultList[2], ui.numList[2].sprite);
+
+        Click(ui.levelBtnList[2]);
+        Assert.Equal(3, (int)Sent("getLevelStatus").Single()["data"]["scenceId"]);
+        Answer(Sent("getLevelStatus")[0], "{\"type\":\"getLevelStatus\",\"result\":2,\"price\":6,\"payNum\":30}");
+        Frames(3);
+        Assert.DoesNotContain("Level3", StandIn.LoadedScenes);
+        GameObject payGO = GameObject.Find("PayGO");
+        Assert.Equal("30", payGO.transform.Find("Box/Text").GetComponent<Text>().text);
+
+        // The swipe on the pay bar asks the phone app to pay; its answer 0 opens the level.
+        var swipe = payGO.transform.Find("Box/PayBtn").GetComponent<RightMoveUnlockManager>();
+        swipe.OnPointerDown(new PointerEventData());
+        swipe.OnPointerUp(new PointerEventData { position = new Vector2(400, 0) });
+        Frames(1);
+        Assert.True(payGO == null);
+        Answer(Sent("pay").Single(), "{\"type\":\"getLevelStatus\",\"result\":0}");
+        Frames(2);
+        Assert.Equal("Level3", StandIn.LoadedScenes.Last());
+    }
+
+    [Fact]
+    public void TheParentalGateOpensTheUserCentreOnlyForTheRightProduct()
+    {
+        MainUI ui = MathApp();
+        StandIn.Platform = RuntimePlatform.IPhonePlayer;
+        Click(ui.userBtn);
+        Frames(2);
+        LockManager gate = GameObject.Find("LockGO").GetComponent<LockManager>();
+        int product = int.Parse(gate.text1.text) * int.Parse(gate.text2.text);
+        int wrong = product == 81 ? 80 : product + 1;
+        gate.setAnswer(wrong / 10);
+        gate.setAnswer(wrong % 10);
+        Run(0.5f);
+        Assert.Equal("?", gate.answerText.text);
+        Assert.True(gate != null);
+
+        // Off Android the phone app hears nothing; it listens again once the gate is up.
+        StandIn.Platform = RuntimePlatform.Android;
+        Assert.Empty(Sent("userCenter"));
+        product = int.Parse(gate.text1.text) * int.Parse(gate.text2.text);
+        gate.setAnswer(product / 10);
+        gate.setAnswer(product % 10);
+        Run(0.5f);
+        Assert.Equal("CallBackUserCenter", (string)Sent("userCenter").Single()["funcName"]);
+        Assert.True(gate == null);
+    }
+
+    // The balloon game's panel (scene Game_Balloon) with balloon, bomb and time item prefabs.
+    BalloonPanel BalloonGame(int time)
+    {
+        BalloonPanel panel = Prefab<BalloonPanel>("BalloonPanel");
+        panel.itemList = new List<Item> { Prefab<ItemBalloon>("ItemBalloon", 10), Prefab<ItemBomb>("ItemBomb"), Prefab<ItemTime>("ItemTime") };
+        for (int i = 0; i < 3; i++)
+        {
+            panel.itemList[i].gameObject.AddComponent<Button>();
+            panel.itemList[i].itemType = (Item.ItemType)i;
+        }
+        Fill(panel.endPanel);
+        panel.endPanel.gameObject.SetActive(false);
+        panel.endPanel.homeBtn.gameObject.SetActive(false);
+        panel.flashing.SetActive(false);
+        panel.numText.text = "0";
+        panel.time = time;
+        Scene("Game_Balloon", panel);
+        Application.LoadLevel("Game_Balloon");
+        Frames(2);
+        return GameObject.Find("BalloonPanel").GetComponent<BalloonPanel>();
+    }
+
+    [Fact]
+    public void ABalloonRoundPopsBalloonsBombsAndTimeItemsAndKeepsTheBestScore()
+    {
+        PlayerPrefs.SetInt("Score", 2);
+        BalloonPanel panel = BalloonGame(20);
+        int score = 0, bombs = 0, times = 0;
+        var tapped = new HashSet<Item>();
+        Func<List<Item>> untapped = () => panel.parent.GetComponentsInChildren<Item>().Where(i => !tapped.Contains(i)).ToList();
+        for (int n = 0; n < 400; n++)
+        {
+            Run(0.25f);
+            List<Item> ready = untapped();
+            Frames(1);
+            if (panel.endPanel.gameObject.activeSelf) break;
+            foreach (Item item in ready.Where(i => i.itemType == Item.ItemType.Balloon).Take(2))
+            {
+                tapped.Add(item);
+                Click(item.gameObject);
+                Assert.Equal(++score, int.Parse(panel.numText.text));
+            }
+            Item special = ready.FirstOrDefault(i => i.itemType != Item.ItemType.Balloon);
+            if (special == null) continue;
+            // A bomb pops every item on screen, each counting as if tapped.
+            List<Item> swept = special.itemType == Item.ItemType.Bomb ? untapped() : new List<Item> { special };
+            tapped.UnionWith(swept);
+            int time = panel.time;
+            Click(special.gameObject);
+            score += swept.Count(i => i.itemType == Item.ItemType.Balloon);
+            Assert.Equal(score, int.Parse(panel.numText.text));
+            Assert.Equal(time + 5 * swept.Count(i => i.itemType == Item.ItemType.Time), panel.time);
+            if (special.itemType == Item.ItemType.Bomb) bombs++; else times++;
+        }
+        Assert.True(bombs > 0 && times > 0);
+        Run(score / 60f + 2);
+        Assert.Equal(score, PlayerPrefs.GetInt("Score"));
+        Assert.Equal(score.ToString(), panel.endPanel.num2Text.text);
+        // Popped items went back through the pool, which keeps its five of each.
+        Assert.Equal(15, ObjectPoolManager.Instance.transform.childCount);
+        Click(panel.endPanel.homeBtn);
+        Frames(2);
+        Assert.Equal("MainLevel", StandIn.LoadedScenes.Last());
+    }
+
+    [Fact]
+    public void ARoundBelowTheBestLeavesTheSavedScore()
+    {
+        PlayerPrefs.SetInt("Score", 5);
+        BalloonEndPanel end = BalloonGame(60).endPanel;
+        end.SetCurNum(3);
+        end.gameObject.SetActive(true);
+        Run(2);
+        Assert.Equal("3", end.num1Text.text);
+        Assert.Equal("5", end.num2Text.text);
+        Assert.True(end.homeBtn.gameObject.activeSelf);
+        Assert.Equal(5, PlayerPrefs.GetInt("Score"));
+    }
+
+    // The bath scene: Level1Previous with its duck and ship, five numbered seats on the ship.
+    Level1Previous Bath()
+    {
+        Level1Previous bath = Prefab<Level1Previous>("Level1Previous");
+        Fill(bath.duck, 5);
+        Fill(bath.ship, 5);
+        Fill(bath.ship.duck, 5);
+        for (int i = 0; i < 5; i++)
+        {
+            Fill(bath.ship.dropList[i]);
+            bath.ship.dropList[i].index = i;
+        }
+        foreach (GameObject go in new[] { bath.bathtub, bath.sponge, bath.towel, bath.water, bath.duck.gameObject, bath.ship.gameObject }) go.SetActive(false);
+        return Object.Instantiate(bath);
+    }
+
+    static void DragOnto(Duck duck, DuckDrop seat)
+    {
+        var ev = new PointerEventData { pointerDrag = duck.gameObject };
+        duck.OnBeginDrag(ev);
+        seat.OnDrop(ev);
+        if (duck.gameObject.activeSelf) duck.OnEndDrag(ev);
+    }
+
+    [Fact]
+    public void TheBathCountingGameSendsTheDucksAwayInOrderThenFillsNineShips()
+    {
+        Level1Previous bath = Bath();
+        Run(11);
+        Duck[] ducks = bath.GetComponentsInChildren<Duck>().Where(d => d.name.EndsWith("(Clone)")).ToArray();
+        Assert.Equal(5, ducks.Length);
+        foreach (Duck duck in ducks)
+        {
+            duck.OnPointerClick(new PointerEventData());
+            Run(2.5f);
+        }
+        Run(1);
+        for (int n = 0; n < 9; n++)
+        {
+            Ship ship = bath.transform.Cast<Transform>().Select(t => t.GetComponent<Ship>()).Last(s => s != null && s.name.EndsWith("(Clone)"));
+            Run(8);
+            List<Duck> waiting = ship.duckPanel.GetComponentsInChildren<Duck>().ToList();
+            bool balloons = ship.numImg.gameObject.activeSelf;
+            // A ship with a number takes that many ducks anywhere; a full one lacks only given numbers.
+            IEnumerable<DuckDrop> seats = balloons ? ship.dropList.Take(ship.numList.IndexOf(ship.numImg.sprite) + 1) : ship.dropList.Where(s => !s.isAboard);
+            foreach (DuckDrop seat in seats.ToList())
+            {
+                DragOnto(balloons ? waiting[0] : waiting.First(d => d.num == seat.index), seat);
+                Assert.True(seat.isIn);
+                waiting = waiting.Where(d => d.gameObject.activeSelf).ToList();
+            }
+            Run(14);
+            Assert.True(ship == null);
+            if (n < 8) Assert.Equal(0.1f * (n + 2), bath.scrollbar.size, 3);
+        }
+        Assert.Equal("MainLevel", StandIn.LoadedScenes.Last());
+    }
+
+    [Fact]
+    public void ADuckTappedOutOfTurnStaysAndAFullShipsSeatTakesOnlyItsNumber()
+    {
+        Level1Previous bath = Bath();
+        Run(11);
+        Duck third = bath.GetComponentsInChildren<Duck>().Single(d => d.name.EndsWith("(Clone)") && d.num == 2);
+        Vector3 place = third.transform.localPosition;
+        third.OnPointerClick(new PointerEventData());
+        Run(3);
+        Assert.Equal(place.y, third.transform.localPosition.y);
+
+        Ship ship = Object.Instantiate(bath.ship, bath.transform);
+        ship.gameObject.SetActive(true);
+        ship.SetInfo(4, new List<int> { 1 }, isBalloon: false);
+        Run(8);
+        Duck[] ducks = ship.duckPanel.GetComponentsInChildren<Duck>();
+        DragOnto(ducks[3], ship.dropList[1]);
+        DragOnto(ducks[3], ship.dropList[3]);
+        Assert.False(ship.dropList[1].isIn);
+        Assert.True(ducks[3].gameObject.activeSelf);
+        DragOnto(ducks[1], ship.dropList[1]);
+        Assert.True(ship.dropList[1].isIn && ship.dropList[1].result);
+    }
+}
