@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.IO;
 using System.Reflection;
+using System.Threading;
+using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -11,12 +14,6 @@ using Object = UnityEngine.Object;
 /// <summary>The older apps (issue 13): the maths app (MainUI, balloons, bath counting) and the older town loader.</summary>
 public class LegacyTests : TestKit
 {
-    public LegacyTests()
-    {
-        // The rounds draw at random; a fixed seed makes each test play the same round every time.
-        typeof(UnityEngine.Random).GetField("rng", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new System.Random(3));
-    }
-
     // The maths app's menu (scene MainLevel) with its 12 levels, Lock1..Lock12 frames, the gate and pay prefabs.
     MainUI MathApp()
     {
@@ -127,6 +124,8 @@ public class LegacyTests : TestKit
     [Fact]
     public void ABalloonRoundPopsBalloonsBombsAndTimeItemsAndKeepsTheBestScore()
     {
+        // Items are drawn at random; a fixed seed plays the same round, with bombs and time items, every time.
+        typeof(UnityEngine.Random).GetField("rng", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new System.Random(3));
         PlayerPrefs.SetInt("Score", 2);
         BalloonPanel panel = BalloonGame(20);
         int score = 0, bombs = 0, times = 0;
@@ -261,5 +260,115 @@ public class LegacyTests : TestKit
         Assert.True(ducks[3].gameObject.activeSelf);
         DragOnto(ducks[1], ship.dropList[1]);
         Assert.True(ship.dropList[1].isIn && ship.dropList[1].result);
+    }
+
+    const string SpaceZip = "http://res1.example/com.selrizo.VelvaviaTown.a/scene/outerspacescene.zip";
+
+    // The older town's menu (EnterSceneController under its scroll content) and its LoadingScene.
+    EnterSceneController TownMenu(Func<string, byte[]> zips)
+    {
+        LoadingSceneController loader = Prefab<LoadingSceneController>("LoadingSceneController");
+        loader.loadingBar.AddComponent<Image>();
+        loader.wifiTip.SetActive(false);
+        loader.netTip.SetActive(false);
+        Scene("LoadingScene", loader);
+        Func<string, byte[]> server = StandIn.Web;
+        StandIn.Web = url => url.StartsWith("http://res1.example/") ? zips(url) : server(url);
+        GameObject content = StandIn.Prefab("Content");
+        var menu = new GameObject("EnterSceneGO");
+        menu.transform.SetParent(content.transform);
+        menu.AddComponent<AudioSource>();
+        Fill(menu.AddComponent<EnterSceneController>());
+        var gate = menu.GetComponent<EnterSceneController>().userPanelGO.AddComponent<ParentLockManager>();
+        gate.menuGO = menu;
+        Fill(gate);
+        Object.Instantiate(content);
+        Frames(2);
+        return GameObject.Find("EnterSceneGO").GetComponent<EnterSceneController>();
+    }
+
+    bool Opens(string scene)
+    {
+        return SpinWait.SpinUntil(() => { Frames(1); return StandIn.LoadedScenes.Last() == scene; }, 10000);
+    }
+
+    static byte[] Zip(string entry)
+    {
+        var bytes = new MemoryStream();
+        using (var zip = new ZipOutputStream(bytes))
+        {
+            zip.PutNextEntry(new ZipEntry(entry));
+            zip.Write(new byte[] { 1, 2, 3 }, 0, 3);
+        }
+        return bytes.ToArray();
+    }
+
+    [Fact]
+    public void TheTownLoaderFetchesASceneZipUnzipsItAndOpensTheScene()
+    {
+        var asked = new List<string>();
+        TownMenu(url => { asked.Add(url); return url == SpaceZip ? Zip("spacebundle") : null; }).statisticsFunc("OuterSpaceScene");
+        Assert.True(Opens("TownSpaceControl"));
+        Assert.Equal(new[] { SpaceZip }, asked);
+        string folder = Application.persistentDataPath + "/outerspacescene/";
+        Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(folder + "spacebundle"));
+        Assert.False(File.Exists(Application.persistentDataPath + "/outerspacescene.zip"));
+        Assert.Contains(Sent("um_statistics"), m => (string)m["data"]["params1"] == "DownloadComplete");
+    }
+
+    [Fact]
+    public void AFailedDownloadShowsTheNetTipAndAnUnzippedSceneOpensWithoutAsking()
+    {
+        var asked = new List<string>();
+        TownMenu(url => { asked.Add(url); return null; }).statisticsFunc("OuterSpaceScene");
+        Run(2);
+        Assert.True(GameObject.Find("LoadingSceneController").GetComponent<LoadingSceneController>().netTip.activeSelf);
+        Assert.Equal("LoadingScene", StandIn.LoadedScenes.Last());
+
+        Directory.CreateDirectory(Application.persistentDataPath + "/outerspacescene/");
+        Application.LoadLevel("LoadingScene");
+        Run(3);
+        Assert.Equal("TownSpaceControl", StandIn.LoadedScenes.Last());
+        Assert.Single(asked);
+    }
+
+    [Fact]
+    public void ALoginLockedTownSceneAsksTheParentGateBeforeTheLogin()
+    {
+        EnterSceneController menu = TownMenu(url => null);
+        menu.getUnlockTypeFunc(3);
+        Assert.Equal(3, (int)Sent("unlockType").Single()["data"]["id"]);
+        menu.nativeCallbackFunc("{\"type\":\"unlockType\",\"data\":{\"type\":\"login\",\"state\":1}}");
+        var gate = menu.userPanelGO.GetComponent<ParentLockManager>();
+        Assert.True(gate.gameObject.activeSelf && gate.loginImg.activeSelf);
+        int product = int.Parse(gate.text1.text) * int.Parse(gate.text2.text);
+        int wrong = product == 81 ? 80 : product + 1;
+        gate.setAnswer(wrong / 10);
+        gate.setAnswer(wrong % 10);
+        Run(0.5f);
+        Assert.Empty(Sent("login"));
+        product = int.Parse(gate.text1.text) * int.Parse(gate.text2.text);
+        gate.setAnswer(product / 10);
+        gate.setAnswer(product % 10);
+        Run(0.5f);
+        Assert.Equal(3, (int)Sent("login").Single()["data"]["sceneId"]);
+        Assert.Equal("nativeCallbackFunc", (string)Sent("login")[0]["funcName"]);
+        Assert.False(gate.gameObject.activeSelf);
+        Assert.DoesNotContain("LoadingScene", StandIn.LoadedScenes);
+    }
+
+    [Fact]
+    public void TheJigsawButtonFetchesItsZipAndUnzipsItBesideIt()
+    {
+        StandIn.Web = url => url == "http://res1.kidsapp.example/com.kidsapp.jigsawpuzzle/asset//package1_puzzle3.zip" ? Zip("piece1") : null;
+        DownLoadFile loader = Prefab<DownLoadFile>("DownLoadFile");
+        loader.btnGO.AddComponent<Image>();
+        loader.gameObject.AddComponent<SharpZip>();
+        loader = Object.Instantiate(loader);
+        loader.BtnClick();
+        Frames(3);
+        Assert.Equal(1, loader.btnGO.GetComponent<Image>().fillAmount);
+        Assert.True(File.Exists(Application.dataPath + "/package1_puzzle3.zip"));
+        Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Application.dataPath + "/package1_puzzle3/piece1"));
     }
 }
