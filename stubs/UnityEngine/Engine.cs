@@ -65,6 +65,7 @@ namespace UnityEngine
             MousePosition = Vector3.zero; MouseButton = false; Input.Reset();
             SceneManager.ResetState();
             Debug.unityLogger.logEnabled = true;
+            Random.InitState(0);
             NewDataFolder();
         }
     }

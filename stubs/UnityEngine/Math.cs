@@ -250,6 +250,7 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random();
+        public static void InitState(int seed) { rng = new System.Random(seed); }
         // Float range includes max; int range excludes max (returns min when max <= min).
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using System.Reflection;
 using System.Threading;
 using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
@@ -125,7 +124,7 @@ public class LegacyTests : TestKit
     public void ABalloonRoundPopsBalloonsBombsAndTimeItemsAndKeepsTheBestScore()
     {
         // Items are drawn at random; a fixed seed plays the same round, with bombs and time items, every time.
-        typeof(UnityEngine.Random).GetField("rng", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new System.Random(3));
+        UnityEngine.Random.InitState(3);
         PlayerPrefs.SetInt("Score", 2);
         BalloonPanel panel = BalloonGame(20);
         int score = 0, bombs = 0, times = 0;
