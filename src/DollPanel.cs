@@ -62,6 +62,7 @@ public class DollPanel : MonoBehaviour
         {
             guideBtn.SetActive(false);
             rocker.SetActive(true);
+            rocker.GetComponent<Rocker>().OnMove = (MoveType type) => OnRockerMove((PYMoveType)type);
         };
 
     }
