@@ -9,6 +9,10 @@ public class Pinyin_Const {
 
 
 
+	/// <summary>
+	/// The pinyin project name and bundle prefix, e.g. "PY" + abSound.
+	/// </summary>
+	public static string abName = "PY";
 	public static string abPrefab ="Prefabs";
     public static string abSprite = "Sprites";
     public static string abSound = "Sounds";
