@@ -188,4 +188,9 @@ public class BalanceManager : MonoBehaviour {
             Invoke("BackToMenu", 0.1f);
         }
     }
+
+    // Called by name from callBackFunc: back to the menu, where Home goes.
+    void BackToMenu() {
+        Home();
+    }
 }
