@@ -165,11 +165,11 @@ public class Pinyin_CandyManager : MonoBehaviour
     private int GetPosX()
     {
         //随机抽取下一个的x坐标
-        int randNum = Random.Range(0, 5);
+        int randNum = Random.Range(0, randomPos.Count);
         //保证不和上一个的一样
         while (randNum == curRand)
         {
-            randNum = Random.Range(0, 5);
+            randNum = Random.Range(0, randomPos.Count);
         }
         curRand = randNum;
         return randomPos[randNum];
