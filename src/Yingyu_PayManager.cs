@@ -77,9 +77,9 @@ public class Yingyu_PayManager : MonoBehaviour
                     Debug.Log("Json");
                     if ("payCallBack".Equals((string)result["type"]))
                     {
-                        // initLock is called again only when the scene is exactly "MenuScene"; in
+                        // initLock is called again only in the phonics menu "YYMenuScene"; in
                         // any other scene only the name is logged.
-                        if (SceneManager.GetActiveScene().name.Equals("MenuScene"))
+                        if (SceneManager.GetActiveScene().name.Equals("YYMenuScene"))
                         {
                             GameObject.Find("BGGO").GetComponent<Yingyu_MenuManager>().initLock();
                         }
