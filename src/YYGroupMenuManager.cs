@@ -307,7 +307,7 @@ public class YYGroupMenuManager : MonoBehaviour
         }
         else
         {
-            DownloadManager.Instance.Download("YY", GetYYDownloadBundleList.GetBundleList1(), (float cur, float total) =>
+            DownloadManager.Instance.Download("YY", GetYYDownloadBundleList.GetBundleList(), (float cur, float total) =>
             {
                 ResLoadingManager.Instance.ShowProgress(cur, total, ResLoadingManager.ProgressType.Download);
                 ResLoadingManager.Instance.complete = () =>
