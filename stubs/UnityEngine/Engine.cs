@@ -49,6 +49,10 @@ namespace UnityEngine
             return go;
         }
 
+        // A Collision2D whose other object is `other`, as the physics engine would report it; with no physics here,
+        // tests send the collision messages (OnCollisionStay2D...) themselves.
+        public static Collision2D Collision(GameObject other) => new Collision2D { other = other };
+
         public static void Reset()
         {
             foreach (var go in World.roots.ToArray()) World.MarkDestroyed(go);
