@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DG.Tweening;
 using LitJson;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -85,5 +86,287 @@ public class YYTests : TestKit
         Click(GroupMenu().homeBtn);
         Run(0.5f);
         Assert.Single(Sent("get_unity_quit"));
+    }
+
+    // ---------------------------------------------------------------- sight-word topics
+
+    /// <summary>A scene with a Canvas (where panels open; world units are 100 of its own, as on the
+    /// phone) holding a copy of each dormant object.</summary>
+    static void CanvasScene(string name, params Component[] objects)
+    {
+        StandIn.Scenes[name] = () =>
+        {
+            GameObject canvas = new GameObject("Canvas") { tag = "Canvas" };
+            canvas.AddComponent<Canvas>();
+            canvas.AddComponent<CanvasScaler>();
+            canvas.transform.localScale = Vector3.one * 0.01f;
+            foreach (Component c in objects) Object.Instantiate(c.gameObject, canvas.transform).name = c.gameObject.name;
+        };
+    }
+
+    /// <summary>Five steps under a ProgressBarManager.</summary>
+    static GameObject Bar(Component owner, string field)
+    {
+        var f = owner.GetType().GetField(field);
+        GameObject bar = (GameObject)f.GetValue(owner) ?? Child(owner.gameObject, field);
+        bar.AddComponent<ProgressBarManager>();
+        for (int i = 0; i < 5; i++) Child(bar, "Step" + i, false);
+        f.SetValue(owner, bar);
+        return bar;
+    }
+
+    static int Lit(GameObject bar) => bar.GetComponentsInChildren<Transform>().Count(t => t.parent == bar.transform && t.gameObject.activeSelf);
+
+    SW_BalanceManager Balance() => Panel("BalancePanel")?.GetComponent<SW_BalanceManager>();
+
+    /// <summary>Enters the topic section sec (7 Number ... 14 Cloth) from the group menu, bought or in
+    /// trial, and returns its topic menu.</summary>
+    SubmenuManager Submenu(int sec, string status = Success)
+    {
+        Prefab<SW_BalanceManager>("BalancePanel");
+        SubmenuManager sub = Prefab<SubmenuManager>("SubmenuManager", 6);
+        foreach (GameObject b in sub.levelBtns)
+        {
+            b.AddComponent<Image>();
+            b.AddComponent<Button>();
+            Child(b, "Lock");
+            Child(b, "Flag");
+        }
+        CanvasScene("SubmenuScene", sub);
+        YYGroupMenuManager menu = GroupMenu();
+        Click(menu.enterSceneBtns[sec - 1]);
+        Answer(Sent("get_one_lock_status").Last(), status);
+        Run(1);
+        return GameObject.Find("SubmenuManager").GetComponent<SubmenuManager>();
+    }
+
+    [Fact]
+    public void TopicMenuShowsTheFlagsAndGivesTheBadgeAfterFive()
+    {
+        AppConst.sec_id = 9;
+        foreach (int item in new[] { 1, 2, 3, 5, 4 })
+        {
+            AppConst.item_id = item;
+            SW_ProgressDataManager.SetProgressData();
+        }
+        GetBadgeManager badge = Prefab<GetBadgeManager>("GetBadgePanel");
+        Child<Image>(badge.gameObject, "Cheer");
+        SubmenuManager sub = Submenu(9);
+        Assert.Equal(new[] { true, true, true, true, true, false }, sub.levelBtns.Select(b => b.transform.Find("Flag").gameObject.activeSelf));
+        GameObject badgeBtn = sub.levelBtns[5];
+        Assert.Same(sub.badgeIconImages[1], badgeBtn.GetComponent<Image>().sprite);
+
+        Click(badgeBtn);
+        Run(0.5f);
+        Assert.Equal(1, SW_ProgressDataManager.GetProgressData(9, 6));
+        Assert.Equal("badge_Color", Panel("GetBadgePanel").transform.Find("Cheer").GetComponent<Image>().sprite.name);
+        Assert.True(badgeBtn.transform.Find("Flag").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ReadCardsShowsEveryWordThenTheBalanceSavesAndGoesOn()
+    {
+        SWReadCardManager read = StandIn.Prefab("SWReadCardManager").AddComponent<SightWordsCardInfo>().gameObject.AddComponent<SWReadCardManager>();
+        GameObject bar = Bar(read, "progressBar");
+        Fill(read);
+        read.card.AddComponent<Image>();
+        CanvasScene("SWReadCardScene", read);
+        Click(Submenu(9).levelBtns[1]);
+        Run(1);
+        Assert.Equal("SWReadCardScene", Last);
+        bar = GameObject.Find("progressBar");
+        Run(30);
+        Assert.InRange(Lit(bar), 1, 4);
+        Assert.Null(Balance());
+        Run(20);
+        Assert.Equal(5, Lit(bar));
+        Assert.Equal(1, SW_ProgressDataManager.GetProgressData(9, 2));
+        Balance().Next();
+        Run(1);
+        Assert.Equal(("BridgeScene", 3), (Last, AppConst.item_id));
+    }
+
+    /// <summary>The player drags the picture onto the spot (the scene's drag script lets the spot's
+    /// collider report the touch).</summary>
+    static void Drop(GameObject picture, GameObject spot)
+    {
+        picture.transform.position = spot.transform.position;
+        YYStaticManager.collideEnabled = true;
+        spot.GetComponent<SW_CollisionDetectionManager>().OnCollisionStay2D(StandIn.Collision(picture));
+    }
+
+    [Fact]
+    public void BridgeGameBuildsFiveBridgesThenTheBalance()
+    {
+        BridgeSceneManager bridge = Prefab<BridgeSceneManager>("BridgeSceneManager", 4);
+        for (int i = 0; i < 4; i++)
+        {
+            bridge.selectItems[i].transform.localPosition = new Vector3(i * 500, -500, 0);
+            GameObject g = bridge.bridgeGOs[i];
+            g.transform.localPosition = new Vector3(i * 500, 0, 0);
+            g.AddComponent<Image>();
+            g.AddComponent<DOTweenAnimation>();
+            Child<Text>(g, "Text");
+            Child<Image>(g, "ColiderImg");
+        }
+        foreach (GameObject g in bridge.selectItems) Child<Image>(g, "Picture");
+        Bar(bridge, "progressBar");
+        CanvasScene("BridgeScene", bridge);
+        Click(Submenu(9).levelBtns[2]);
+        Run(1);
+        bridge = GameObject.Find("BridgeSceneManager").GetComponent<BridgeSceneManager>();
+        for (int round = 0; round < 5; round++)
+        {
+            GameObject plank = bridge.bridgeGOs[0];
+            GameObject wrong = bridge.selectItems.Select(i => i.transform.GetChild(0).gameObject).First(p => p.name != plank.transform.Find("Text").GetComponent<Text>().text);
+            Drop(wrong, plank);
+            Assert.NotNull(plank.GetComponent<SW_CollisionDetectionManager>());
+            foreach (GameObject g in bridge.bridgeGOs)
+            {
+                string word = g.transform.Find("Text").GetComponent<Text>().text;
+                Drop(bridge.selectItems.Select(i => i.transform.GetChild(0).gameObject).First(p => p.name == word), g);
+            }
+            Run(5);
+            Assert.Equal(round + 1, Lit(bridge.progressBar));
+        }
+        Assert.Equal(1, SW_ProgressDataManager.GetProgressData(9, 3));
+        Assert.NotNull(Balance());
+    }
+
+    [Fact]
+    public void FamilyRolesFiveRightCardsThenTheBalance()
+    {
+        FamilyRoleManager family = Prefab<FamilyRoleManager>("FamilyRoleManager", 4);
+        foreach (GameObject role in family.roleGOs.Take(2))
+            for (int i = 1; i <= 4; i++)
+            {
+                GameObject item = Child(role, "RoleItem" + i);
+                Child<Image>(item, "ColiderImg");
+                Child<Text>(Child(item, "Tape"), "Text");
+            }
+        foreach (GameObject g in family.selectItems) g.AddComponent<Image>();
+        Bar(family, "progressBar");
+        CanvasScene("FamilyRoleScene", family);
+        Click(Submenu(13).levelBtns[1]);
+        Run(1);
+        family = GameObject.Find("FamilyRoleManager").GetComponent<FamilyRoleManager>();
+        for (int round = 0; round < 5; round++)
+        {
+            Transform spot = family.roleGOs.First(r => r.activeSelf).GetComponentsInChildren<SW_CollisionDetectionManager>().Single().transform;
+            string word = spot.Find("Tape/Text").GetComponent<Text>().text;
+            Drop(family.selectItems.First(i => i.name != word), spot.gameObject);
+            Drop(family.selectItems.First(i => i.name == word), spot.gameObject);
+            Assert.True(spot.Find("ColiderImg").gameObject.activeSelf);
+            Run(1.5f);
+        }
+        Assert.Equal(5, Lit(family.progressBar));
+        Assert.Equal(1, SW_ProgressDataManager.GetProgressData(13, 2));
+        Balance().Next();
+        Run(1);
+        Assert.Equal("BridgeScene", Last);
+    }
+
+    ChangeSkinLevelManager ChangeSkin()
+    {
+        ChangeSkinLevelManager level = StandIn.Prefab("ChangeSkinLevelManager").AddComponent<ChangeSkinLevelManager>();
+        string[] clothes = { "bag", "coat", "dress", "gloves", "hat", "shoes", "trousers", "underwear" };
+        foreach (string name in new[] { "blh", "nnt" })
+        {
+            GameObject who = Child(level.gameObject, name);
+            typeof(ChangeSkinLevelManager).GetField(name).SetValue(level, who);
+            who.AddComponent<VelvaviaAnimationManager>().skeletonGraphic = Child<Spine.Unity.SkeletonGraphic>(who, "Spine");
+            ChangeSkinManager csm = who.AddComponent<ChangeSkinManager>();
+            csm.clothesChest = Child(level.gameObject, who.name + "Chest", false);
+            foreach (string c in clothes)
+            {
+                Child<Button>(csm.clothesChest, c);
+                Child(who, c, false);
+            }
+        }
+        level.csm = level.blh.GetComponent<ChangeSkinManager>();
+        Fill(level);
+        Bar(level, "progressBar");
+        Child(level.gameObject, "Finger");
+        CanvasScene("ChangeSkinScene", level);
+        return level;
+    }
+
+    void DressFive()
+    {
+        ChangeSkinLevelManager level = GameObject.Find("ChangeSkinLevelManager").GetComponent<ChangeSkinLevelManager>();
+        for (int round = 0; round < 5; round++)
+        {
+            string word = level.cardInfo.cardInfoList[level.csm.selectedIndex];
+            Click(level.csm.clothesChest.transform.Cast<Transform>().First(c => c.name != word && c.gameObject.activeSelf).gameObject);
+            Click(level.csm.clothesChest.transform.Find(word).gameObject);
+            Assert.True(level.csm.transform.Find(word).gameObject.activeSelf);
+            Run(1.5f);
+        }
+        Run(2);
+    }
+
+    [Fact]
+    public void ChangeSkinDressesFiveGarmentsThenTheBalance()
+    {
+        ChangeSkinLevelManager level = ChangeSkin();
+        Click(Submenu(14).levelBtns[2]);
+        Run(1);
+        DressFive();
+        Assert.Equal(5, Lit(GameObject.Find("progressBar")));
+        Assert.Equal(1, SW_ProgressDataManager.GetProgressData(14, 3));
+        Balance().Restart();
+        Run(1);
+        Assert.Equal(("ChangeSkinScene", 3), (Last, AppConst.item_id));
+    }
+
+    [Fact]
+    public void CardGameFindsFiveWordsThenTheBalanceOpensTheBookWhichCountsWhenPlayed()
+    {
+        CardClickManager cards = StandIn.Prefab("CardClickManager").AddComponent<SightWordsCardInfo>().gameObject.AddComponent<CardClickManager>();
+        Fill(cards, 3);
+        foreach (Button b in cards.cardPickers)
+        {
+            Child<Image>(b.gameObject, "Front");
+            Child(b.gameObject, "Back");
+        }
+        Bar(cards, "progressBar");
+        CanvasScene("CardScene", cards);
+        Click(Submenu(9).levelBtns[3]);
+        Run(1);
+        cards = GameObject.Find("CardClickManager").GetComponent<CardClickManager>();
+        for (int round = 0; round < 5; round++)
+        {
+            Run(4);
+            Button right = cards.cardPickers.First(b => b.transform.Find("Front").GetComponent<Image>().sprite.name == "study_card" + cards.wordText.text);
+            if (round == 0)
+            {
+                Click(cards.cardPickers.First(b => b != right));
+                Run(3.5f);
+                Assert.Equal(0, Lit(cards.progressBar));
+            }
+            Click(right);
+            Run(3);
+            Assert.Equal(round + 1, Lit(cards.progressBar));
+        }
+        Assert.Equal(1, SW_ProgressDataManager.GetProgressData(9, 4));
+        Balance().Next();
+        JsonData book = Sent("open_native_window").Last();
+        Assert.Equal(("book", 5), ((string)book["data"]["window_name"], (int)book["data"]["item_id"]));
+        Answer(book, "{\"type\":\"cb_complete_play\"}");
+        Assert.Equal(1, SW_ProgressDataManager.GetProgressData(9, 5));
+        Answer(book, "{\"type\":\"cb_open_native_window\"}");
+        Run(1);
+        Assert.Equal("SubmenuScene", Last);
+    }
+
+    [Fact]
+    public void InTrialNeitherTheGameNorTheBookSavesProgress()
+    {
+        ChangeSkin();
+        Click(Submenu(14, Trial).levelBtns[2]);
+        Run(1);
+        DressFive();
+        Balance().gameObject.SendMessage("callBackFunc", "{\"type\":\"cb_complete_play\"}");
+        Assert.Equal(0, SW_ProgressDataManager.GetProgressData(14, 3));
     }
 }
