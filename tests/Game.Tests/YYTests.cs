@@ -369,4 +369,210 @@ public class YYTests : TestKit
         Balance().gameObject.SendMessage("callBackFunc", "{\"type\":\"cb_complete_play\"}");
         Assert.Equal(0, SW_ProgressDataManager.GetProgressData(14, 3));
     }
+
+    // ---------------------------------------------------------------- the letter adventure
+
+    static GameObject Piece(GameObject parent, string name, float x)
+    {
+        GameObject go = Child(parent, name);
+        go.transform.localPosition = new Vector3(x, 0, 0);
+        go.AddComponent<BoxCollider2D>();
+        go.AddComponent<GOScaleManager>();
+        go.AddComponent<GORotateManager>();
+        go.AddComponent<GOMoveManager>();
+        return go;
+    }
+
+    /// <summary>The art of one letter: the pictures to find, the letter that wobbles, and one stroke
+    /// to trace (a horizontal fill 400 wide with two pieces on it).</summary>
+    static void LetterArt(string letter)
+    {
+        GameObject big = StandIn.Prefab("Letter" + letter);
+        foreach (string half in new[] { "LetterBig", "LetterSmall" })
+        {
+            GameObject h = Child(big, half);
+            h.AddComponent<LetterRotateByPointManager>();
+            Child(h, "LeftPoint").transform.localPosition = new Vector3(-100, 0, 0);
+            Child(h, "RightPoint").transform.localPosition = new Vector3(100, 0, 0);
+        }
+        for (int type = 1; type <= 2; type++)
+        {
+            GameObject click = StandIn.Prefab("LetterGOClick" + letter + "_" + type);
+            for (int i = 0; i < 2; i++) Piece(click, "GO" + i, i * 200).AddComponent<LetterGOClickController>();
+            StandIn.Prefab("LetterGO" + letter + "_" + type).SetActive(false);
+        }
+        GameObject one = Child(StandIn.Prefab("WriteLetter" + letter), letter);
+        Child(Child(one, "Shadow"), "Line1", false);
+        GameObject stroke = Child(Child(one, "Write"), "Write1", false);
+        Image fill = stroke.AddComponent<Image>();
+        fill.fillMethod = Image.FillMethod.Horizontal;
+        fill.rectTransform.sizeDelta = new Vector2(400, 400);
+        Child(stroke, "Finger");
+        Child<SpriteRenderer>(stroke, "WriteCollider");
+        GameObject slider = Child(stroke, "Slider");
+        slider.transform.localPosition = new Vector3(-200, 0, 0);
+        slider.AddComponent<BoxCollider2D>();
+        slider.AddComponent<LetterWriteController>();
+        for (int type = 1; type <= 2; type++)
+        {
+            GameObject path = Child(Child(one, "LetterGO" + type, false), "Path1", false);
+            Piece(path, "P1", -100);
+            Piece(path, "P2", 100);
+        }
+    }
+
+    /// <summary>Registers scene "YYScene" + n (the objects the adventure looks up) and the prefabs it
+    /// loads, with the art of the given letters.</summary>
+    void AdventureScene(int n, params string[] letters)
+    {
+        foreach (string l in letters) LetterArt(l);
+        GameObject egg = StandIn.Prefab("Egg");
+        GameObject letterGO = Child(egg, "Letter", false);
+        letterGO.AddComponent<LetterSpineController>();
+        Fill(letterGO.AddComponent<TrailManager>(), 3);
+        GameObject shell = Child(egg, "EggGO");
+        shell.AddComponent<Image>();
+        shell.AddComponent<LetterEggManager>();
+        GameObject crack = Child(shell, "Crack");
+        for (int i = 1; i <= 7; i++) Child(crack, "Crack" + i, false);
+        Child<Image>(egg, "EggHalf1", false);
+        Child<Image>(egg, "EggHalf2", false);
+        StandIn.Prefab("VoiceGO").AddComponent<AudioSource>();
+        Fill(Assets("VoiceGO").AddComponent<YYVoiceManager>());
+        Child<Image>(StandIn.Prefab("Medal"), "Image");
+        Assets("Medal").AddComponent<Image>();
+        EndPanelManager end = Prefab<EndPanelManager>("EndPanel");
+        end.light.AddComponent<GORotateManager>();
+        Child<Image>(end.gameObject, "Honor");
+
+        GameObject camera = StandIn.Prefab("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        RockerManager rocker = Prefab<RockerManager>("Rocker");
+        rocker.sceneChangeImage.AddComponent<CanvasGroup>().alpha = 0;
+        rocker.velvaviaPos2.transform.localPosition = new Vector3(300, 0, 0);
+        Child(rocker.Velvavia, "Act");
+        VelvaviaPrinceController prince = rocker.Velvavia.AddComponent<VelvaviaPrinceController>();
+        Fill(prince);
+        (prince.normal, prince.walk) = ("normal", "walk");
+        StandIn.Prefab("RockerBefore").AddComponent<AudioSource>();
+        LittleEnglishFindLetterManager game = Assets("RockerBefore").AddComponent<LittleEnglishFindLetterManager>();
+        game.sceneCount = n;
+        Fill(game);
+        game.FindLetterPannel.AddComponent<FindLetterGOManager>();
+        game.LetterCardPannel.AddComponent<AudioSource>();
+        LetterCardManager cards = game.LetterCardPannel.AddComponent<LetterCardManager>();
+        Fill(cards, 4);
+        for (int i = 0; i < 4; i++)
+        {
+            cards.cardBtns[i].name = "Card" + (i + 1);
+            Child<Image>(cards.cardBtns[i].gameObject, "Front");
+            Child(cards.cardBtns[i].gameObject, "Back");
+        }
+        game.WriteLetterPannel.AddComponent<AudioSource>();
+        game.WriteLetterPannel.AddComponent<LetterWriteManager>();
+        foreach (GameObject panel in new[] { game.FindLetterPannel, game.LetterCardPannel, game.WriteLetterPannel }) panel.SetActive(false);
+        GameObject honor = StandIn.Prefab("HonorCollection");
+        for (int i = 1; i <= 5; i++) Child<Image>(honor, "Medal" + i).transform.localPosition = new Vector3(i * 100, 400, 0);
+        StandIn.Prefab("FindEggPos");
+        CanvasScene("YYScene" + n, camera.transform, rocker, game, honor.transform, Assets("FindEggPos").transform);
+    }
+
+    static GameObject Assets(string name) => (GameObject)StandIn.Assets[name];
+
+    static LittleEnglishFindLetterManager Game => GameObject.Find("RockerBefore").GetComponent<LittleEnglishFindLetterManager>();
+
+    /// <summary>Plays one egg as the player does: crack it, record the word, find the pictures, pick
+    /// the card of the word, trace the letter.</summary>
+    void PlayEgg()
+    {
+        Run(6);
+        LetterEggManager egg = Game.eggAllGO.transform.Find("EggGO").GetComponent<LetterEggManager>();
+        for (int tap = 0; tap < 8; tap++)
+        {
+            egg.OnPointerDown(Pointer());
+            Run(0.5f);
+        }
+        Assert.True(Game.eggAllGO.transform.Find("Letter").gameObject.activeSelf);
+        Run(3);
+        Answer(Sent("get_record_permission").Last(), "{\"type\":\"cb_get_record_permission\"}");
+        Run(16);
+
+        Transform find = Game.FindLetterPannel.transform;
+        foreach (Transform go in find.Find("LetterGOClick").Cast<Transform>().ToList())
+            go.GetComponent<LetterGOClickController>().OnPointerDown(Pointer());
+        Run(6);
+
+        LetterCardManager cards = Game.LetterCardPannel.GetComponent<LetterCardManager>();
+        Assert.Equal(LittleEnglishFindLetterManager.goName, cards.wordText.text);
+        Run(4);
+        Click(cards.cardBtns.First(b => b.transform.Find("Front").GetComponent<Image>().sprite.name == "card_" + cards.wordText.text));
+        Run(6);
+
+        LetterWriteController slider = Object.FindObjectOfType(typeof(LetterWriteController)) as LetterWriteController;
+        GameObject bounds = slider.transform.parent.Find("WriteCollider").gameObject;
+        Vector3 at = slider.transform.position;
+        slider.OnPointerDown(Pointer(at.x, at.y));
+        slider.OnDrag(Pointer(at.x + 4, at.y));
+        slider.OnCollisionStay2D(StandIn.Collision(bounds));
+        slider.OnCollisionExit2D(StandIn.Collision(bounds));
+        Run(2);
+    }
+
+    /// <summary>Opens the adventure scene n of section sec as the group menu does, with saved eggs.</summary>
+    void StartAdventure(int n, int savedEggs)
+    {
+        Enter(1);
+        AppConst.sec_id = n;
+        AppConst.item_id = 1;
+        PlayerPrefs.SetInt("YY" + n + "1", savedEggs);
+        UnitySingleton<LoadSceneManager>.Instance.OpenScene("YYScene" + n, null);
+        Frames(3);
+        GameObject.Find("Rocker").GetComponent<RockerManager>().leftOrRight("Right");
+    }
+
+    [Fact]
+    public void LetterAdventureSavesEachEggAndTheBadgeThenItsEndPanelAsksForTheNextSection()
+    {
+        AdventureScene(1, "C", "D");
+        StartAdventure(1, 2);
+        PlayEgg();
+        Assert.Equal(3, PlayerPrefs.GetInt("YY11"));
+        Run(2);
+        Transform honor = GameObject.Find("HonorCollection").transform;
+        Assert.Null(honor.Find("Medal3"));
+        Assert.Equal("medal_C01", honor.Find("Medal(Clone)").GetComponent<Image>().sprite.name);
+        PlayEgg();
+        Run(3);
+        Assert.Equal((0, 1), (PlayerPrefs.GetInt("YY11"), PlayerPrefs.GetInt("YY1")));
+        Assert.Equal(2, Sent("play_record").Count);
+        EndPanelManager end = GameObject.Find("EndPanel").GetComponent<EndPanelManager>();
+        Assert.Equal("xunzhang_letter1_1", end.transform.Find("Honor").GetComponent<Image>().sprite.name);
+
+        end.Next();
+        JsonData ask = Sent("get_one_lock_status").Last();
+        Assert.Equal("2", (string)ask["data"]["sec_id"]);
+        Answer(ask, Success);
+        Run(1);
+        Assert.Equal(("YYScene2", 2), (Last, AppConst.sec_id));
+    }
+
+    [Fact]
+    public void TheLastSectionsEndPanelAsksForTheFirstAndRestartsItsOwnScene()
+    {
+        AdventureScene(6, "Z");
+        StartAdventure(6, 4);
+        PlayEgg();
+        Run(3);
+        Assert.Equal(1, PlayerPrefs.GetInt("YY6"));
+        Assert.Equal("medal_Z01", GameObject.Find("HonorCollection").transform.Find("Medal(Clone)").GetComponent<Image>().sprite.name);
+        EndPanelManager end = GameObject.Find("EndPanel").GetComponent<EndPanelManager>();
+        end.Next();
+        Assert.Equal("1", (string)Sent("get_one_lock_status").Last()["data"]["sec_id"]);
+        Frames(2);   // the phone app answers "not bought": the panel stays
+        end.Restart();
+        Run(1);
+        Assert.Equal(new[] { "YYScene6", "YYScene6" }, StandIn.LoadedScenes.TakeLast(2));
+        Assert.Equal(6, AppConst.sec_id);
+    }
 }
