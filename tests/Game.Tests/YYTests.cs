@@ -445,9 +445,6 @@ public class YYTests : TestKit
         end.light.AddComponent<GORotateManager>();
         Child<Image>(end.gameObject, "Honor");
 
-        GameObject camera = StandIn.Prefab("Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
         RockerManager rocker = Prefab<RockerManager>("Rocker");
         rocker.sceneChangeImage.AddComponent<CanvasGroup>().alpha = 0;
         rocker.velvaviaPos2.transform.localPosition = new Vector3(300, 0, 0);
@@ -475,7 +472,14 @@ public class YYTests : TestKit
         GameObject honor = StandIn.Prefab("HonorCollection");
         for (int i = 1; i <= 5; i++) Child<Image>(honor, "Medal" + i).transform.localPosition = new Vector3(i * 100, 400, 0);
         StandIn.Prefab("FindEggPos");
-        CanvasScene("YYScene" + n, camera.transform, rocker, game, honor.transform, Assets("FindEggPos").transform);
+        CanvasScene("YYScene" + n, MainCamera(), rocker, game, honor.transform, Assets("FindEggPos").transform);
+    }
+
+    static Camera MainCamera()
+    {
+        GameObject camera = StandIn.Prefab("Main Camera");
+        camera.tag = "MainCamera";
+        return camera.AddComponent<Camera>();
     }
 
     static GameObject Assets(string name) => (GameObject)StandIn.Assets[name];
@@ -509,6 +513,14 @@ public class YYTests : TestKit
         Click(cards.cardBtns.First(b => b.transform.Find("Front").GetComponent<Image>().sprite.name == "card_" + cards.wordText.text));
         Run(6);
 
+        Trace();
+        Run(2);
+    }
+
+    /// <summary>Drags the stroke's slider along the stroke (the physics engine reports it touching
+    /// the letter and then leaving it at the end).</summary>
+    static void Trace()
+    {
         LetterWriteController slider = Object.FindObjectOfType(typeof(LetterWriteController)) as LetterWriteController;
         GameObject bounds = slider.transform.parent.Find("WriteCollider").gameObject;
         Vector3 at = slider.transform.position;
@@ -516,7 +528,6 @@ public class YYTests : TestKit
         slider.OnDrag(Pointer(at.x + 4, at.y));
         slider.OnCollisionStay2D(StandIn.Collision(bounds));
         slider.OnCollisionExit2D(StandIn.Collision(bounds));
-        Run(2);
     }
 
     /// <summary>Opens the adventure scene n of section sec as the group menu does, with saved eggs.</summary>
@@ -574,5 +585,180 @@ public class YYTests : TestKit
         Run(1);
         Assert.Equal(new[] { "YYScene6", "YYScene6" }, StandIn.LoadedScenes.TakeLast(2));
         Assert.Equal(6, AppConst.sec_id);
+    }
+
+    // ---------------------------------------------------------------- practice
+
+    PricticeMenuManager PracticeMenu()
+    {
+        CanvasScene("YYPricticeMenuScene", Prefab<PricticeMenuManager>("PricticeMenuManager"));
+        PricticeHonorManager honor = Prefab<PricticeHonorManager>("PricticePanel");
+        honor.light.AddComponent<GORotateManager>();
+        Click(GroupMenu().practiceBtn);
+        Run(1);
+        return GameObject.Find("PricticeMenuManager").GetComponent<PricticeMenuManager>();
+    }
+
+    [Fact]
+    public void LetterWritingTracesTheChosenLetterToItsHonorPanel()
+    {
+        CanvasScene("YYWriteMenuScene", Prefab<WriteMenuManager>("WriteMenuManager"));
+        LetterArt("C");
+        GameObject pannel = StandIn.Prefab("WriteLetterPannel");
+        pannel.AddComponent<AudioSource>();
+        pannel.AddComponent<LetterWriteManager>();
+        CanvasScene("YYWriteScene", MainCamera(), pannel.transform);
+        PracticeMenu().EnterScene(1);
+        Run(1);
+        GameObject.Find("WriteMenuManager").GetComponent<WriteMenuManager>().enterScene(3);
+        JsonData ask = Sent("get_one_lock_status").Last();
+        Assert.Equal("1", (string)ask["data"]["prac_id"]);
+        Answer(ask, Success);
+        Run(1);
+        Assert.Equal("YYWriteScene", Last);
+        Assert.Contains(DownloadManager.serverUrl + "YY/c", ResourceServer.Requests);
+        Trace();
+        Run(1);
+        Assert.NotNull(Panel("PricticePanel"));
+        Assert.Equal("1_3", (string)Sent("ta_statistics").Last(m => (string)m["data"]["ta_key"] == "bplay_write")["data"]["ta_value"]["item_id"]);
+    }
+
+    [Fact]
+    public void CardListeningScoresRightAndWrongPicksToItsHonorPanel()
+    {
+        for (int i = 1; i <= 6; i++) Child(StandIn.Prefab("CardBtn" + i), "Lock").transform.parent.gameObject.AddComponent<Animator>();
+        GameObject cardMenu = Prefab<CardMenuManager>("CardMenuManager").gameObject;
+        CanvasScene("YYCardMenuScene", new[] { cardMenu.transform }.Concat(Enumerable.Range(1, 6).Select(i => Assets("CardBtn" + i).transform)).ToArray());
+        StandIn.Prefab("CardPracticeManager").AddComponent<AudioSource>();
+        CardPracticeManager practice = Assets("CardPracticeManager").AddComponent<CardPracticeManager>();
+        Fill(practice, 4);
+        for (int i = 0; i < 4; i++)
+        {
+            practice.cardBtns[i].name = "Card" + (i + 1);
+            Child<Image>(practice.cardBtns[i].gameObject, "Front");
+            Child(practice.cardBtns[i].gameObject, "Back");
+        }
+        CanvasScene("YYCardScene", practice);
+        PracticeMenu().EnterScene(2);
+        Run(1);
+        GameObject.Find("CardMenuManager").GetComponent<CardMenuManager>().cardClickFunc(2);
+        Answer(Sent("get_one_lock_status").Last(), Success);
+        Run(1);
+        Assert.Equal("YYCardScene", Last);
+        practice = GameObject.Find("CardPracticeManager").GetComponent<CardPracticeManager>();
+        for (int round = 0; round < 8; round++)
+        {
+            Run(4);
+            Func<Button, bool> right = b => b.transform.Find("Front").GetComponent<Image>().sprite.name == "card_" + practice.wordText.text;
+            Click(practice.cardBtns.First(b => right(b) == (round > 1)));
+            Run(3);
+        }
+        Assert.Equal(("06", "02"), (practice.trueScore.text, practice.falseScore.text));
+        Assert.NotNull(Panel("PricticePanel"));
+    }
+
+    // ---------------------------------------------------------------- the older menus
+
+    /// <summary>Opens the older main menu as the Back buttons do, with its two subjects' scenes:
+    /// YYMenuScene (phonics, with its badge shelf and a pay pop-up) and SightWordsMenu.</summary>
+    YYMainMenuManager OlderMenus()
+    {
+        CanvasScene("YYMainMenuScene", Prefab<YYMainMenuManager>("YYMainMenuManager", 2));
+        HonorPanelController honor = Prefab<HonorPanelController>("HonorPanel");
+        foreach (string shelf in new[] { "Game", "Listen" })
+        {
+            GameObject s = Child(honor.gameObject, shelf);
+            for (int i = 1; i <= 6; i++) Child<Image>(s, "Honor" + i);
+        }
+        GameObject pay = StandIn.Prefab("PayPopup");
+        Child<Yingyu_PayManager>(pay, "BG");
+        Yingyu_LeftMoveUnlockManager bar = Child<Yingyu_LeftMoveUnlockManager>(pay, "Bar");
+        bar.lockType = "Pay";
+        bar.GetComponent<RectTransform>().sizeDelta = new Vector2(800, 100);
+        Yingyu_MenuManager phonics = Prefab<Yingyu_MenuManager>("BGGO");
+        phonics.Icon.AddComponent<Button>();
+        CanvasScene("YYMenuScene", phonics, honor, pay.transform);
+
+        SightWordMenuManager sw = Prefab<SightWordMenuManager>("SightWordMenuManager", 8);
+        for (int i = 0; i < 8; i++) Child(Child(sw.contentGO, "Item" + i), "Lock");
+        SW_HonorPanelController swHonor = Prefab<SW_HonorPanelController>("SW_HonorPanel");
+        swHonor.bggo.AddComponent<Button>();
+        GameObject badges = Child(swHonor.gameObject, "Badge");
+        foreach (string topic in new[] { "Number", "Animal", "Color", "Profession", "Body", "Fruit", "Family", "Cloth" })
+            Child<Image>(badges, "Badge" + topic);
+        CanvasScene("SightWordsMenu", sw, swHonor, StandIn.Prefab("BtnClickAudio").AddComponent<AudioSource>());
+
+        Enter(1);
+        UnitySingleton<LoadSceneManager>.Instance.OpenScene("YYMainMenuScene", null);
+        Run(0.5f);
+        return GameObject.Find("YYMainMenuManager").GetComponent<YYMainMenuManager>();
+    }
+
+    [Fact]
+    public void ParentalGateOpensTheUserCentreOnlyForTheRightProduct()
+    {
+        Yingyu_LockManager gate = Prefab<Yingyu_LockManager>("LockPanel");
+        Child(gate.gameObject, "BG");
+        Click(OlderMenus().menuBtns[0]);
+        Run(1);
+        GameObject.Find("BGGO").GetComponent<Yingyu_MenuManager>().userCenterFunc();
+        Run(0.5f);
+        gate = Panel("LockPanel").GetComponent<Yingyu_LockManager>();
+        int product = int.Parse(gate.text1.text) * int.Parse(gate.text2.text);
+        gate.setAnswer((product + 1) / 10 % 10);
+        gate.setAnswer((product + 1) % 10);
+        Run(0.5f);
+        Assert.Empty(Sent("open_native_window"));
+        Assert.Equal("?", gate.answerText.text);
+        product = int.Parse(gate.text1.text) * int.Parse(gate.text2.text);
+        gate.setAnswer(product / 10);
+        gate.setAnswer(product % 10);
+        Run(0.5f);
+        Assert.Equal("openUserCenter", (string)Sent("open_native_window").Single()["data"]["window_name"]);
+        Assert.Null(Panel("LockPanel"));
+    }
+
+    [Fact]
+    public void PayPopUpSendsPayAndRereadsTheLocksWhenPaid()
+    {
+        Click(OlderMenus().menuBtns[0]);
+        Run(1);
+        AppConst.sec_id = 4;
+        int locks = Sent("get_all_lock_status").Count;
+        Yingyu_LeftMoveUnlockManager bar = GameObject.Find("Bar").GetComponent<Yingyu_LeftMoveUnlockManager>();
+        bar.OnPointerDown(Pointer(5, 0));
+        bar.OnPointerUp(Pointer(0, 0));
+        JsonData pay = Sent("pay").Single();
+        Assert.Equal("com.selrizo.phonics.small2", (string)pay["data"]["pid"]);
+        Answer(pay, "{\"type\":\"payCallBack\"}");
+        Frames(2);
+        Assert.Equal(locks + 1, Sent("get_all_lock_status").Count);
+        Assert.Null(GameObject.Find("PayPopup"));
+    }
+
+    [Fact]
+    public void HonorShelvesShowTheEarnedBadgesInColour()
+    {
+        PlayerPrefs.SetInt("YY2", 1);
+        (AppConst.sec_id, AppConst.item_id) = (2, 5);
+        SW_ProgressDataManager.SetProgressData();
+        YYMainMenuManager main = OlderMenus();
+        Click(main.menuBtns[0]);
+        Run(1);
+        Transform honor = GameObject.Find("HonorPanel").transform;
+        Answer(Sent("bookHonor").Last(), "{\"type\":\"callBackBookHonor\",\"data\":1}");
+        Run(0.5f);
+        Func<Transform, string, string> sprite = (t, path) => t.Find(path).GetComponent<Image>().sprite?.name;
+        Assert.Equal(new[] { null, "xunzhang_letter2_1", null }, new[] { 1, 2, 3 }.Select(i => sprite(honor, "Game/Honor" + i)));
+        Assert.Equal(new[] { "xunzhang_moerduo1", null }, new[] { 1, 2 }.Select(i => sprite(honor, "Listen/Honor" + i)));
+
+        GameObject.Find("BGGO").GetComponent<Yingyu_MenuManager>().Back();
+        Run(1);
+        Click(GameObject.Find("YYMainMenuManager").GetComponent<YYMainMenuManager>().menuBtns[1]);
+        Run(1);
+        Transform swHonor = GameObject.Find("SW_HonorPanel").transform;
+        Click(swHonor.GetComponent<SW_HonorPanelController>().bggo);
+        Run(1);
+        Assert.Equal(new[] { "badge_Number_gray", "badge_Animal_gray", "badge_Color" }, new[] { "Number", "Animal", "Color" }.Select(t => sprite(swHonor, "Badge/Badge" + t)));
     }
 }
