@@ -130,7 +130,7 @@ public class YYTests : TestKit
             b.AddComponent<Image>();
             b.AddComponent<Button>();
             Child(b, "Lock");
-            Child(b, "Flag");
+            Child(b, "Flag", false);
         }
         CanvasScene("SubmenuScene", sub);
         YYGroupMenuManager menu = GroupMenu();
@@ -161,6 +161,32 @@ public class YYTests : TestKit
         Assert.Equal(1, SW_ProgressDataManager.GetProgressData(9, 6));
         Assert.Equal("badge_Color", Panel("GetBadgePanel").transform.Find("Cheer").GetComponent<Image>().sprite.name);
         Assert.True(badgeBtn.transform.Find("Flag").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void InTrialTheTopicMenuShowsNoFlagsAndGivesNoBadge()
+    {
+        AppConst.sec_id = 9;
+        for (AppConst.item_id = 1; AppConst.item_id <= 5; AppConst.item_id++) SW_ProgressDataManager.SetProgressData();
+        SubmenuManager sub = Submenu(9, Trial);
+        Assert.All(sub.levelBtns, b => Assert.False(b.transform.Find("Flag").gameObject.activeSelf));
+        Click(sub.levelBtns[5]);
+        Run(0.5f);
+        Assert.Equal(0, SW_ProgressDataManager.GetProgressData(9, 6));
+        Assert.Null(Panel("GetBadgePanel"));
+    }
+
+    [Fact]
+    public void AFinishedSongCountsAndItsNextOpensTheReadingStep()
+    {
+        SubmenuManager sub = Submenu(12);
+        Click(sub.levelBtns[0]);
+        JsonData video = Sent("open_native_window").Last();
+        Assert.Equal(("video", "Fruit"), ((string)video["data"]["window_name"], YY_Util.levelName));
+        Answer(video, "{\"type\":\"cb_next_level\"}");
+        Run(1);
+        Assert.Equal(1, SW_ProgressDataManager.GetProgressData(12, 1));
+        Assert.Equal(("SWReadCardScene", 2), (Last, AppConst.item_id));
     }
 
     [Fact]
