@@ -1,0 +1,142 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using LitJson;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>Pinyin (issue 9): the menus, the lesson, the four games and the practice path, played as the
+/// phone app and the child do.</summary>
+public class PYTests : TestKit
+{
+    // ---- the scenes' objects, as the scripts look them up ----
+
+    /// <summary>Registers a pinyin scene: a tagged Canvas, the main camera, the "AudioClip" source, a
+    /// five-star "GameProgressBar" and copies of the given dormant objects under the Canvas.</summary>
+    static void PyScene(string name, params Component[] objects)
+    {
+        StandIn.Scenes[name] = () =>
+        {
+            var canvas = new GameObject("Canvas");
+            canvas.tag = "Canvas";
+            canvas.AddComponent<Canvas>();
+            canvas.AddComponent<CanvasScaler>();
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            new GameObject("AudioClip").AddComponent<AudioSource>();
+            var bar = new GameObject("GameProgressBar").AddComponent<GameProgressBar>();
+            for (int i = 0; i < 5; i++) Child(bar.gameObject, "Star" + i);
+            foreach (Component c in objects) Object.Instantiate(c.gameObject, canvas.transform).name = c.gameObject.name;
+        };
+    }
+
+    static T Live<T>() where T : Component => (T)Object.FindObjectOfType(typeof(T));
+
+    static string LastScene => StandIn.LoadedScenes.LastOrDefault();
+
+    static int Stars => GameObject.Find("GameProgressBar").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf);
+
+    /// <summary>Runs frames until done holds (at most that many seconds) and asserts it.</summary>
+    void Until(Func<bool> done, float seconds = 40)
+    {
+        for (int i = 0; i < seconds * 60 && !done(); i++) Frames();
+        Assert.True(done());
+    }
+
+    static void Open(string scene) => UnitySingleton<LoadSceneManager>.Instance.OpenScene(scene, null);
+
+    static object Field(object target, string name)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f != null) return f.GetValue(target);
+        }
+        return null;
+    }
+
+    static string Json(string type, string status) => "{\"type\":\"" + type + "\",\"data\":{\"status\":\"" + status + "\"}}";
+
+    /// <summary>The results panel every level ends in (PYPrefabs/BalancePanel), with the Home sound source.</summary>
+    BalanceManager BalancePanel()
+    {
+        var balance = Prefab<BalanceManager>("BalancePanel");
+        Child(balance.gameObject, "Home").AddComponent<AudioSource>();
+        return balance;
+    }
+
+    Pinyin_LevelMenuManager LevelMenu(int levels)
+    {
+        var menu = Prefab<Pinyin_LevelMenuManager>("LevelMenu", levels);
+        foreach (Button b in menu.levelBtns)
+        {
+            Child(b.gameObject, "CheckBtn").AddComponent<Button>();
+            Child(b.gameObject, "Lock");
+        }
+        PyScene("PYLevelMenu", menu);
+        return menu;
+    }
+
+    // ---- jobs ----
+
+    [Fact]
+    public void AMenuSectionOpensItsLevelMenuOnlyWhenThePhoneAppSaysBoughtOrTrial()
+    {
+        var menu = Prefab<PinyinMenu>("PinyinMenu", 3);
+        foreach (Button b in menu.btnList) Child(b.gameObject, "Lock");
+        PyScene("PYMenu", menu);
+        LevelMenu(8);
+        Enter(5);
+        Click(Live<PinyinMenu>().btnList[1]);
+        Run(2);
+        // The phone app stand-in answered "not bought": the section stays shut.
+        JsonData ask = Sent("get_one_lock_status").Single();
+        Assert.Equal("2", (string)ask["data"]["sec_id"]);
+        Assert.Equal("PYMenu", LastScene);
+
+        Answer(ask, Json("cb_get_one_lock_status", "trial"));
+        Until(() => LastScene == "PYLevelMenu");
+        Assert.Equal("1", AppConst.trial);
+        Assert.Equal(2, AppConst.sec_id);
+    }
+
+    [Fact]
+    public void TheLevelMenuOpensOnlyReachedLevelsAndABalancePanelOpensTheNext()
+    {
+        LevelMenu(8);
+        BalancePanel();
+        PyScene("PYRSXL");
+        Enter(5);
+        AppConst.sec_id = 1;
+        Open("PYLevelMenu");
+        Until(() => Live<Pinyin_LevelMenuManager>() != null);
+        var menu = Live<Pinyin_LevelMenuManager>();
+        // Level 2 is above the saved progress (none): locked, its cover only says "not yet".
+        Assert.False(menu.levelBtns[1].interactable);
+        Click(menu.levelBtns[1].transform.Find("CheckBtn").gameObject);
+        Run(1);
+        Assert.Equal("PYLevelMenu", LastScene);
+
+        Click(menu.levelBtns[0]);
+        Until(() => LastScene == "PYRSXL");
+        Assert.Equal("a", Pinyin_Const.levelName);
+
+        UnitySingleton<PanelManager>.Instance.OpenPanel("PYPrefabs", "BalancePanel");
+        Until(() => Panel("BalancePanel") != null);
+        Frames(2);
+        Assert.Equal(1, PlayerPrefs.GetInt("Level1"));
+        Panel("BalancePanel").GetComponent<BalanceManager>().Next();
+        Until(() => StandIn.LoadedScenes.Count(s => s == "PYRSXL") == 2);
+        Assert.Equal("o", Pinyin_Const.levelName);
+        Assert.Equal(2, AppConst.item_id);
+
+        Open("PYLevelMenu");
+        Until(() => LastScene == "PYLevelMenu" && Live<Pinyin_LevelMenuManager>() != null);
+        Frames(2);
+        menu = Live<Pinyin_LevelMenuManager>();
+        Assert.True(menu.levelBtns[1].interactable);
+        Assert.False(menu.levelBtns[2].interactable);
+    }
+}
