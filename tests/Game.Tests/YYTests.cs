@@ -144,11 +144,7 @@ public class YYTests : TestKit
     public void TopicMenuShowsTheFlagsAndGivesTheBadgeAfterFive()
     {
         AppConst.sec_id = 9;
-        foreach (int item in new[] { 1, 2, 3, 5, 4 })
-        {
-            AppConst.item_id = item;
-            SW_ProgressDataManager.SetProgressData();
-        }
+        for (AppConst.item_id = 1; AppConst.item_id <= 5; AppConst.item_id++) SW_ProgressDataManager.SetProgressData();
         GetBadgeManager badge = Prefab<GetBadgeManager>("GetBadgePanel");
         Child<Image>(badge.gameObject, "Cheer");
         SubmenuManager sub = Submenu(9);
@@ -193,14 +189,14 @@ public class YYTests : TestKit
     public void ReadCardsShowsEveryWordThenTheBalanceSavesAndGoesOn()
     {
         SWReadCardManager read = StandIn.Prefab("SWReadCardManager").AddComponent<SightWordsCardInfo>().gameObject.AddComponent<SWReadCardManager>();
-        GameObject bar = Bar(read, "progressBar");
+        Bar(read, "progressBar");
         Fill(read);
         read.card.AddComponent<Image>();
         CanvasScene("SWReadCardScene", read);
         Click(Submenu(9).levelBtns[1]);
         Run(1);
         Assert.Equal("SWReadCardScene", Last);
-        bar = GameObject.Find("progressBar");
+        GameObject bar = GameObject.Find("SWReadCardManager").GetComponent<SWReadCardManager>().progressBar;
         Run(30);
         Assert.InRange(Lit(bar), 1, 4);
         Assert.Null(Balance());
@@ -212,8 +208,8 @@ public class YYTests : TestKit
         Assert.Equal(("BridgeScene", 3), (Last, AppConst.item_id));
     }
 
-    /// <summary>The player drags the picture onto the spot (the scene's drag script lets the spot's
-    /// collider report the touch).</summary>
+    /// <summary>The player drags the picture onto the spot: the scene's drag script (not in src/)
+    /// opens the collision check and the physics engine reports the touch.</summary>
     static void Drop(GameObject picture, GameObject spot)
     {
         picture.transform.position = spot.transform.position;
