@@ -24,10 +24,12 @@ public class PYTests : TestKit
             canvas.tag = "Canvas";
             canvas.AddComponent<Canvas>();
             canvas.AddComponent<CanvasScaler>();
+            // A camera canvas: 100 of its units make one world unit.
+            canvas.transform.localScale = Vector3.one * 0.01f;
             new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
             new GameObject("AudioClip").AddComponent<AudioSource>();
             var bar = new GameObject("GameProgressBar").AddComponent<GameProgressBar>();
-            for (int i = 0; i < 5; i++) Child(bar.gameObject, "Star" + i);
+            for (int i = 0; i < 5; i++) Child(bar.gameObject, "Star" + i).SetActive(false);
             foreach (Component c in objects) Object.Instantiate(c.gameObject, canvas.transform).name = c.gameObject.name;
         };
     }
@@ -55,6 +57,28 @@ public class PYTests : TestKit
             if (f != null) return f.GetValue(target);
         }
         return null;
+    }
+
+    /// <summary>Enters pinyin and starts level index of section sec from its level menu, as the child does.</summary>
+    void Level(int sec, int index)
+    {
+        LevelMenu(WordListInfo.GetLevelList(sec).Count);
+        BalancePanel();
+        Enter(5);
+        AppConst.sec_id = sec;
+        PlayerPrefs.SetInt("Level" + sec, index);
+        Open("PYLevelMenu");
+        Until(() => Live<Pinyin_LevelMenuManager>() != null);
+        Click(Live<Pinyin_LevelMenuManager>().levelBtns[index]);
+        Until(() => LastScene != "PYLevelMenu");
+    }
+
+    /// <summary>The level ended in the results panel, which raised the section's progress past it.</summary>
+    void EndsInBalancePanel(int sec, int index)
+    {
+        Until(() => Panel("BalancePanel") != null);
+        Frames(2);
+        Assert.Equal(index + 1, PlayerPrefs.GetInt("Level" + sec));
     }
 
     static string Json(string type, string status) => "{\"type\":\"" + type + "\",\"data\":{\"status\":\"" + status + "\"}}";
@@ -138,5 +162,49 @@ public class PYTests : TestKit
         menu = Live<Pinyin_LevelMenuManager>();
         Assert.True(menu.levelBtns[1].interactable);
         Assert.False(menu.levelBtns[2].interactable);
+    }
+
+    [Fact]
+    public void DollSteeredByTheRockerCatchesTheNamedDollFiveTimes()
+    {
+        var doll = Prefab<DollPanel>("DollPanel", 4);
+        doll.Grip3.transform.SetParent(doll.Grip.transform);
+        doll.catchPosGO.transform.SetParent(doll.Grip3.transform);
+        Child(doll.Grip3, "CatchAnimation").AddComponent<Spine.Unity.SkeletonGraphic>();
+        doll.guideBtn.AddComponent<Spine.Unity.SkeletonGraphic>();
+        doll.rocker.AddComponent<Image>();
+        doll.rocker.AddComponent<Rocker>();
+        doll.rocker.SetActive(false);
+        doll.dollLight.AddComponent<Button>();
+        for (int i = 0; i < 4; i++)
+        {
+            doll.selectDoll[i].AddComponent<Image>();
+            doll.selectDoll[i].AddComponent<Rigidbody2D>();
+            doll.selectDoll[i].transform.localPosition = new Vector3(-450 + 300 * i, -300, 0);
+        }
+        Child(doll.gameObject, "Home").AddComponent<AudioSource>();
+        Child(doll.gameObject, "DollEndPos");
+        PyScene("PYDoll", doll);
+        Level(1, 6);
+        Assert.Equal("PYDoll", LastScene);
+        DollPanel live = Live<DollPanel>();
+        Until(() => live.rocker.activeSelf);
+        Frames(2);
+        Rocker rocker = live.rocker.GetComponent<Rocker>();
+        for (int round = 0; round < 5; round++)
+        {
+            // The named doll is the one whose name has no picture variant digit.
+            Until(() => live.selectDoll.Count(d => !char.IsDigit(d.name.Last()) && d.transform.localScale == Vector3.one) == 1);
+            float target = live.selectDoll.Single(d => !char.IsDigit(d.name.Last())).transform.position.x;
+            float x = live.catchPosGO.transform.position.x;
+            rocker.OnPointerDown(new PointerEventData { position = new Vector2(100, 0) });
+            rocker.OnDrag(new PointerEventData { position = new Vector2(target < x ? 90 : 110, 0) });
+            Until(() => Mathf.Abs(live.catchPosGO.transform.position.x - target) < 1f, 10);
+            rocker.OnPointerUp(new PointerEventData());
+            Click(live.confirmBtn);
+            Until(() => Stars == round + 1, 10);
+            Run(1.5f);
+        }
+        EndsInBalancePanel(1, 6);
     }
 }
