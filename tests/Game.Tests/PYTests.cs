@@ -81,6 +81,14 @@ public class PYTests : TestKit
         Assert.Equal(index + 1, PlayerPrefs.GetInt("Level" + sec));
     }
 
+    /// <summary>What the physics engine would report: a collision of other with receiver.</summary>
+    static void Touch(GameObject receiver, string message, GameObject other)
+    {
+        var collision = new Collision2D();
+        typeof(Collision2D).GetField("other", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(collision, other);
+        receiver.SendMessage(message, collision);
+    }
+
     static string Json(string type, string status) => "{\"type\":\"" + type + "\",\"data\":{\"status\":\"" + status + "\"}}";
 
     /// <summary>The results panel every level ends in (PYPrefabs/BalancePanel), with the Home sound source.</summary>
@@ -206,5 +214,96 @@ public class PYTests : TestKit
             Run(1.5f);
         }
         EndsInBalancePanel(1, 6);
+    }
+
+    [Fact]
+    public void PuzzleFitsFourPiecesIntoEachOfFivePictures()
+    {
+        var puzzle = Prefab<PuzzleManager>("PuzzleManager", 4);
+        puzzle.puzzleBG.AddComponent<Image>();
+        puzzle.puzzleGO.AddComponent<Image>();
+        puzzle.puzzleGO.AddComponent<PuzzleDrag>();
+        for (int i = 0; i < 4; i++)
+        {
+            puzzle.posGOs[i].name = "Pos" + (i + 1);
+            puzzle.posGOs[i].AddComponent<PuzzleCheck>();
+        }
+        PyScene("PYPuzzle", puzzle);
+        Level(1, 7);
+        Assert.Equal("PYPuzzle", LastScene);
+        var live = Live<PuzzleManager>();
+        for (int round = 0; round < 5; round++)
+        {
+            Until(() => live.selectPanel.GetComponentsInChildren<PuzzleDrag>().Length == 4);
+            foreach (PuzzleDrag piece in live.selectPanel.GetComponentsInChildren<PuzzleDrag>())
+            {
+                GameObject slot = live.posGOs.Single(p => p.name.Last() == piece.name.Last());
+                piece.OnBeginDrag(new PointerEventData { position = piece.transform.position });
+                piece.OnDrag(new PointerEventData { position = slot.transform.position });
+                Touch(slot, "OnCollisionEnter2D", piece.gameObject);
+                piece.OnEndDrag(new PointerEventData { position = slot.transform.position });
+            }
+            Until(() => Stars == round + 1, 5);
+        }
+        EndsInBalancePanel(1, 7);
+    }
+
+    [Fact]
+    public void LineJoinsEachPictureToItsPinyinForFiveRounds()
+    {
+        var line = Prefab<LinePanel>("LinePanel", 2);
+        line.target.AddComponent<LineRenderer>();
+        foreach (Button b in line.imageList) Child(b.gameObject, "Image").AddComponent<Image>();
+        foreach (Button b in line.wordList) Child(b.gameObject, "Word").AddComponent<Image>();
+        foreach (Button b in line.imageList.Concat(line.wordList)) b.transform.localScale = Vector3.zero;
+        PyScene("PYLine", line);
+        Level(2, 8);
+        Assert.Equal("PYLine", LastScene);
+        var live = Live<LinePanel>();
+        for (int round = 0; round < 5; round++)
+        {
+            Until(() => live.imageList.Concat(live.wordList).All(b => b.transform.localScale == Vector3.one));
+            foreach (Button picture in live.imageList.ToList())
+            {
+                Click(picture);
+                Click(live.wordList.Single(w => w.name == picture.name));
+                Run(1.2f);
+            }
+            Assert.Equal(round + 1, Stars);
+            foreach (Button b in live.imageList.Concat(live.wordList)) b.transform.localScale = Vector3.zero;
+        }
+        EndsInBalancePanel(2, 8);
+    }
+
+    [Fact]
+    public void CandyCatchesTheCandyOfTheBasketsPinyinForFiveLevels()
+    {
+        var candy = Prefab<Pinyin_CandyManager>("CandyManager");
+        candy.itemTotalCount = 2;
+        Child(candy.basket.gameObject, "Text").AddComponent<Text>();
+        Child(Child(candy.basket.gameObject, "BasketFront"), "Image").AddComponent<Image>();
+        candy.basket.gameObject.AddComponent<BoxCollider2D>();
+        var item = Prefab<Pinyin_CandyGOController>("Candy", 5);
+        item.gameObject.AddComponent<Image>();
+        item.gameObject.AddComponent<BoxCollider2D>();
+        Child(item.gameObject, "Text").AddComponent<Text>();
+        Child(item.gameObject, "Image").AddComponent<Image>();
+        var pool = Prefab<ItemsPool>("ItemsPool");
+        pool.itemObjs = new[] { item.gameObject };
+        PyScene("PYCandy", candy, pool);
+        Level(2, 9);
+        Assert.Equal("PYCandy", LastScene);
+        var live = Live<Pinyin_CandyManager>();
+        for (int level = 0; level < 5; level++)
+        {
+            string pinyin = live.basket.Find("Text").GetComponent<Text>().text;
+            GameObject falling = null;
+            Until(() => (falling = live.itemsParent.Cast<Transform>().Select(t => t.gameObject)
+                .FirstOrDefault(g => g.activeSelf && g.name == pinyin)) != null, 15);
+            falling.SendMessage("OnTriggerEnter2D", live.basket.GetComponent<Collider2D>());
+            Until(() => Stars == level + 1, 5);
+            Run(1.5f);
+        }
+        EndsInBalancePanel(2, 9);
     }
 }
