@@ -1,0 +1,309 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using LitJson;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>Pinyin (issue 9): the menus, the lesson, the four games and the practice path, played as the
+/// phone app and the child do.</summary>
+public class PYTests : TestKit
+{
+    // ---- the scenes' objects, as the scripts look them up ----
+
+    /// <summary>Registers a pinyin scene: a tagged Canvas, the main camera, the "AudioClip" source, a
+    /// five-star "GameProgressBar" and copies of the given dormant objects under the Canvas.</summary>
+    static void PyScene(string name, params Component[] objects)
+    {
+        StandIn.Scenes[name] = () =>
+        {
+            var canvas = new GameObject("Canvas");
+            canvas.tag = "Canvas";
+            canvas.AddComponent<Canvas>();
+            canvas.AddComponent<CanvasScaler>();
+            // A camera canvas: 100 of its units make one world unit.
+            canvas.transform.localScale = Vector3.one * 0.01f;
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            new GameObject("AudioClip").AddComponent<AudioSource>();
+            var bar = new GameObject("GameProgressBar").AddComponent<GameProgressBar>();
+            for (int i = 0; i < 5; i++) Child(bar.gameObject, "Star" + i).SetActive(false);
+            foreach (Component c in objects) Object.Instantiate(c.gameObject, canvas.transform).name = c.gameObject.name;
+        };
+    }
+
+    static T Live<T>() where T : Component => (T)Object.FindObjectOfType(typeof(T));
+
+    static string LastScene => StandIn.LoadedScenes.LastOrDefault();
+
+    static int Stars => GameObject.Find("GameProgressBar").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf);
+
+    /// <summary>Runs frames until done holds (at most that many seconds) and asserts it.</summary>
+    void Until(Func<bool> done, float seconds = 40)
+    {
+        for (int i = 0; i < seconds * 60 && !done(); i++) Frames();
+        Assert.True(done());
+    }
+
+    static void Open(string scene) => UnitySingleton<LoadSceneManager>.Instance.OpenScene(scene, null);
+
+    static object Field(object target, string name)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f != null) return f.GetValue(target);
+        }
+        return null;
+    }
+
+    /// <summary>Enters pinyin and starts level index of section sec from its level menu, as the child does.</summary>
+    void Level(int sec, int index)
+    {
+        LevelMenu(WordListInfo.GetLevelList(sec).Count);
+        BalancePanel();
+        Enter(5);
+        AppConst.sec_id = sec;
+        PlayerPrefs.SetInt("Level" + sec, index);
+        Open("PYLevelMenu");
+        Until(() => Live<Pinyin_LevelMenuManager>() != null);
+        Click(Live<Pinyin_LevelMenuManager>().levelBtns[index]);
+        Until(() => LastScene != "PYLevelMenu");
+    }
+
+    /// <summary>The level ended in the results panel, which raised the section's progress past it.</summary>
+    void EndsInBalancePanel(int sec, int index)
+    {
+        Until(() => Panel("BalancePanel") != null);
+        Frames(2);
+        Assert.Equal(index + 1, PlayerPrefs.GetInt("Level" + sec));
+    }
+
+    /// <summary>What the physics engine would report: a collision of other with receiver.</summary>
+    static void Touch(GameObject receiver, string message, GameObject other)
+    {
+        var collision = new Collision2D();
+        typeof(Collision2D).GetField("other", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(collision, other);
+        receiver.SendMessage(message, collision);
+    }
+
+    static string Json(string type, string status) => "{\"type\":\"" + type + "\",\"data\":{\"status\":\"" + status + "\"}}";
+
+    /// <summary>The results panel every level ends in (PYPrefabs/BalancePanel), with the Home sound source.</summary>
+    BalanceManager BalancePanel()
+    {
+        var balance = Prefab<BalanceManager>("BalancePanel");
+        Child(balance.gameObject, "Home").AddComponent<AudioSource>();
+        return balance;
+    }
+
+    Pinyin_LevelMenuManager LevelMenu(int levels)
+    {
+        var menu = Prefab<Pinyin_LevelMenuManager>("LevelMenu", levels);
+        foreach (Button b in menu.levelBtns)
+        {
+            Child(b.gameObject, "CheckBtn").AddComponent<Button>();
+            Child(b.gameObject, "Lock");
+        }
+        PyScene("PYLevelMenu", menu);
+        return menu;
+    }
+
+    // ---- jobs ----
+
+    [Fact]
+    public void AMenuSectionOpensItsLevelMenuOnlyWhenThePhoneAppSaysBoughtOrTrial()
+    {
+        var menu = Prefab<PinyinMenu>("PinyinMenu", 3);
+        foreach (Button b in menu.btnList) Child(b.gameObject, "Lock");
+        PyScene("PYMenu", menu);
+        LevelMenu(8);
+        Enter(5);
+        Click(Live<PinyinMenu>().btnList[1]);
+        Run(2);
+        // The phone app stand-in answered "not bought": the section stays shut.
+        JsonData ask = Sent("get_one_lock_status").Single();
+        Assert.Equal("2", (string)ask["data"]["sec_id"]);
+        Assert.Equal("PYMenu", LastScene);
+
+        Answer(ask, Json("cb_get_one_lock_status", "trial"));
+        Until(() => LastScene == "PYLevelMenu");
+        Assert.Equal("1", AppConst.trial);
+        Assert.Equal(2, AppConst.sec_id);
+    }
+
+    [Fact]
+    public void TheLevelMenuOpensOnlyReachedLevelsAndABalancePanelOpensTheNext()
+    {
+        LevelMenu(8);
+        BalancePanel();
+        PyScene("PYRSXL");
+        Enter(5);
+        AppConst.sec_id = 1;
+        Open("PYLevelMenu");
+        Until(() => Live<Pinyin_LevelMenuManager>() != null);
+        var menu = Live<Pinyin_LevelMenuManager>();
+        // Level 2 is above the saved progress (none): locked, its cover only says "not yet".
+        Assert.False(menu.levelBtns[1].interactable);
+        Click(menu.levelBtns[1].transform.Find("CheckBtn").gameObject);
+        Run(1);
+        Assert.Equal("PYLevelMenu", LastScene);
+
+        Click(menu.levelBtns[0]);
+        Until(() => LastScene == "PYRSXL");
+        Assert.Equal("a", Pinyin_Const.levelName);
+
+        UnitySingleton<PanelManager>.Instance.OpenPanel("PYPrefabs", "BalancePanel");
+        Until(() => Panel("BalancePanel") != null);
+        Frames(2);
+        Assert.Equal(1, PlayerPrefs.GetInt("Level1"));
+        Panel("BalancePanel").GetComponent<BalanceManager>().Next();
+        Until(() => StandIn.LoadedScenes.Count(s => s == "PYRSXL") == 2);
+        Assert.Equal("o", Pinyin_Const.levelName);
+        Assert.Equal(2, AppConst.item_id);
+
+        Open("PYLevelMenu");
+        Until(() => LastScene == "PYLevelMenu" && Live<Pinyin_LevelMenuManager>() != null);
+        Frames(2);
+        menu = Live<Pinyin_LevelMenuManager>();
+        Assert.True(menu.levelBtns[1].interactable);
+        Assert.False(menu.levelBtns[2].interactable);
+    }
+
+    [Fact]
+    public void DollSteeredByTheRockerCatchesTheNamedDollFiveTimes()
+    {
+        var doll = Prefab<DollPanel>("DollPanel", 4);
+        doll.Grip3.transform.SetParent(doll.Grip.transform);
+        doll.catchPosGO.transform.SetParent(doll.Grip3.transform);
+        Child(doll.Grip3, "CatchAnimation").AddComponent<Spine.Unity.SkeletonGraphic>();
+        doll.guideBtn.AddComponent<Spine.Unity.SkeletonGraphic>();
+        doll.rocker.AddComponent<Image>();
+        doll.rocker.AddComponent<Rocker>();
+        doll.rocker.SetActive(false);
+        doll.dollLight.AddComponent<Button>();
+        for (int i = 0; i < 4; i++)
+        {
+            doll.selectDoll[i].AddComponent<Image>();
+            doll.selectDoll[i].AddComponent<Rigidbody2D>();
+            doll.selectDoll[i].transform.localPosition = new Vector3(-450 + 300 * i, -300, 0);
+        }
+        Child(doll.gameObject, "Home").AddComponent<AudioSource>();
+        Child(doll.gameObject, "DollEndPos");
+        PyScene("PYDoll", doll);
+        Level(1, 6);
+        Assert.Equal("PYDoll", LastScene);
+        DollPanel live = Live<DollPanel>();
+        Until(() => live.rocker.activeSelf);
+        Frames(2);
+        Rocker rocker = live.rocker.GetComponent<Rocker>();
+        for (int round = 0; round < 5; round++)
+        {
+            // The named doll is the one whose name has no picture variant digit.
+            Until(() => live.selectDoll.Count(d => !char.IsDigit(d.name.Last()) && d.transform.localScale == Vector3.one) == 1);
+            float target = live.selectDoll.Single(d => !char.IsDigit(d.name.Last())).transform.position.x;
+            float x = live.catchPosGO.transform.position.x;
+            rocker.OnPointerDown(new PointerEventData { position = new Vector2(100, 0) });
+            rocker.OnDrag(new PointerEventData { position = new Vector2(target < x ? 90 : 110, 0) });
+            Until(() => Mathf.Abs(live.catchPosGO.transform.position.x - target) < 1f, 10);
+            rocker.OnPointerUp(new PointerEventData());
+            Click(live.confirmBtn);
+            Until(() => Stars == round + 1, 10);
+            Run(1.5f);
+        }
+        EndsInBalancePanel(1, 6);
+    }
+
+    [Fact]
+    public void PuzzleFitsFourPiecesIntoEachOfFivePictures()
+    {
+        var puzzle = Prefab<PuzzleManager>("PuzzleManager", 4);
+        puzzle.puzzleBG.AddComponent<Image>();
+        puzzle.puzzleGO.AddComponent<Image>();
+        puzzle.puzzleGO.AddComponent<PuzzleDrag>();
+        for (int i = 0; i < 4; i++)
+        {
+            puzzle.posGOs[i].name = "Pos" + (i + 1);
+            puzzle.posGOs[i].AddComponent<PuzzleCheck>();
+        }
+        PyScene("PYPuzzle", puzzle);
+        Level(1, 7);
+        Assert.Equal("PYPuzzle", LastScene);
+        var live = Live<PuzzleManager>();
+        for (int round = 0; round < 5; round++)
+        {
+            Until(() => live.selectPanel.GetComponentsInChildren<PuzzleDrag>().Length == 4);
+            foreach (PuzzleDrag piece in live.selectPanel.GetComponentsInChildren<PuzzleDrag>())
+            {
+                GameObject slot = live.posGOs.Single(p => p.name.Last() == piece.name.Last());
+                piece.OnBeginDrag(new PointerEventData { position = piece.transform.position });
+                piece.OnDrag(new PointerEventData { position = slot.transform.position });
+                Touch(slot, "OnCollisionEnter2D", piece.gameObject);
+                piece.OnEndDrag(new PointerEventData { position = slot.transform.position });
+            }
+            Until(() => Stars == round + 1, 5);
+        }
+        EndsInBalancePanel(1, 7);
+    }
+
+    [Fact]
+    public void LineJoinsEachPictureToItsPinyinForFiveRounds()
+    {
+        var line = Prefab<LinePanel>("LinePanel", 2);
+        line.target.AddComponent<LineRenderer>();
+        foreach (Button b in line.imageList) Child(b.gameObject, "Image").AddComponent<Image>();
+        foreach (Button b in line.wordList) Child(b.gameObject, "Word").AddComponent<Image>();
+        foreach (Button b in line.imageList.Concat(line.wordList)) b.transform.localScale = Vector3.zero;
+        PyScene("PYLine", line);
+        Level(2, 8);
+        Assert.Equal("PYLine", LastScene);
+        var live = Live<LinePanel>();
+        for (int round = 0; round < 5; round++)
+        {
+            Until(() => live.imageList.Concat(live.wordList).All(b => b.transform.localScale == Vector3.one));
+            foreach (Button picture in live.imageList.ToList())
+            {
+                Click(picture);
+                Click(live.wordList.Single(w => w.name == picture.name));
+                Run(1.2f);
+            }
+            Assert.Equal(round + 1, Stars);
+            foreach (Button b in live.imageList.Concat(live.wordList)) b.transform.localScale = Vector3.zero;
+        }
+        EndsInBalancePanel(2, 8);
+    }
+
+    [Fact]
+    public void CandyCatchesTheCandyOfTheBasketsPinyinForFiveLevels()
+    {
+        var candy = Prefab<Pinyin_CandyManager>("CandyManager");
+        candy.itemTotalCount = 2;
+        Child(candy.basket.gameObject, "Text").AddComponent<Text>();
+        Child(Child(candy.basket.gameObject, "BasketFront"), "Image").AddComponent<Image>();
+        candy.basket.gameObject.AddComponent<BoxCollider2D>();
+        var item = Prefab<Pinyin_CandyGOController>("Candy", 5);
+        item.gameObject.AddComponent<Image>();
+        item.gameObject.AddComponent<BoxCollider2D>();
+        Child(item.gameObject, "Text").AddComponent<Text>();
+        Child(item.gameObject, "Image").AddComponent<Image>();
+        var pool = Prefab<ItemsPool>("ItemsPool");
+        pool.itemObjs = new[] { item.gameObject };
+        PyScene("PYCandy", candy, pool);
+        Level(2, 9);
+        Assert.Equal("PYCandy", LastScene);
+        var live = Live<Pinyin_CandyManager>();
+        for (int level = 0; level < 5; level++)
+        {
+            string pinyin = live.basket.Find("Text").GetComponent<Text>().text;
+            GameObject falling = null;
+            Until(() => (falling = live.itemsParent.Cast<Transform>().Select(t => t.gameObject)
+                .FirstOrDefault(g => g.activeSelf && g.name == pinyin)) != null, 15);
+            falling.SendMessage("OnTriggerEnter2D", live.basket.GetComponent<Collider2D>());
+            Until(() => Stars == level + 1, 5);
+            Run(1.5f);
+        }
+        EndsInBalancePanel(2, 9);
+    }
+}
