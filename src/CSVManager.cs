@@ -25,7 +25,7 @@ public class CSVManager : UnitySingleton<CSVManager>
     }
 
     // 通过ID、Name获取对应词语的数据 
-    public string GetWordsInfo(int id, string name)
+    public string GetWordsInfo(int id, string name = "Text")
     {
         return GetDataByIdAndName(id, name, wordsArray);
     }
