@@ -51,7 +51,7 @@ public class SZ_Review : MonoBehaviour {
     /// <summary>
     /// infoArray must hold at least one entry, since the first line is shown at once.
     /// </summary>
-    public void SetStartText(SZAnimInfo[] infoArray) {
+    public void SetStartText(params SZAnimInfo[] infoArray) {
         textIndex = 0;
         strArray = infoArray;
         ShowText(infoArray[textIndex].str, infoArray[textIndex].time, infoArray[textIndex].txtLength);
