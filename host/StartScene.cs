@@ -1,4 +1,6 @@
 // Stands in for the game's start scene "MainScene", which is not written: builds only the objects Launch and ResLoadingManager look up.
+using AppContext = System.AppContext;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,8 +14,11 @@ public static class StartScene
 {
     public const string Name = "MainScene";
 
-    /// <summary>Launch's word table (the SZ words); a blank one when unset.</summary>
-    public static TextAsset WordTable;
+    /// <summary>Launch's word table: the SZ word table that ships with the game (src/Data/SZ_Words.csv).</summary>
+    public static TextAsset Words()
+    {
+        return new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "SZ_Words.csv")));
+    }
 
     public static void Register()
     {
@@ -32,7 +37,7 @@ public static class StartScene
         GameObject launchObj = StandIn.Prefab("Launch");
         Launch launch = launchObj.AddComponent<Launch>();
         launch.Panel = Child(launchObj, "Panel");
-        launch.textAsset = WordTable != null ? WordTable : new TextAsset("");
+        launch.textAsset = Words();
         launch.textAsset.name = "words";
 
         GameObject loadingObj = StandIn.Prefab("ResLoadingManager");

@@ -16,11 +16,10 @@ public class SZTests : TestKit
     // The first item of the word table (src/Data/SZ_Words.csv), characters 1 to 10.
     const string Item0 = "人口手大小日月水火山";
 
-    readonly TextAsset words = new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "SZ_Words.csv")));
+    readonly TextAsset words = StartScene.Words();
 
     public SZTests()
     {
-        StartScene.WordTable = words;
         SZ_ListPanel list = Prefab<SZ_ListPanel>("SZ_ListPanel", 10);
         list.textAsset = words;
         Child(list.gameObject, "Scroll View").AddComponent<ScrollRect>();

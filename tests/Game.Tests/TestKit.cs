@@ -29,7 +29,6 @@ public abstract class TestKit
     {
         StandIn.Reset();
         ResetStatics();
-        StartScene.WordTable = null;
         StartScene.Register();
         Phone.Install();
         ResourceServer.Install(DownloadManager.serverUrl);
