@@ -215,4 +215,157 @@ public class TownTests : TestKit
         Assert.Equal(3, CheckManager.checkCount);
         AssertHonour("zuijiadianyuan");
     }
+
+    [Fact]
+    public void CookJobPicksADishCutsItThreeTimesFriesItAndEndsInTheHonour()
+    {
+        GameObject caiGO = StandIn.Prefab("CaiGO");
+        Obj("CaiImg", caiGO, typeof(Image), typeof(CookMoveController));
+        StandIn.Scenes["TownCook1"] = () =>
+        {
+            Cam();
+            GameObject canvas = Obj("CookCanvas");
+            Obj("BGImg", canvas);
+            Fill(Obj("CookGO", canvas).AddComponent<CookController>());
+            Finger(Add<ShowDialog>("GameObject", Go("CookGO")).finger);
+            Obj("DishGO", canvas);
+        };
+        foreach (string name in new[] { "Cai2_1", "Cai2_2" }) StandIn.Prefab(name).AddComponent<Image>().gameObject.AddComponent<CutUpController>();
+        StandIn.Scenes["TownCook2"] = () =>
+        {
+            Cam();
+            // A canvas scales its pixels down to world units, which the pieces' slide moves in.
+            GameObject canvas = Obj("CutCanvas");
+            canvas.transform.localScale = Vector3.one * 0.01f;
+            KnifeRayController k = Add<KnifeRayController>("Board", canvas);
+            k.cai1.name = "Cai1_1";
+            k.cai1.AddComponent<Image>();
+            k.cai1.AddComponent<CutUpController>();
+            k.knifeGO.AddComponent<BoxCollider2D>();
+            Finger(k.finger);
+        };
+        StandIn.Scenes["TownCook3"] = () =>
+        {
+            Cam();
+            GameObject canvas = Obj("OvenCanvas");
+            CookOvenController oven = Add<CookOvenController>("OvenGO", canvas);
+            Obj("ChaocaiGO", oven.gameObject, typeof(AudioSource));
+            oven.tiaoliaoGO.AddComponent<SVMoveController>();
+            oven.ovenBtnGO.AddComponent<AudioSource>();
+            oven.fireAudioGO.AddComponent<AudioSource>();
+            Finger(oven.finger);
+            GuochanMoveController g = Obj("GuochanGO", canvas).AddComponent<GuochanMoveController>();
+            g.ovenGO = oven.gameObject;
+            Obj("GCImg", g.gameObject);
+            Obj("GCAct", g.gameObject);
+            g.bar = Obj("Bar", Obj("BarBG", canvas), typeof(Image));
+            g.panziGO = Obj("PanziGO", canvas);
+        };
+        StandIn.Scenes["TownCook4"] = () =>
+        {
+            Cam();
+            GameObject canvas = Obj("EatCanvas");
+            Obj("EatGO", canvas, typeof(AudioSource));
+            EatFoodController e = Add<EatFoodController>("PlateGO", canvas);
+            e.gameObject.AddComponent<Image>();
+            Obj("YanGO", e.gameObject);
+            Fill(e.customGO.AddComponent<CustomEatController>());
+            Honor(e.honorGO);
+        };
+
+        OpenJob(2);
+        Dress(2);
+        Assert.Equal("TownCook1", Current);
+        Run(0.5f);
+        DragOnto(Go("CaiGO4").transform.Find("CaiImg").gameObject, Go("DishGO"));
+        Run(3f);
+        Assert.Equal(4, ShowDialog.cookIndex);
+        Assert.Equal("TownCook2", Current);
+        KnifeRayController knife = Find<KnifeRayController>();
+        foreach (string piece in new[] { "Cai1_1", "Cai2_1", "Cai2_2" })
+        {
+            Run(3f);
+            knife.OnPointerDown(Ptr());
+            Go(piece).GetComponent<CutUpController>().OnTriggerEnter2D(knife.knifeGO.GetComponent<Collider2D>());
+            knife.OnPointerUp(Ptr());
+        }
+        Run(5f);
+        Assert.True(knife.circle.activeSelf);
+        knife.BtnClick(2);
+        Run(0.5f);
+        Assert.Equal("TownCook3", Current);
+        Find<CookOvenController>().act2Func();
+        Run(2f);
+        GameObject spatula = Go("GuochanGO");
+        spatula.SendMessage("OnPointerDown", Ptr());
+        spatula.SendMessage("OnCollisionEnter2D", Coll(Go("OvenGO")));
+        for (int i = 0; i < 300 && Go("BarBG") != null; i++)
+        {
+            spatula.SendMessage("OnCollisionStay2D", Coll(Go("OvenGO")));
+            Frames(1);
+        }
+        Run(2f);
+        Assert.True(Find<CookOvenController>().circle.activeSelf);
+        spatula.GetComponent<GuochanMoveController>().panziClick();
+        Run(0.5f);
+        Assert.Equal("TownCook4", Current);
+        Run(1f);
+        Find<EatFoodController>().OnPointerDown(Ptr());
+        Run(9f);
+        AssertHonour("velvaviadachu");
+    }
+
+    [Fact]
+    public void CakeJobBuildsTheCakeInFiveStagesAndEndsInTheHonour()
+    {
+        GameObject cake = StandIn.Prefab("CakeGO");
+        cake.AddComponent<CakeMoveController>();
+        cake.AddComponent<GoodsScaleController>();
+        Obj("cakeImg", cake, typeof(Image));
+        StandIn.Scenes["TownCake"] = () =>
+        {
+            Cam();
+            GameObject canvas = Obj("CakeCanvas");
+            foreach (string name in new[] { "PutGO", "EnableTouchGO", "GOPos3", "GOPos4", "CakeGOPos", "CakeGO5" }) Obj(name, canvas, typeof(AudioSource));
+            CakeManager m = Add<CakeManager>("BGGO", canvas);
+            m.cakeSV.AddComponent<SVMoveController>();
+            m.cakeBoard.AddComponent<SVMoveController>();
+            Finger(m.finger);
+            foreach (int type in new[] { 3, 4 })
+            {
+                GameObject shadows = Obj("CakeGO" + type, canvas);
+                shadows.SetActive(false);
+                m.shaderList1.Add(shadows);
+                for (int i = 1; i <= (type == 3 ? 8 : 4); i++)
+                {
+                    Obj("CakeGO" + type + "_" + i, shadows, typeof(Image)).SetActive(false);
+                    Obj("cake" + type + "_" + i, m.cakeBoard);
+                }
+            }
+            CakeShelfController shelf = Add<CakeShelfController>("CakeShelf", canvas);
+            shelf.bgGO = m.gameObject;
+            Honor(shelf.honorGO);
+        };
+
+        OpenJob(3);
+        Dress(3);
+        Assert.Equal("TownCake", Current);
+        Func<string, CakeMoveController[]> cakes = where => Go(where).GetComponentsInChildren<CakeMoveController>();
+        Run(1.5f);
+        foreach (string onto in new[] { "CakeGOPos", "CakeGOPos" })
+        {
+            DragOnto(cakes("svContent")[0].gameObject, Go(onto));
+            Run(3f);
+        }
+        foreach (int type in new[] { 3, 4 })
+        {
+            CakeMoveController[] pieces = cakes("cakeBoard");
+            Assert.Equal(type == 3 ? 8 : 4, pieces.Length);
+            for (int i = 0; i < pieces.Length; i++) DragOnto(pieces[i].gameObject, Go("CakeGO" + type + "_" + (i + 1)));
+            Run(2f);
+        }
+        DragOnto(cakes("svContent")[0].gameObject, Go("CakeGO5"));
+        Run(3f);
+        AssertHonour("dangaoshi");
+    }
 }
