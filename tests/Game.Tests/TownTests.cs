@@ -76,6 +76,12 @@ public class TownTests : TestKit
         item.SendMessage("OnPointerUp", Ptr());
     }
 
+    /// <summary>Runs frames until cond holds, at most that many seconds.</summary>
+    void Until(Func<bool> cond, float seconds)
+    {
+        for (int i = 0; i < seconds * 60 && !cond(); i++) Frames(1);
+    }
+
     /// <summary>From the town menu's job button through the loading scene into the fitting room.</summary>
     void OpenJob(int sec)
     {
@@ -236,13 +242,13 @@ public class TownTests : TestKit
             Cam();
             // A canvas scales its pixels down to world units, which the pieces' slide moves in.
             GameObject canvas = Obj("CutCanvas");
-            canvas.transform.localScale = Vector3.one * 0.01f;
             KnifeRayController k = Add<KnifeRayController>("Board", canvas);
             k.cai1.name = "Cai1_1";
             k.cai1.AddComponent<Image>();
             k.cai1.AddComponent<CutUpController>();
             k.knifeGO.AddComponent<BoxCollider2D>();
             Finger(k.finger);
+            canvas.transform.localScale = Vector3.one * 0.01f;
         };
         StandIn.Scenes["TownCook3"] = () =>
         {
@@ -367,5 +373,108 @@ public class TownTests : TestKit
         DragOnto(cakes("svContent")[0].gameObject, Go("CakeGO5"));
         Run(3f);
         AssertHonour("dangaoshi");
+    }
+
+    [Fact]
+    public void FireJobDrivesOutPutsOutThreeHousesAndEndsInTheHonour()
+    {
+        StandIn.Scenes["TownFireBegin"] = () =>
+        {
+            GameObject engine = Obj("FireEngine", null, typeof(FireEngineController));
+            foreach (string wheel in new[] { "FrontWheel", "MidWheel", "BehindWheel" }) Obj(wheel, engine);
+        };
+        for (int i = 1; i <= 3; i++)
+        {
+            GameObject people = StandIn.Prefab("PeopleGO" + i);
+            people.AddComponent<AudioSource>();
+            Fill(people.AddComponent<FirePeopleController>());
+        }
+        StandIn.Scenes["TownFireMan"] = () =>
+        {
+            Cam();
+            GameObject canvas = Obj("FireCanvas");
+            Obj("SafeGO", canvas, typeof(AudioSource));
+            FireController fire = Add<FireController>("BGGO", canvas);
+            for (int i = 1; i <= 5; i++) Obj("FirePeopleGO" + i, fire.gameObject);
+            fire.water.AddComponent<AudioSource>();
+            fire.water.AddComponent<OutFireController>();
+            Obj("OnfireGO", fire.water, typeof(AudioSource));
+            Finger(fire.finger);
+            Honor(fire.honorGO);
+            Add<FireManController>("FireMan", canvas);
+        };
+
+        OpenJob(4);
+        Dress(4);
+        Assert.Equal("TownFireBegin", Current);
+        Run(11f);
+        Assert.Equal("TownFireMan", Current);
+        Run(1.5f);
+        Find<FireManController>().OnPointerClick(Ptr());
+        Run(2.5f);
+        GameObject water = Find<OutFireController>().gameObject;
+        var houses = Go("BGGO").GetComponentsInChildren<FirePeopleController>().Select(p => p.transform.parent).ToList();
+        Assert.Equal(3, houses.Count);
+        foreach (Transform house in houses)
+        {
+            for (int n = 0; n < 2; n++)
+            {
+                Run(0.2f);
+                GameObject flame = house.Cast<Transform>().First(t => t.name.StartsWith("Fire")).gameObject;
+                water.SendMessage("OnCollisionEnter2D", Coll(flame));
+                for (int f = 0; f < 130 && flame != null; f++)
+                {
+                    water.SendMessage("OnCollisionStay2D", Coll(flame));
+                    Frames(1);
+                }
+            }
+        }
+        Run(3f);
+        Click(AssertHonour("xiaofangyingxiong").home);
+        Run(0.5f);
+        Assert.Equal("TownMenu", Current);
+    }
+
+    [Fact]
+    public void PoliceJobCatchesThreeThievesAndEndsInTheHonour()
+    {
+        StandIn.Scenes["TownPolice"] = () =>
+        {
+            Cam();
+            GameObject canvas = Obj("PoliceCanvas");
+            BGController bg = Add<BGController>("BG", canvas);
+            GameObject thief = Obj("thiefGO", bg.gameObject);
+            Fill(thief.AddComponent<AnimtionController>());
+            Obj("fight", thief);
+            Obj("policeWalk", thief);
+            Obj("policeGO", bg.gameObject, typeof(AudioSource));
+            bg.car.transform.SetParent(null);
+            bg.car.AddComponent<AudioSource>();
+            foreach (string part in new[] { "frontwheel", "rearwheel", "light" }) Obj(part, bg.car);
+            Obj("lightfx", bg.car.transform.Find("light").gameObject);
+            for (int i = 1; i <= 3; i++) Obj("tagGO" + i, bg.thiefTag);
+            Honor(bg.honerGO);
+            canvas.transform.localScale = Vector3.one * 0.01f;
+        };
+
+        OpenJob(5);
+        Dress(5);
+        Assert.Equal("TownPolice", Current);
+        BGController police = Find<BGController>();
+        Run(0.5f);
+        // The player drives along the street towards the thief and then catches him.
+        police.BtnRightDown();
+        Run(1f);
+        police.BtnRightUp();
+        Assert.True(police.car.transform.position.x > 0.4f);
+        for (int n = 1; n <= 3; n++)
+        {
+            police.CatchThief();
+            Until(() => police.thiefTag.transform.Find("tagGO" + n) == null, 60f);
+            Assert.Null(police.thiefTag.transform.Find("tagGO" + n));
+        }
+        Click(AssertHonour("youxiujingcha").restart);
+        Run(0.5f);
+        Assert.Equal("TownFitting", Current);
     }
 }
