@@ -477,4 +477,87 @@ public class TownTests : TestKit
         Run(0.5f);
         Assert.Equal("TownFitting", Current);
     }
+
+    /// <summary>Holds item on target for that many seconds of contact, as the physics would report it.</summary>
+    void Hold(GameObject item, GameObject target, float seconds)
+    {
+        item.SendMessage("OnCollisionEnter2D", Coll(target));
+        for (int f = 0; f < seconds * 60; f++)
+        {
+            item.SendMessage("OnCollisionStay2D", Coll(target));
+            Frames(1);
+        }
+    }
+
+    [Fact]
+    public void TeethJobRinsesBrushesFillsTheMedicinesAndOpensTheLastScene()
+    {
+        StandIn.Scenes["TownTeethDoctor1"] = () =>
+        {
+            Cam();
+            GameObject canvas = Obj("TeethCanvas");
+            Obj("UpPos", canvas);
+            Obj("DownPos", canvas);
+            PropMoveController rinse = Add<PropMoveController>("RinseGO", canvas);
+            rinse.transform.position = rinse.handGO.transform.position = new Vector3(6, 0, 0);
+            Obj("WaterGO", rinse.gameObject);
+            Obj("DieGO", rinse.gameObject, typeof(AudioSource));
+            rinse.bgGO.AddComponent<AudioSource>();
+            foreach (GameObject go in new[] { rinse.finger, rinse.handGO, rinse.upGO, rinse.downGO, rinse.bgGO }) go.transform.SetParent(canvas.transform);
+            Finger(rinse.finger);
+            for (int i = 0; i < 6; i++) Fill(Obj("GermGO", canvas, typeof(BoxCollider2D)).AddComponent<GreenFlyController>());
+            BrushMoveController brush = Obj("BrushGO", canvas).AddComponent<BrushMoveController>();
+            brush.bgGO = rinse.bgGO;
+            brush.finger = rinse.finger;
+            brush.handGO = Obj("BrushHandGO", canvas);
+            brush.transform.position = brush.handGO.transform.position = new Vector3(6, 0, 0);
+            brush.dirtCount = 2;
+            rinse.brushGO = brush.gameObject;
+            Obj("DirtGO", rinse.upGO);
+            Obj("DirtGO", rinse.downGO);
+            rinse.upGO.SetActive(false);
+            rinse.downGO.SetActive(false);
+        };
+        GameObject yao = StandIn.Prefab("Yao");
+        Obj("YaoImg", yao, typeof(Image), typeof(YaoMoveController));
+        StandIn.Scenes["TownTeethDoctor2"] = () =>
+        {
+            Cam();
+            GameObject canvas = Obj("YaoCanvas");
+            Obj("BGImg", canvas, typeof(AudioSource));
+            Obj("PickGO", canvas, typeof(AudioSource));
+            Obj("ReleaseGO", canvas, typeof(AudioSource));
+            YaoSVController sv = Add<YaoSVController>("YaoSV", canvas);
+            for (int i = 1; i <= 6; i++) Obj("GrooveGO" + i, sv.boardGO, typeof(Image));
+            Finger(sv.finger);
+        };
+
+        OpenJob(6);
+        Dress(6);
+        Assert.Equal("TownTeethDoctor1", Current);
+        Run(5f);
+        GameObject rinser = Go("RinseGO");
+        rinser.SendMessage("OnPointerDown", Ptr());
+        foreach (GreenFlyController germ in Go("TeethCanvas").GetComponentsInChildren<GreenFlyController>()) Hold(rinser, germ.gameObject, 2.2f);
+        rinser.SendMessage("OnPointerUp", Ptr());
+        Run(4f);
+        Assert.Null(Go("RinseGO"));
+        Assert.Empty(Go("TeethCanvas").GetComponentsInChildren<GreenFlyController>());
+        Run(3f);
+        GameObject brush = Go("BrushGO");
+        Assert.True(Find<FingerMoveController>()._brushFlag);
+        brush.SendMessage("OnPointerDown", Ptr());
+        foreach (string spot in new[] { "upGO", "downGO" }) Hold(brush, Go(spot).transform.Find("DirtGO").gameObject, 2.2f);
+        brush.SendMessage("OnPointerUp", Ptr());
+        Run(3f);
+        Assert.Equal("TownTeethDoctor2", Current);
+        Run(1f);
+        foreach (Transform groove in Go("boardGO").transform.Cast<Transform>().ToList())
+        {
+            GameObject piece = Go("content").transform.Find(groove.name).Find("YaoImg").gameObject;
+            DragOnto(piece, groove.gameObject);
+        }
+        Run(1.5f);
+        Assert.Equal("TownTeethDoctor4", Current);
+    }
 }
