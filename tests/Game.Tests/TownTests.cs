@@ -560,4 +560,125 @@ public class TownTests : TestKit
         Run(1.5f);
         Assert.Equal("TownTeethDoctor4", Current);
     }
+
+    void BuildLab()
+    {
+        Cam();
+        GameObject canvas = Obj("LabCanvas");
+        foreach (string name in new[] { "BagImg", "PickGO", "ReleaseGO", "ToolTrueGO", "ToolFalseGO" }) Obj(name, canvas, typeof(AudioSource));
+        GameObject bag = Obj("BagBox", canvas);
+        Obj("ToolBagImgOpen", bag);
+        Obj("ToolBagImgClose", bag);
+        Obj("MoveGO", canvas);
+        WorkRoomController lab = Add<WorkRoomController>("BGImg", canvas);
+        lab.boshiGO.name = "BoshiGO";
+        Obj("Button", lab.boshiGO, typeof(AudioSource));
+        Fill(lab.boshiGO.AddComponent<BoshiController>());
+        Fill(lab.belehuGO.AddComponent<KaoGUVelvaviaController>());
+        lab.belehuGO.transform.localPosition = new Vector3(600, 0, 0);
+        foreach (string site in new[] { "IceBtn", "GroundBtn", "DesertBtn", "SeaBtn" }) Obj("Circle", Obj(site, lab.mapGO));
+        foreach (GameObject hidden in new[] { lab.mapGO, lab.circleGO1, lab.circleGO2 }) hidden.SetActive(false);
+        Honor(lab.honorGO);
+        lab.toolCanvas.name = "ToolCanvas";
+        lab.toolCanvas.SetActive(false);
+        ToolChoiceController tools = Add<ToolChoiceController>("ToolBGImg", lab.toolCanvas);
+        tools.bgImg = lab.gameObject;
+        tools.listImg.name = "ListImg";
+        for (int i = 1; i <= 4; i++) Obj("GouGO", Obj("ListGO" + i, tools.listImg, typeof(Image)));
+        for (int i = 1; i <= 10; i++) Obj("ToolGO" + i, tools.boxGO, typeof(Image), typeof(ToolMoveController), typeof(ToolActionController));
+    }
+
+    void BuildDigSite()
+    {
+        Cam();
+        GameObject canvas = Obj("SiteCanvas");
+        foreach (string name in new[] { "StoneCleanGO", "StoneCatchGO" }) Obj(name, canvas, typeof(AudioSource));
+        GameObject barrel = Obj("BarrelGO", canvas);
+        Obj("BarrelCloseGO", barrel);
+        Obj("BarrelOpenGO", barrel);
+        GameObject table = Obj("CleanTableGO", canvas);
+        for (int i = 0; i < 3; i++) Obj("StoneGO", table, typeof(BoxCollider2D), typeof(StoneActionController));
+        Finger(Add<CleanBoneManager>("BGGO", canvas).handGO);
+        GameObject tweezers = Obj("NieziGO", canvas, typeof(NieziMoveController));
+        foreach (string name in new[] { "NieziOpenGO", "NieziCloseGO", "StonePosGO" }) Obj(name, tweezers);
+    }
+
+    void BuildSea()
+    {
+        Cam();
+        GameObject canvas = Obj("SeaCanvas");
+        GameObject sea = Obj("SeaGO", canvas);
+        foreach (string name in new[] { "ShouhuiGO", "ShenchangGO", "CatchTrueGO", "CatchFalseGO" }) Obj(name, sea, typeof(AudioSource));
+        GameObject line = Obj("LineGO", sea);
+        line.transform.localScale = new Vector3(2f, 0.1f, 1f);
+        Obj("GouziPos", line);
+        GameObject hook = Obj("GouziGO", sea, typeof(BoxCollider2D), typeof(GouziController));
+        foreach (string name in new[] { "GouziOpenGO", "GouziCloseGO", "CatchPosGO" }) Obj(name, hook);
+        SeaGame game = sea.AddComponent<SeaGame>();
+        game.circleGO1 = Obj("CircleGO", canvas);
+        game.circleGO1.SetActive(false);
+        BoneBoatController boat = Add<BoneBoatController>("VelvaviaGO", canvas);
+        boat.circleGO = game.circleGO1;
+        for (int i = 0; i < 5; i++) Obj("BoneGO", canvas, typeof(PolygonCollider2D), typeof(SeaBoneController));
+    }
+
+    [Fact]
+    public void DinosaurJobPacksTheToolsDigsAtTheFourSitesAndEndsInTheHonour()
+    {
+        StandIn.Scenes["TownDinosaur1"] = BuildLab;
+        foreach (string site in new[] { "TownIce", "TownGround", "TownDesert" }) StandIn.Scenes[site] = BuildDigSite;
+        StandIn.Scenes["TownSea"] = BuildSea;
+
+        OpenJob(7);
+        Dress(7);
+        Assert.Equal("TownDinosaur1", Current);
+        WorkRoomController lab = Find<WorkRoomController>();
+        Until(() => lab.circleGO1.activeSelf, 20f);
+        lab.onClickFunc();
+        Run(0.5f);
+
+        foreach (ToolMoveController tool in Go("boxGO").GetComponentsInChildren<ToolMoveController>().Where(t => t.isTrueTool).ToList())
+        {
+            DragOnto(tool.gameObject, Go("BagBox"));
+            Run(2f);
+        }
+        Until(() => lab.circleGO2.activeSelf, 30f);
+        lab.onJuanzhouClickFunc();
+        foreach (string site in new[] { "TownIce", "TownGround", "TownDesert", "TownSea" })
+        {
+            Assert.True(lab.mapGO.activeSelf);
+            lab.nextScene(Array.IndexOf(new[] { "TownIce", "TownGround", "TownDesert", "TownSea" }, site) + 1);
+            Run(5f);
+            Assert.Equal(site, Current);
+            if (site == "TownSea")
+            {
+                SeaGame sea = Find<SeaGame>();
+                foreach (SeaBoneController bone in Go("SeaCanvas").GetComponentsInChildren<SeaBoneController>())
+                {
+                    Until(() => sea.GameState == state.STOP, 5f);
+                    sea.catchFuc();
+                    Run(0.3f);
+                    bone.gameObject.SendMessage("OnCollisionEnter2D", Coll(Go("GouziGO")));
+                    Run(1f);
+                }
+            }
+            else
+            {
+                GameObject tweezers = Go("NieziGO");
+                foreach (Transform stone in Go("CleanTableGO").transform.Cast<Transform>().ToList())
+                {
+                    tweezers.SendMessage("OnPointerDown", Ptr());
+                    tweezers.SendMessage("OnCollisionEnter2D", Coll(stone.gameObject));
+                    tweezers.SendMessage("OnCollisionEnter2D", Coll(Go("BarrelGO")));
+                    tweezers.SendMessage("OnPointerUp", Ptr());
+                    Run(1f);
+                }
+            }
+            Until(() => Current == "TownDinosaur1", 10f);
+            lab = Find<WorkRoomController>();
+            Until(() => lab.mapGO.activeSelf || lab.honorGO.activeSelf, 15f);
+        }
+        Assert.Equal(4, BonePuzzleManager.BonePuzzleCount);
+        AssertHonour("kaguxuejia");
+    }
 }
