@@ -1,14 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps the dressed guide alive across the space scenes, as SpaceRocketManager keeps the rocket;
-/// each scene places it, and it must be destroyed when the job is left.
+/// Keeps the dressed guide alive across the space scenes, as SpaceRocketManager keeps the rocket:
+/// the guide's own canvas (its root) survives scene loads, each scene places the guide, and the
+/// canvas must be destroyed when the job is left.
 /// </summary>
 public class SpaceVelvaviaManager : MonoBehaviour
 {
     void Awake()
     {
-        DontDestroyOnLoad(transform.gameObject);
+        DontDestroyOnLoad(RootGO());
     }
 
     //移动贝乐虎位置
@@ -20,6 +21,16 @@ public class SpaceVelvaviaManager : MonoBehaviour
 
     public void DestroySelf()
     {
-        Destroy(transform.gameObject);
+        Destroy(RootGO());
+    }
+
+    private GameObject RootGO()
+    {
+        Transform root = transform;
+        while (root.parent != null)
+        {
+            root = root.parent;
+        }
+        return root.gameObject;
     }
 }
