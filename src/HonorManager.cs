@@ -108,6 +108,7 @@ public class HonorManager : MonoBehaviour, IPointerDownHandler, IEventSystemHand
 		WorkRoomController.desertFlag = false;
 		WorkRoomController.seaFlag = false;
 		BonePuzzleManager.BonePuzzleCount = 0;
+		SpaceControlManager.taskCount = 0;
 		if (AppConst.sec_id <= 7)
 		{
 			UnitySingleton<LoadSceneManager>.Instance.OpenScene("TownFitting", delegate

@@ -27,6 +27,7 @@ public class TownSceneManager : MonoBehaviour
         WorkRoomController.desertFlag = false;
         WorkRoomController.seaFlag = false;
         BonePuzzleManager.BonePuzzleCount = 0;
+        SpaceControlManager.taskCount = 0;
 
         Init();
     }
