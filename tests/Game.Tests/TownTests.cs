@@ -681,4 +681,249 @@ public class TownTests : TestKit
         Assert.Equal(4, BonePuzzleManager.BonePuzzleCount);
         AssertHonour("kaguxuejia");
     }
+
+    // ---- the space job ----
+
+    static readonly string[] SpaceTasks = { "SpacePlantScene", "SpacePirateScene", "SpaceMineralScene" };
+
+    void BuildSpace()
+    {
+        StandIn.Scenes["TownSpaceControl"] = () =>
+        {
+            Cam();
+            SpaceControlManager control = Add<SpaceControlManager>("ControlGO", Obj("ControlCanvas"), 3);
+            control.velvaviaGO.AddComponent<SkeletonGraphic>();
+            control.circleGO.SetActive(false);
+            foreach (GameObject task in control.taskList)
+            {
+                task.AddComponent<SpaceControlTVController>();
+                Obj("TVBG", task, typeof(SpaceControlTVController));
+                Obj("PeopleGO", Obj("PeopleBG", task), typeof(SkeletonGraphic));
+                task.SetActive(false);
+            }
+        };
+        StandIn.Scenes["TownSpaceCloth"] = () =>
+        {
+            Cam();
+            GameObject ui = Obj("UICanvas");
+            Obj("PickGO", ui, typeof(AudioSource));
+            Obj("ReleaseGO", ui, typeof(AudioSource));
+            Obj("Finger", ui);
+            foreach (string item in new[] { "ClothGO1", "HatGO1", "GloveGO1", "ShoesGO1" })
+            {
+                GameObject slot = Obj(item + "Slot", ui);
+                Obj("YijiaGO2", slot);
+                Obj("YijiaGO1", Obj(item, slot, typeof(SpaceClothMoveController)));
+            }
+            GameObject canvas = Obj("VelvaviaCanvas");
+            GameObject velvavia = Obj("VelvaviaGO", canvas, typeof(AudioSource), typeof(SpaceVelvaviaManager));
+            Fill(velvavia.AddComponent<SpaceClothManager>());
+            canvas.transform.localScale = Vector3.one * 0.01f;
+        };
+        StandIn.Scenes["TownSpaceRocketPuzzle"] = () =>
+        {
+            Cam();
+            GameObject rocketCanvas = Obj("RocketCanvas");
+            GameObject rocketAll = Obj("RocketAllGO", rocketCanvas);
+            Obj("RocketFireGO", rocketAll);
+            rocketCanvas.AddComponent<SpaceRocketManager>().rocketGO = rocketAll;
+            rocketCanvas.transform.localScale = Vector3.one * 0.01f;
+            SpaceRocketPuzzleManager puzzle = Add<SpaceRocketPuzzleManager>("PuzzleGO", Obj("PuzzleCanvas"));
+            puzzle.rocketAllGO = rocketAll;
+            puzzle.rocketSV.AddComponent<SVMoveController>();
+            puzzle.numGO.AddComponent<Image>();
+            puzzle.rocketGO.AddComponent<SpaceRokectDrawController>();
+            Obj("RocketPart", puzzle.rocketGO, typeof(RawImage), typeof(SpaceRocketColorController));
+            foreach (GameObject hidden in new[] { puzzle.rocketGO, puzzle.okBtn, puzzle.numGO, puzzle.circleGO, puzzle.colorSV }) hidden.SetActive(false);
+        };
+        StandIn.Scenes["TownSpaceRocketMeteor"] = () =>
+        {
+            Cam();
+            Go("Camera").AddComponent<ShakeCamera>();
+            GameObject canvas = Obj("FlyCanvas");
+            Obj("BoomGO", canvas, typeof(AudioSource));
+            SpaceRocketFlyController fly = Add<SpaceRocketFlyController>("FlyGO", canvas);
+            fly.rocketGO.name = "RocketGO";
+            fly.progressGO.AddComponent<Image>().fillAmount = 0;
+            fly.meteorGO.AddComponent<Image>();
+            SpaceRocketFlyMeteor meteor = fly.meteorGO.AddComponent<SpaceRocketFlyMeteor>();
+            meteor.mainCamera = Camera.main;
+            meteor.redEffect = Obj("RedGO", canvas, typeof(Image), typeof(PlayerDamageAnim));
+        };
+        foreach (string plant in new[] { "CMGO", "DJGO", "NGGO", "PGGO", "QZGO", "XHSGO" })
+        {
+            GameObject prefab = StandIn.Prefab(plant);
+            Obj("StartGO", prefab, typeof(Image));
+            Obj("FruitGO", Obj("EndGO", prefab));
+            Obj("BlingStar", prefab);
+            prefab.transform.Find("EndGO").gameObject.SetActive(false);
+        }
+        StandIn.Scenes["SpacePlantScene"] = () =>
+        {
+            Cam();
+            GameObject canvas = Obj("PlantCanvas");
+            foreach (string name in new[] { "SashuiGO", "PickGO" }) Obj(name, canvas, typeof(AudioSource));
+            Fill(Obj("KettleGO", canvas).AddComponent<SpaceToolController>());
+            GameObject box = Obj("BoxGO", canvas);
+            Obj("BoxCloseGO", box);
+            Obj("BoxOpenGO", box);
+            SpacePlantManager plants = Add<SpacePlantManager>("BGGO", canvas);
+            foreach (GameObject pot in new[] { plants.plantGO1, plants.plantGO2, plants.plantGO3 }) pot.AddComponent<SpacePlantController>();
+        };
+        StandIn.Scenes["SpacePirateScene"] = () =>
+        {
+            Cam();
+            GameObject canvas = Obj("PirateCanvas");
+            foreach (string name in new[] { "ClickGO", "TrueGO", "FalseGO" }) Obj(name, canvas, typeof(AudioSource));
+            Fill(Obj("ChuiziGO", canvas).AddComponent<SpaceToolController>());
+            SpacePirateManager pirates = Add<SpacePirateManager>("BGGO3", canvas, 6);
+            foreach (GameObject figure in new[] { pirates.mouseGO, pirates.peopleGO })
+            {
+                SpacePirateController c = figure.AddComponent<SpacePirateController>();
+                Fill(c);
+                c.upPos = 200;
+                figure.SetActive(false);
+            }
+            for (int i = 1; i <= 6; i++) Obj("CatchGO" + i, canvas).AddComponent<SpacePirateCatchController>().clickIdx = i;
+            canvas.transform.localScale = Vector3.one * 0.01f;
+        };
+        StandIn.Scenes["SpaceMineralScene"] = () =>
+        {
+            Cam();
+            GameObject canvas = Obj("MineralCanvas");
+            foreach (string name in new[] { "ClickGO", "TrueGO", "FalseGO" }) Obj(name, canvas, typeof(AudioSource));
+            Obj("StarGO", canvas, typeof(ParticleSystem));
+            Fill(Obj("ChanziGO", canvas).AddComponent<SpaceToolController>());
+            GameObject bag = Obj("BagGO", canvas);
+            Obj("BagCloseGO", bag);
+            Obj("BagOpenGO", bag);
+            for (int i = 1; i <= 8; i++)
+            {
+                GameObject spot = Obj("KSGO" + i, canvas, typeof(SpaceMineralDigController));
+                Obj("UpGO", spot, typeof(Image));
+                Obj("DownGO", spot).SetActive(false);
+                Obj("KSGO", spot, typeof(Image), typeof(SpaceMineralFoundAction)).SetActive(false);
+            }
+            Add<SpaceMineralManager>("BGGO", canvas);
+        };
+        StandIn.Scenes["TownSpaceFlag"] = () =>
+        {
+            Cam();
+            GameObject canvas = Obj("FlagCanvas");
+            foreach (string name in new[] { "BGGO", "PickGO", "ReleaseGO" }) Obj(name, canvas, typeof(AudioSource));
+            Obj("FlagGO", canvas);
+            Obj("Flag", canvas, typeof(SpaceFlagMoveController));
+            SpaceFlagSVManager flag = Add<SpaceFlagSVManager>("FlagSV", canvas);
+            Honor(flag.honorGO);
+        };
+    }
+
+    /// <summary>Plays one space task from the control room to the flag planted on the rocket's
+    /// return; gives the task scene played.</summary>
+    string PlaySpaceTask()
+    {
+        SpaceControlManager control = Find<SpaceControlManager>();
+        Until(() => control.circleGO.activeSelf, 10f);
+        control.openTaskBtn();
+        Until(() => Current == "TownSpaceCloth", 10f);
+        Run(1.5f);
+        foreach (string item in new[] { "ClothGO1", "HatGO1", "GloveGO1", "ShoesGO1" })
+        {
+            DragOnto(Go(item), Go("VelvaviaGO"));
+            Run(0.2f);
+        }
+        Until(() => Current == "TownSpaceRocketPuzzle", 5f);
+        SpaceRocketPuzzleManager puzzle = Find<SpaceRocketPuzzleManager>();
+        for (int i = 0; i < 4; i++) puzzle.puzzleCountFUnc();
+        Until(() => puzzle.circleGO.activeSelf, 5f);
+        PointerEventData paint = new PointerEventData { position = Go("RocketPart").transform.position };
+        puzzle.rocketGO.GetComponent<SpaceRokectDrawController>().OnPointerDown(paint);
+        Assert.True(puzzle.okBtn.activeSelf);
+        puzzle.configDraw();
+        Until(() => Current == "TownSpaceRocketMeteor", 20f);
+        SpaceRocketFlyController fly = Find<SpaceRocketFlyController>();
+        Run(1.5f);
+        fly.BtnLeftDown();
+        Run(0.5f);
+        fly.BtnLeftUp();
+        fly.meteorGO.GetComponent<SpaceRocketFlyMeteor>().OnCollisionEnter2D(Coll(fly.rocketGO));
+        Run(0.1f);
+        Assert.InRange(Go("RedGO").GetComponent<Image>().color.a, 0.5f, 1f);
+        Until(() => SpaceTasks.Contains(Current), 30f);
+        string task = Current;
+        Run(1.5f);
+        if (task == "SpacePlantScene")
+        {
+            SpacePlantController[] pots = Go("PlantCanvas").GetComponentsInChildren<SpacePlantController>();
+            for (int tap = 0; tap < 5; tap++)
+            {
+                foreach (SpacePlantController pot in pots)
+                {
+                    pot.OnPointerDown(Ptr());
+                    pot.OnPointerUp(Ptr());
+                }
+                Run(0.2f);
+            }
+        }
+        else if (task == "SpacePirateScene")
+        {
+            SpacePirateManager pirates = Find<SpacePirateManager>();
+            SpacePirateCatchController[] hammers = Go("PirateCanvas").GetComponentsInChildren<SpacePirateCatchController>();
+            for (int f = 0; f < 60 * 60 && pirates.mouseCount < 6; f++)
+            {
+                foreach (SpacePirateCatchController hammer in hammers)
+                {
+                    Transform pirate = pirates.mouseList[hammer.clickIdx - 1].transform.Find("MouseGO");
+                    if (pirate != null && pirate.localPosition.y > 120 && pirate.GetComponent<SpacePirateController>().mstate == MouseStates.Normal)
+                        hammer.OnPointerDown(Ptr());
+                }
+                Frames(1);
+            }
+        }
+        else
+        {
+            foreach (SpaceMineralDigController spot in Go("MineralCanvas").GetComponentsInChildren<SpaceMineralDigController>())
+            {
+                for (int tap = 0; tap < 6; tap++)
+                {
+                    spot.OnPointerDown(Ptr());
+                    spot.OnPointerUp(Ptr());
+                }
+            }
+        }
+        Until(() => Current == "TownSpaceFlag", 10f);
+        Run(1.5f);
+        DragOnto(Go("Flag"), Go("FlagGO"));
+        Until(() => Current == "TownSpaceControl" || Go("honorGO") != null, 10f);
+        return task;
+    }
+
+    [Theory]
+    [InlineData("SpacePlantScene")]
+    [InlineData("SpacePirateScene")]
+    [InlineData("SpaceMineralScene")]
+    public void SpaceJobFlysOutForTwoTasksAndEndsInTheHonour(string firstTask)
+    {
+        BuildSpace();
+        Enter(8);
+        // The control room picks the task; the player goes home and back until it is the one wanted.
+        for (int i = 0; i < 20; i++)
+        {
+            Click(Find<TownSceneManager>().sceneBtns[7]);
+            Run(4f);
+            Assert.Equal("TownSpaceControl", Current);
+            if (SpaceTasks[SpaceControlManager.taskID - 1] == firstTask) break;
+            Find<SpaceControlManager>().homeFunc();
+            Run(0.5f);
+        }
+        Assert.Equal(firstTask, PlaySpaceTask());
+        Assert.Equal("TownSpaceControl", Current);
+        Assert.NotEqual(firstTask, PlaySpaceTask());
+        Assert.Null(Go("VelvaviaGO"));
+        Assert.Null(Go("RocketCanvas"));
+        Click(AssertHonour("yuhangyuan").restart);
+        Run(0.5f);
+        Assert.Equal("TownSpaceControl", Current);
+        Assert.Equal(0, SpaceControlManager.taskCount);
+    }
 }
