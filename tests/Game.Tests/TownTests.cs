@@ -144,13 +144,17 @@ public class TownTests : TestKit
         Assert.Equal(new[] { "TownMenu", "TownLoading", "TownFitting" }, StandIn.LoadedScenes.Skip(StandIn.LoadedScenes.Count - 3));
         Run(1.2f);
         VelvaviaController velvavia = Find<VelvaviaController>();
-        Assert.True(velvavia.clothSV.activeSelf);
-        string wrong = Enumerable.Range(1, 7).Select(i => "ClothGO" + i).First(n => n != "ClothGO3" && Go(n) != null);
-        DragOnto(Go(wrong), velvavia.gameObject);
-        Run(3f);
-        Assert.Equal(1, velvavia.changeFlag);
-        Assert.Equal("TownFitting", Current);
-        Dress(3);
+        foreach (string kind in new[] { "ClothGO", "CapGO" })
+        {
+            Assert.True((kind == "ClothGO" ? velvavia.clothSV : velvavia.CapSV).activeSelf);
+            string wrong = Enumerable.Range(1, 7).Select(i => kind + i).First(n => n != kind + "3" && Go(n) != null);
+            DragOnto(Go(wrong), velvavia.gameObject);
+            Run(3f);
+            Assert.Equal(kind == "ClothGO" ? 1 : 2, velvavia.changeFlag);
+            Assert.Equal("TownFitting", Current);
+            DragOnto(Go(kind + "3"), velvavia.gameObject);
+            Run(1.5f);
+        }
         Assert.Equal("TownCake", Current);
     }
 
@@ -165,8 +169,7 @@ public class TownTests : TestKit
 
     // ---- the jobs ----
 
-    [Fact]
-    public void MarketJobFillsTwoShelvesChecksOutAndEndsInTheHonour()
+    void BuildMarket1()
     {
         StandIn.Scenes["TownMarket1"] = () =>
         {
@@ -185,6 +188,12 @@ public class TownTests : TestKit
         GameObject image = Obj("Image", StandIn.Prefab("GoodsGO"), typeof(Image), typeof(GoodsMoveController), typeof(GoodsScaleController));
         Obj("firstImg", image, typeof(Image));
         Obj("finalImg", image, typeof(Image));
+    }
+
+    [Fact]
+    public void MarketJobFillsTwoShelvesChecksOutAndEndsInTheHonour()
+    {
+        BuildMarket1();
         StandIn.Scenes["TownMarket2"] = () =>
         {
             Cam();
@@ -925,5 +934,95 @@ public class TownTests : TestKit
         Run(0.5f);
         Assert.Equal("TownSpaceControl", Current);
         Assert.Equal(0, SpaceControlManager.taskCount);
+    }
+
+    // ---- rules the jobs rest on ----
+
+    /// <summary>Opens a scene as the game's scripts do, without the way there.</summary>
+    void Open(string scene)
+    {
+        UnitySingleton<LoadSceneManager>.Instance.OpenScene(scene, null);
+        Run(0.2f);
+    }
+
+    [Fact]
+    public void AGoodOfAnotherShelfGoesBackToTheBeltAndIsNotCounted()
+    {
+        BuildMarket1();
+        Open("TownMarket1");
+        Run(1.5f);
+        GoodsMoveController good = Go("GoodsSV").GetComponentsInChildren<GoodsMoveController>().First(g => g.tag != GoodsShelfManager.shelfNum);
+        Transform belt = good.transform.parent;
+        DragOnto(good.gameObject, Go("SlotGO"));
+        Run(0.5f);
+        Assert.Equal(belt, good.transform.parent);
+        Assert.True(good != null);
+        Assert.Equal(0, GoodsShelfManager.trueCount);
+    }
+
+    [Fact]
+    public void TheHandHintWaitsForTheTweezersAndAStoneLetGoOffTheBarrelGoesBack()
+    {
+        StandIn.Scenes["TownIce"] = BuildDigSite;
+        Open("TownIce");
+        CleanBoneManager site = Find<CleanBoneManager>();
+        Assert.False(site.handGO.activeSelf);
+        Run(1.5f);
+        Assert.True(site.handGO.activeSelf);
+        GameObject tweezers = Go("NieziGO"), stone = Go("StoneGO");
+        tweezers.SendMessage("OnPointerDown", Ptr());
+        tweezers.SendMessage("OnCollisionEnter2D", Coll(stone));
+        tweezers.SendMessage("OnPointerUp", Ptr());
+        Run(1f);
+        Assert.False(site.handGO.activeSelf);
+        Assert.Equal("CleanTableGO", stone.transform.parent.name);
+        Assert.Equal(0, site.stoneCount);
+        Assert.Equal("TownIce", Current);
+    }
+
+    [Fact]
+    public void AnEmptyHookReelsBackAndAFakeBoneIsNotCounted()
+    {
+        StandIn.Scenes["TownSea"] = () =>
+        {
+            BuildSea();
+            Fill(Obj("ObstacleGO2", Obj("FakeGO", Go("SeaCanvas")), typeof(BoxCollider2D)).AddComponent<SeaObstacleController>());
+        };
+        Open("TownSea");
+        Run(1.5f);
+        SeaGame sea = Find<SeaGame>();
+        GouziController hook = Find<GouziController>();
+        sea.catchFuc();
+        Run(0.2f);
+        Assert.Equal(state.SHENCHANG, sea.GameState);
+        Until(() => sea.GameState == state.STOP, 20f);
+        Assert.Equal(state.STOP, sea.GameState);
+        sea.catchFuc();
+        Run(0.2f);
+        Go("ObstacleGO2").SendMessage("OnCollisionEnter2D", Coll(hook.gameObject));
+        Assert.True(hook.isCatch);
+        Until(() => sea.GameState == state.STOP, 20f);
+        Run(0.1f);
+        Assert.False(hook.isCatch);
+        Assert.Equal(0, sea.boneCount);
+        Assert.Equal(0, Find<BoneBoatController>().audioStep);
+        Assert.Equal("TownSea", Current);
+    }
+
+    [Fact]
+    public void TheMapDoesNotOpenASiteAlreadyDug()
+    {
+        StandIn.Scenes["TownDinosaur1"] = BuildLab;
+        WorkRoomController.isBack = WorkRoomController.iceFlag = true;
+        Open("TownDinosaur1");
+        WorkRoomController lab = Find<WorkRoomController>();
+        Until(() => lab.mapGO.activeSelf, 15f);
+        Assert.False(lab.mapGO.transform.Find("IceBtn/Circle").gameObject.activeSelf);
+        lab.nextScene(1);
+        Run(4f);
+        Assert.Equal("TownDinosaur1", Current);
+        lab.nextScene(2);
+        Run(4f);
+        Assert.Equal("TownGround", Current);
     }
 }
