@@ -181,6 +181,7 @@ public class TownTests : TestKit
             Obj("GoodsPosGO", canvas);
             GoodsShelfManager m = Add<GoodsShelfManager>("BGGO", canvas);
             Fill(m.clerkGO.AddComponent<ClerkController>());
+            m.zspGO.AddComponent<Image>();
             m.clerkGO.transform.position = new Vector3(-1, 0, 0);
             Finger(m.finger);
         };
@@ -855,7 +856,8 @@ public class TownTests : TestKit
         fly.BtnLeftDown();
         Run(0.5f);
         fly.BtnLeftUp();
-        fly.meteorGO.GetComponent<SpaceRocketFlyMeteor>().OnCollisionEnter2D(Coll(fly.rocketGO));
+        Run(2.5f);
+        Go("FlyCanvas").GetComponentsInChildren<SpaceRocketFlyMeteor>().First(m => m.isShoot).OnCollisionEnter2D(Coll(fly.rocketGO));
         Run(0.1f);
         Assert.InRange(Go("RedGO").GetComponent<Image>().color.a, 0.5f, 1f);
         Until(() => SpaceTasks.Contains(Current), 30f);
@@ -938,9 +940,11 @@ public class TownTests : TestKit
 
     // ---- rules the jobs rest on ----
 
-    /// <summary>Opens a scene as the game's scripts do, without the way there.</summary>
-    void Open(string scene)
+    /// <summary>Opens a scene of the town as the game's scripts do, without the way there.</summary>
+    void Open(string scene, Action state = null)
     {
+        Enter(8);
+        state?.Invoke();
         UnitySingleton<LoadSceneManager>.Instance.OpenScene(scene, null);
         Run(0.2f);
     }
@@ -1013,8 +1017,7 @@ public class TownTests : TestKit
     public void TheMapDoesNotOpenASiteAlreadyDug()
     {
         StandIn.Scenes["TownDinosaur1"] = BuildLab;
-        WorkRoomController.isBack = WorkRoomController.iceFlag = true;
-        Open("TownDinosaur1");
+        Open("TownDinosaur1", () => WorkRoomController.isBack = WorkRoomController.iceFlag = true);
         WorkRoomController lab = Find<WorkRoomController>();
         Until(() => lab.mapGO.activeSelf, 15f);
         Assert.False(lab.mapGO.transform.Find("IceBtn/Circle").gameObject.activeSelf);
