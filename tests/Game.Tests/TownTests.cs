@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -58,13 +57,6 @@ public class TownTests : TestKit
 
     static string Current => StandIn.LoadedScenes.Last();
 
-    static Collision2D Coll(GameObject other)
-    {
-        Collision2D c = new Collision2D();
-        typeof(Collision2D).GetField("other", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, other);
-        return c;
-    }
-
     static PointerEventData Ptr() => new PointerEventData();
 
     /// <summary>The player drags item onto target and lets go there.</summary>
@@ -72,7 +64,7 @@ public class TownTests : TestKit
     {
         item.SendMessage("OnPointerDown", Ptr());
         item.SendMessage("OnDrag", Ptr());
-        item.SendMessage("OnCollisionEnter2D", Coll(target));
+        item.SendMessage("OnCollisionEnter2D", StandIn.Collision(target));
         item.SendMessage("OnPointerUp", Ptr());
     }
 
@@ -314,10 +306,10 @@ public class TownTests : TestKit
         Run(2f);
         GameObject spatula = Go("GuochanGO");
         spatula.SendMessage("OnPointerDown", Ptr());
-        spatula.SendMessage("OnCollisionEnter2D", Coll(Go("OvenGO")));
+        spatula.SendMessage("OnCollisionEnter2D", StandIn.Collision(Go("OvenGO")));
         for (int i = 0; i < 300 && Go("BarBG") != null; i++)
         {
-            spatula.SendMessage("OnCollisionStay2D", Coll(Go("OvenGO")));
+            spatula.SendMessage("OnCollisionStay2D", StandIn.Collision(Go("OvenGO")));
             Frames(1);
         }
         Run(2f);
@@ -431,10 +423,10 @@ public class TownTests : TestKit
             {
                 Run(0.2f);
                 GameObject flame = house.Cast<Transform>().First(t => t.name.StartsWith("Fire")).gameObject;
-                water.SendMessage("OnCollisionEnter2D", Coll(flame));
+                water.SendMessage("OnCollisionEnter2D", StandIn.Collision(flame));
                 for (int f = 0; f < 130 && flame != null; f++)
                 {
-                    water.SendMessage("OnCollisionStay2D", Coll(flame));
+                    water.SendMessage("OnCollisionStay2D", StandIn.Collision(flame));
                     Frames(1);
                 }
             }
@@ -491,10 +483,10 @@ public class TownTests : TestKit
     /// <summary>Holds item on target for that many seconds of contact, as the physics would report it.</summary>
     void Hold(GameObject item, GameObject target, float seconds)
     {
-        item.SendMessage("OnCollisionEnter2D", Coll(target));
+        item.SendMessage("OnCollisionEnter2D", StandIn.Collision(target));
         for (int f = 0; f < seconds * 60; f++)
         {
-            item.SendMessage("OnCollisionStay2D", Coll(target));
+            item.SendMessage("OnCollisionStay2D", StandIn.Collision(target));
             Frames(1);
         }
     }
@@ -668,7 +660,7 @@ public class TownTests : TestKit
                     Until(() => sea.GameState == state.STOP, 5f);
                     sea.catchFuc();
                     Run(0.3f);
-                    bone.gameObject.SendMessage("OnCollisionEnter2D", Coll(Go("GouziGO")));
+                    bone.gameObject.SendMessage("OnCollisionEnter2D", StandIn.Collision(Go("GouziGO")));
                     Run(1f);
                 }
             }
@@ -678,8 +670,8 @@ public class TownTests : TestKit
                 foreach (Transform stone in Go("CleanTableGO").transform.Cast<Transform>().ToList())
                 {
                     tweezers.SendMessage("OnPointerDown", Ptr());
-                    tweezers.SendMessage("OnCollisionEnter2D", Coll(stone.gameObject));
-                    tweezers.SendMessage("OnCollisionEnter2D", Coll(Go("BarrelGO")));
+                    tweezers.SendMessage("OnCollisionEnter2D", StandIn.Collision(stone.gameObject));
+                    tweezers.SendMessage("OnCollisionEnter2D", StandIn.Collision(Go("BarrelGO")));
                     tweezers.SendMessage("OnPointerUp", Ptr());
                     Run(1f);
                 }
@@ -857,7 +849,7 @@ public class TownTests : TestKit
         Run(0.5f);
         fly.BtnLeftUp();
         Run(2.5f);
-        Go("FlyCanvas").GetComponentsInChildren<SpaceRocketFlyMeteor>().First(m => m.isShoot).OnCollisionEnter2D(Coll(fly.rocketGO));
+        Go("FlyCanvas").GetComponentsInChildren<SpaceRocketFlyMeteor>().First(m => m.isShoot).OnCollisionEnter2D(StandIn.Collision(fly.rocketGO));
         Run(0.1f);
         Assert.InRange(Go("RedGO").GetComponent<Image>().color.a, 0.5f, 1f);
         Until(() => SpaceTasks.Contains(Current), 30f);
@@ -975,7 +967,7 @@ public class TownTests : TestKit
         Assert.True(site.handGO.activeSelf);
         GameObject tweezers = Go("NieziGO"), stone = Go("StoneGO");
         tweezers.SendMessage("OnPointerDown", Ptr());
-        tweezers.SendMessage("OnCollisionEnter2D", Coll(stone));
+        tweezers.SendMessage("OnCollisionEnter2D", StandIn.Collision(stone));
         tweezers.SendMessage("OnPointerUp", Ptr());
         Run(1f);
         Assert.False(site.handGO.activeSelf);
@@ -1003,7 +995,7 @@ public class TownTests : TestKit
         Assert.Equal(state.STOP, sea.GameState);
         sea.catchFuc();
         Run(0.2f);
-        Go("ObstacleGO2").SendMessage("OnCollisionEnter2D", Coll(hook.gameObject));
+        Go("ObstacleGO2").SendMessage("OnCollisionEnter2D", StandIn.Collision(hook.gameObject));
         Assert.True(hook.isCatch);
         Until(() => sea.GameState == state.STOP, 20f);
         Run(0.1f);
