@@ -75,8 +75,8 @@ public class Level12 : SXBasePanel
 		placeNum = 0;
 		timeNum = 0;
 		clockObj.SetActive(value: true);
-		minuteDrop.Show(isShow: false);
-		hourDrop.Show(isShow: false);
+		minuteDrop.Show(active: false);
+		hourDrop.Show(active: false);
 		minuteDrop.gameObject.SetActive(value: true);
 		hourDrop.gameObject.SetActive(value: true);
 		minuteDrag.ResetPosition();
@@ -124,7 +124,7 @@ public class Level12 : SXBasePanel
 		{
 			if (list2.Contains(j))
 			{
-				numList[j].Show(isShow: false);
+				numList[j].Show(active: false);
 				numDragList[num].SetInfo(numList[j].image.sprite, numList[j].num);
 				num++;
 			}
