@@ -1,0 +1,260 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>Maths (SX, issue 7): the level list and every level, played from its opening to its EndPanel.</summary>
+public class SXTests : TestKit
+{
+    // ---------- shared helpers ----------
+
+    /// <summary>A prefab holding a T; it and every game component under it are filled as the
+    /// Inspector would (lists get items entries); then setup completes it (components it adds are
+    /// filled in turn).</summary>
+    T Build<T>(string name, int items, Action<T> setup = null) where T : Component
+    {
+        T c = StandIn.Prefab(name).AddComponent<T>();
+        var done = new HashSet<Component>();
+        Action fill = () =>
+        {
+            for (bool more = true; more;)
+            {
+                more = false;
+                foreach (var m in c.GetComponentsInChildren<MonoBehaviour>(true))
+                    if (m.GetType().Assembly == typeof(Launch).Assembly && done.Add(m)) { Fill(m, items); more = true; }
+            }
+        };
+        fill();
+        setup?.Invoke(c);
+        fill();
+        return c;
+    }
+
+    static T Add<T>(GameObject go) where T : Component => go.GetComponent<T>() ?? go.AddComponent<T>();
+
+    /// <summary>A child with a T under go.</summary>
+    static T Sub<T>(Component parent, string name) where T : Component => Add<T>(Child(parent.gameObject, name));
+
+    /// <summary>A private field of the game, read as the player would read the screen.</summary>
+    static V F<V>(object o, string field)
+    {
+        for (Type t = o.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            if (f != null) return (V)f.GetValue(o);
+        }
+        throw new MissingFieldException(field);
+    }
+
+    /// <summary>The EndPanel prefab: one bubble (a Button with its "SkeletonGraphic") and one spot.</summary>
+    void EndPrefab()
+    {
+        var end = Build<EndPanel>("EndPanel", 1);
+        Sub<SkeletonGraphic>(end.bubbleObj.AddComponent<Button>(), "SkeletonGraphic");
+        end.beginPos = new List<Vector3> { Vector3.zero };
+        end.endPos = new List<Vector3> { Vector3.one };
+    }
+
+    /// <summary>Builds the level's prefab, enters maths and opens the level as the list does
+    /// (PanelManager.OpenPanel of its name); a scene camera named "Main Camera" is there.</summary>
+    T Open<T>(string name, int items, Action<T> setup = null, int totalLv = 5) where T : SXBasePanel
+    {
+        Build<T>(name + "Panel", items, p => { p.totalLv = totalLv; setup?.Invoke(p); }).progressImg.fillAmount = 0;
+        EndPrefab();
+        Enter(4);
+        new GameObject("Main Camera").AddComponent<Camera>();
+        UnitySingleton<PanelManager>.Instance.OpenPanel(name, go => { });
+        Frames(2);
+        return Panel(name + "Panel").GetComponent<T>();
+    }
+
+    static bool Ended => Panel("EndPanel") != null;
+
+    /// <summary>Runs frames until cond holds (at most max seconds) and asserts it.</summary>
+    void Until(Func<bool> cond, float max = 30)
+    {
+        for (int i = 0; i < max * 60 && !cond(); i++) Frames();
+        Assert.True(cond());
+    }
+
+    /// <summary>The player's drag of item onto target, as the event system calls it: begin, drag,
+    /// drop on the target, then end on the item while it is still there.</summary>
+    static void DragTo(Component item, Component target)
+    {
+        var e = new PointerEventData { pointerDrag = item.gameObject, position = target.transform.position };
+        GameObject go = item.gameObject;
+        go.GetComponent<IBeginDragHandler>()?.OnBeginDrag(e);
+        go.GetComponent<IDragHandler>()?.OnDrag(e);
+        target.GetComponent<IDropHandler>().OnDrop(e);
+        if (go != null && go.activeInHierarchy) go.GetComponent<IEndDragHandler>()?.OnEndDrag(e);
+    }
+
+    /// <summary>A level whose rounds are a tap on one of buttons: each round a wrong tap leaves
+    /// the progress as it is, then the right one moves it on; after the last round EndPanel opens.
+    /// Each round starts settle seconds after the last one.</summary>
+    void TapRounds(SXBasePanel p, Func<int> right, IList<GameObject> buttons, float settle = 4, int rounds = 5)
+    {
+        for (int r = 0; r < rounds; r++)
+        {
+            Run(settle);
+            int k = right();
+            float fill = p.progressImg.fillAmount;
+            Click(buttons[(k + 1) % buttons.Count]);
+            Run(1.2f);
+            Assert.Equal(fill, p.progressImg.fillAmount);
+            Click(buttons[k]);
+            Until(() => p.progressImg.fillAmount > fill);
+        }
+        Until(() => Ended);
+    }
+
+    // ---------- the list ----------
+
+    /// <summary>Enters maths with the list prefab: eight levels a band, each button with its open
+    /// and its locked look.</summary>
+    SmallListPanel List()
+    {
+        var list = Build<SmallListPanel>("SmallListPanel", 8);
+        foreach (var b in list.smallList.Concat(list.middleList).Concat(list.bigList).Concat(list.synthesizeList))
+        {
+            Child(b.gameObject, "open");
+            Child(b.gameObject, "close");
+        }
+        Enter(4);
+        return Panel("SmallListPanel").GetComponent<SmallListPanel>();
+    }
+
+    static bool Locked(Button b) => b.transform.GetChild(1).gameObject.activeSelf;
+
+    [Fact]
+    public void TheFirstTwoSmallLevelsOpenWithoutAsking()
+    {
+        var list = List();
+        Assert.False(Locked(list.smallList[1]));
+        Assert.True(Locked(list.smallList[2]));
+        Click(list.smallList[1]);
+        Frames(3);
+        Assert.NotNull(Panel("smalllevel2Panel"));
+        Assert.Null(Panel("SmallListPanel"));
+        Assert.Empty(Sent("get_one_lock_status"));
+    }
+
+    [Theory]
+    [InlineData("success")]
+    [InlineData("trial")]
+    public void ALockedLevelAsksThePhoneAppAndOpensOnlyWhenBoughtOrOnTrial(string status)
+    {
+        var list = List();
+        Click(list.middleList[0]);
+        Frames(3);
+        var ask = Assert.Single(Sent("get_one_lock_status"));
+        Assert.Equal("2", (string)ask["data"]["sec_id"]);
+        Assert.Equal("1", (string)ask["data"]["item_id"]);
+        // The phone app stand-in has answered "not bought": it stays shut.
+        Assert.Null(Panel("MiddleLevel1Panel"));
+        Assert.NotNull(Panel("SmallListPanel"));
+        Answer(ask, "{\"data\":{\"status\":\"" + status + "\"}}");
+        Frames(3);
+        Assert.NotNull(Panel("MiddleLevel1Panel"));
+        Assert.Null(Panel("SmallListPanel"));
+    }
+
+    [Fact]
+    public void ABoughtBandOpensWithoutAskingAndOnlyThatBand()
+    {
+        var list = List();
+        Answer(Sent("get_all_lock_status")[0], "{\"data\":{\"sec_list\":[{\"status\":\"fail\"},{\"status\":\"fail\"},{\"status\":\"success\"}]}}");
+        Assert.False(Locked(list.bigList[7]));
+        Assert.True(Locked(list.synthesizeList[0]));
+        Click(list.synthesizeList[0]);
+        Frames(3);
+        Assert.Single(Sent("get_one_lock_status"));
+        Click(list.bigList[7]);
+        Frames(3);
+        Assert.Single(Sent("get_one_lock_status"));
+        Assert.NotNull(Panel("BigLevel8Panel"));
+    }
+
+    [Fact]
+    public void ReturnGoesBackToThePhoneApp()
+    {
+        var list = List();
+        Click(list.returnBtn);
+        Frames(2);
+        Assert.Single(Sent("get_unity_quit"));
+        Assert.Null(Panel("SmallListPanel"));
+    }
+
+    // ---------- the shared end ----------
+
+    MiddleLevel8Panel Middle8() => Open<MiddleLevel8Panel>("MiddleLevel8", 8, p =>
+    {
+        p.selectObjList.RemoveRange(3, 5);
+        p.selectObjList.ForEach(o => Sub<Image>(Add<Button>(o), "img"));
+    });
+
+    [Fact]
+    public void TheEndsRestartPlaysTheLevelAgainAndItsNextGoesBackToTheList()
+    {
+        var lv = Middle8();
+        Click(lv.selectObjList[F<int>(lv, "selectIndex")]);
+        Assert.Equal(0.2f, lv.progressImg.fillAmount);
+        lv.ShowEndPanel(lv.gameObject.name, 8, "SmallList");
+        Frames(2);
+        var end = Panel("EndPanel").GetComponent<EndPanel>();
+        Assert.False(end.returnMain.gameObject.activeSelf);
+        Run(9);
+        Click(end.returnMain);
+        Frames(2);
+        Assert.False(Ended);
+        Assert.Equal(0, lv.progressImg.fillAmount);
+        Assert.Equal(0, F<int>(lv, "completeNum"));
+        Assert.NotNull(Panel("MiddleLevel8Panel"));
+
+        lv.ShowEndPanel(lv.gameObject.name, 8, "SmallList");
+        Run(9);
+        Click(Panel("EndPanel").GetComponent<EndPanel>().enterNextLevel);
+        Frames(3);
+        Assert.NotNull(Panel("SmallListPanel"));
+        Assert.Null(Panel("MiddleLevel8Panel"));
+        Assert.False(Ended);
+    }
+
+    // ---------- small levels ----------
+
+    [Fact]
+    public void SmallLevel1_AnimalsGoOnTheirColouredBoxes()
+    {
+        var lv = Open<SmallLevel1Panel>("smalllevel1", 5, p =>
+        {
+            for (int i = 0; i < 5; i++)
+            {
+                Sub<Image>(p.boxList[i].transform, "img");
+                p.colorList[i].transform.SetParent(Child(p.gameObject, "color" + i).transform);
+                p.animalList[i].name = "SkeletonGraphic" + i;
+                Add<SkeletonGraphic>(p.animalList[i]);
+                Add<S1Drag>(p.animalList[i]);
+            }
+        });
+        Run(5.1f);
+        for (int r = 0; r < 5; r++)
+        {
+            var animal = lv.animalList.Select(a => a.GetComponent<S1Drag>()).Single(d => d.isDrag);
+            var wrong = lv.dropList.First(d => d.mIndex != animal.mIndex);
+            DragTo(animal, wrong);
+            Assert.True(animal.isDrag);
+            Assert.Equal(r / 5f, lv.progressImg.fillAmount);
+            DragTo(animal, lv.dropList.Single(d => d.mIndex == animal.mIndex));
+            Assert.False(animal.isDrag);
+            Assert.Equal((r + 1) / 5f, lv.progressImg.fillAmount);
+            if (r < 4) Until(() => lv.animalList.Any(a => a.GetComponent<S1Drag>().isDrag));
+        }
+        Until(() => Ended);
+    }
+}
