@@ -98,7 +98,7 @@ public class SXTests : TestKit
     /// <summary>A level whose rounds are a tap on one of buttons: each round a wrong tap leaves
     /// the progress as it is, then the right one moves it on; after the last round EndPanel opens.
     /// Each round starts settle seconds after the last one.</summary>
-    void TapRounds(SXBasePanel p, Func<int> right, IList<GameObject> buttons, float settle = 4, int rounds = 5)
+    void TapRounds(SXBasePanel p, Func<int> right, IList<GameObject> buttons, float settle = 4, int rounds = 5, bool toEnd = true)
     {
         for (int r = 0; r < rounds; r++)
         {
@@ -111,7 +111,15 @@ public class SXTests : TestKit
             Click(buttons[k]);
             Until(() => p.progressImg.fillAmount > fill);
         }
-        Until(() => Ended);
+        if (toEnd) Until(() => Ended);
+    }
+
+    static List<GameObject> Objects<C>(IEnumerable<C> list) where C : Component => list.Select(c => c.gameObject).ToList();
+
+    /// <summary>Makes each object a button showing a picture in its child 0.</summary>
+    static void PictureButtons(IEnumerable<GameObject> list)
+    {
+        foreach (var o in list) Sub<Image>(Add<Button>(o), "img");
     }
 
     // ---------- the list ----------
@@ -196,7 +204,7 @@ public class SXTests : TestKit
     MiddleLevel8Panel Middle8() => Open<MiddleLevel8Panel>("MiddleLevel8", 8, p =>
     {
         p.selectObjList.RemoveRange(3, 5);
-        p.selectObjList.ForEach(o => Sub<Image>(Add<Button>(o), "img"));
+        PictureButtons(p.selectObjList);
     });
 
     [Fact]
@@ -256,5 +264,99 @@ public class SXTests : TestKit
             if (r < 4) Until(() => lv.animalList.Any(a => a.GetComponent<S1Drag>().isDrag));
         }
         Until(() => Ended);
+    }
+
+    [Fact]
+    public void SmallLevel2_TapTheHeavierThenSeatTheLighterFirst()
+    {
+        var lv = Open<SmallLevel2Panel>("smalllevel2", 5, p =>
+        {
+            foreach (var l in new System.Collections.IList[] { p.animalList, p.boxList, p.dragList, p.dropList }) while (l.Count > 2) l.RemoveAt(2);
+            p.animalList.ForEach(a => { Add<SkeletonGraphic>(a); Add<Button>(a); });
+            for (int i = 0; i < 2; i++)
+            {
+                p.dropList[i].index = i + 1;
+                Add<BoneFollowerGraphic>(p.dropList[i].skeletonGraphic.gameObject);
+            }
+        });
+        Func<int, int> weight = i => lv.animalAssetList.IndexOf(lv.animalList[i].GetComponent<SkeletonGraphic>().skeletonDataAsset);
+        TapRounds(lv, () => weight(0) > weight(1) ? 0 : 1, lv.animalList, 1.2f, 2, false);
+        for (int r = 2; r < 5; r++)
+        {
+            Run(2.5f);
+            var byWeight = lv.dragList.OrderBy(d => d.weight).ToList();
+            DragTo(byWeight[1], lv.dropList[0]);
+            DragTo(byWeight[0], lv.dropList[1]);
+            Run(1.5f);
+            Assert.Equal(r / 5f, lv.progressImg.fillAmount);
+            DragTo(byWeight[0], lv.dropList[0]);
+            DragTo(byWeight[1], lv.dropList[1]);
+            Assert.Equal((r + 1) / 5f, lv.progressImg.fillAmount);
+        }
+        Until(() => Ended);
+    }
+
+    [Fact]
+    public void SmallLevel3_TapTheAnimalWithMoreFruit()
+    {
+        var lv = Open<SmallLevel3Panel>("smalllevel3", 10, p =>
+        {
+            p.animalList.RemoveRange(2, 8);
+            p.animalList.ForEach(a => { Add<SkeletonGraphic>(a); Add<Button>(a); });
+        });
+        Func<List<Image>, int> fruit = l => l.Count(i => i.gameObject.activeSelf);
+        TapRounds(lv, () => fruit(lv.tray1List) > fruit(lv.tray2List) ? 0 : 1, lv.animalList, 9);
+    }
+
+    [Fact]
+    public void SmallLevel4_TapTheBiggerAnimal()
+    {
+        var lv = Open<SmallLevel4Panel>("smalllevel4", 6);
+        Func<StageInfo, int> size = s => lv.animalList.IndexOf(s.skeletonGraphic.skeletonDataAsset);
+        TapRounds(lv, () => size(lv.stageInfo1) > size(lv.stageInfo2) ? 0 : 1, Objects(new[] { lv.stageInfo1.button, lv.stageInfo2.button }), 2.5f);
+    }
+
+    [Fact]
+    public void SmallLevel5_BreakTheNamedBall()
+    {
+        var lv = Open<SmallLevel5Panel>("smalllevel5", 5);
+        TapRounds(lv, () => F<List<int>>(lv, "randList")[F<int>(lv, "completeNum")], Objects(lv.ballList.Select(b => b.button)), 6);
+    }
+
+    [Fact]
+    public void SmallLevel6_CountTheFruit()
+    {
+        var lv = Open<SmallLevel6Panel>("smalllevel6", 6, p =>
+        {
+            p.numList.RemoveRange(3, 3);
+            PictureButtons(p.numList);
+        });
+        TapRounds(lv, () => F<int>(lv, "selectIndex"), lv.numList, 6);
+    }
+
+    [Fact]
+    public void SmallLevel7_DropTheBallsOfBothNumbers()
+    {
+        var lv = Open<SmallLevel7Panel>("smalllevel7", 10, p => p.dropList.RemoveRange(2, 8));
+        for (int r = 0; r < 5; r++)
+        {
+            Run(r == 0 ? 1.5f : 9);
+            float fill = lv.progressImg.fillAmount;
+            for (int n = 0; n < 10 && lv.progressImg.fillAmount == fill; n++)
+                DragTo(lv.drag, lv.dropList.Single(d => d.gameObject.activeSelf));
+            Assert.Equal((r + 1) / 5f, lv.progressImg.fillAmount);
+        }
+        Until(() => Ended);
+    }
+
+    [Fact]
+    public void SmallLevel8_StepAlongTheNumberLine()
+    {
+        var lv = Open<SmallLevel8Panel>("smalllevel8", 10, p =>
+        {
+            p.numList.RemoveRange(3, 7);
+            PictureButtons(p.numList);
+        });
+        TapRounds(lv, () => F<int>(lv, "selectIndex"), lv.numList, 12);
     }
 }
