@@ -106,7 +106,7 @@ public class SXTests : TestKit
             int k = right();
             float fill = p.progressImg.fillAmount;
             Click(buttons[(k + 1) % buttons.Count]);
-            Run(1.2f);
+            Run(1.5f);
             Assert.Equal(fill, p.progressImg.fillAmount);
             Click(buttons[k]);
             Until(() => p.progressImg.fillAmount > fill);
@@ -358,5 +358,154 @@ public class SXTests : TestKit
             PictureButtons(p.numList);
         });
         TapRounds(lv, () => F<int>(lv, "selectIndex"), lv.numList, 12);
+    }
+
+    // ---------- middle levels ----------
+
+    /// <summary>Makes each object a button with a Number of its own.</summary>
+    static void NumberButtons(IEnumerable<GameObject> list)
+    {
+        foreach (var o in list) { Add<Button>(o); Add<Number>(o); }
+    }
+
+    [Fact]
+    public void MiddleLevel1_TapTheMissingNumber()
+    {
+        var lv = Open<MiddleLevel1Panel>("MiddleLevel1", 10, p =>
+        {
+            p.numObjList.RemoveRange(3, 7);
+            p.mlNumList.RemoveRange(3, 7);
+            p.numList.RemoveRange(3, 7);
+            p.mlNumList.ForEach(n => Add<Image>(n.symbolImg));
+            NumberButtons(p.numList);
+        });
+        TapRounds(lv, () => F<int>(lv, "selectIndex"), lv.numList, 4);
+    }
+
+    [Fact]
+    public void MiddleLevel2_TapWhatIsLeftOfTheApples()
+    {
+        var lv = Open<MiddleLevel2Panel>("MiddleLevel2", 10, p =>
+        {
+            p.selectObjList.RemoveRange(3, 7);
+            PictureButtons(p.selectObjList);
+        });
+        TapRounds(lv, () => F<int>(lv, "selectIndex"), lv.selectObjList, 3);
+    }
+
+    [Fact]
+    public void MiddleLevel3_ShootTheSum()
+    {
+        var lv = Open<MiddleLevel3Panel>("MiddleLevel3", 12, p =>
+        {
+            p.numBtnList.RemoveRange(3, 9);
+            p.numberList.RemoveRange(3, 9);
+        });
+        TapRounds(lv, () => F<int>(lv, "resultIndex"), Objects(lv.numBtnList), 2.5f);
+    }
+
+    [Fact]
+    public void MiddleLevel4_DragThePicturesIntoTheLogicGrid()
+    {
+        int[] rows = { 2, 3, 3 }, cols = { 2, 2, 3 };
+        var lv = Open<LogicLevelPanel>("MiddleLevel4", 9, p =>
+        {
+            p.frameList.RemoveRange(3, 6);
+            var infos = new[] { p.logicSpr1List, p.logicSpr2List, p.logicSpr3List };
+            var images = new[] { p.logicImg1List, p.logicImg2List, p.logicImg3List };
+            var drags = new[] { p.logicDrag1List, p.logicDrag2List, p.logicDrag3List };
+            var drops = new[] { p.logicDrop1List, p.logicDrop2List, p.logicDrop3List };
+            for (int t = 0; t < 3; t++)
+            {
+                infos[t].RemoveRange(rows[t], 9 - rows[t]);
+                images[t].RemoveRange(rows[t], 9 - rows[t]);
+                images[t].ForEach(i => { i.horizontalImg.RemoveRange(cols[t], 9 - cols[t]); i.resultImg.RemoveRange(cols[t], 9 - cols[t]); });
+                drops[t].RemoveRange(rows[t] * cols[t], 9 - rows[t] * cols[t]);
+                int given = t == 0 ? 1 : t + 1;
+                drags[t].RemoveRange(rows[t] * cols[t] - given, 9 - rows[t] * cols[t] + given);
+                for (int r = 0; r < rows[t]; r++)
+                    for (int k = 0; k < 9; k++) infos[t][r].resultList[k].name = t + "-" + r + "-" + k;
+            }
+        });
+        var stages = new[] { lv.logicDrag1List, lv.logicDrag2List, lv.logicDrag3List };
+        var dropsOf = new[] { lv.logicDrop1List, lv.logicDrop2List, lv.logicDrop3List };
+        float[] fills = { 0.2f, 0.6f, 1 };
+        for (int t = 0; t < 3; t++)
+        {
+            var first = stages[t][0];
+            DragTo(first, dropsOf[t].First(d => d.dropIndex != first.dragIndex && d.dragName != first.image.sprite.name));
+            Run(1.2f);
+            Assert.True(first.gameObject.activeSelf);
+            foreach (var d in stages[t].ToList())
+            {
+                Assert.NotEqual(fills[t], lv.progressImg.fillAmount);
+                DragTo(d, dropsOf[t].Single(x => x.dropIndex == d.dragIndex));
+                Assert.False(d.gameObject.activeSelf);
+                Run(1.2f);
+            }
+            Assert.Equal(fills[t], lv.progressImg.fillAmount);
+        }
+        Until(() => Ended);
+    }
+
+    [Fact]
+    public void MiddleLevel5_SortThePicturesIntoSeasons()
+    {
+        var lv = Open<MiddleLevel5Panel>("MiddleLevel5", 20, p =>
+        {
+            foreach (var l in new System.Collections.IList[] { p.seasonList, p.p1_4DropList, p.p5DropList, p.dragList, p.fontImgList }) while (l.Count > 4) l.RemoveAt(4);
+        });
+        for (int r = 0; r < 4; r++)
+        {
+            Run(1.2f);
+            int hole = lv.p1_4DropList.FindIndex(d => !d.image.gameObject.activeSelf);
+            DragTo(lv.dragList.First(d => d.dragIndex != hole), lv.p1_4DropList[hole]);
+            Assert.Equal(r / 5f, lv.progressImg.fillAmount);
+            DragTo(lv.dragList.Single(d => d.dragIndex == hole), lv.p1_4DropList[hole]);
+            Until(() => lv.progressImg.fillAmount == (r + 1) / 5f);
+        }
+        Run(1.2f);
+        for (int i = 0; i < 4; i++) DragTo(lv.dragList.Single(d => d.dragIndex == i), lv.p5DropList[i]);
+        Assert.Equal(1, lv.progressImg.fillAmount);
+        Until(() => Ended);
+    }
+
+    [Fact]
+    public void MiddleLevel6_FeedTheNamedShape()
+    {
+        var lv = Open<MiddleLevel6Panel>("MiddleLevel6", 8, p =>
+        {
+            p.dragList.RemoveRange(4, 4);
+            p.dragList.ForEach(d => Add<Image>(d.gameObject));
+        });
+        for (int r = 0; r < 5; r++)
+        {
+            Run(1.5f);
+            int need = F<int>(lv.drop, "dropIndex");
+            DragTo(lv.dragList.First(d => d.dragIndex != need), lv.drop);
+            Assert.Equal(r / 5f, lv.progressImg.fillAmount);
+            DragTo(lv.dragList.Single(d => d.dragIndex == need), lv.drop);
+            Until(() => lv.progressImg.fillAmount == (r + 1) / 5f);
+        }
+        Until(() => Ended);
+    }
+
+    [Fact]
+    public void MiddleLevel7_ReadTheClock()
+    {
+        var lv = Open<MiddleLevel7Panel>("MiddleLevel7", 8, p =>
+        {
+            p.selectObjList.RemoveRange(4, 4);
+            PictureButtons(p.selectObjList);
+        });
+        TapRounds(lv, () => F<int>(lv, "selectIndex"), lv.selectObjList, 1.5f, 3, false);
+        TapRounds(lv, () => F<int>(lv, "selectIndex") - 1, Objects(new[] { lv.selectBtn1, lv.selectBtn2 }), 1.5f, 2);
+    }
+
+    [Fact]
+    public void MiddleLevel8_TapTheShapesResult()
+    {
+        var lv = Middle8();
+        TapRounds(lv, () => F<int>(lv, "selectIndex"), lv.selectObjList, 1.5f);
     }
 }
