@@ -65,7 +65,7 @@ public class SXTests : TestKit
     /// (PanelManager.OpenPanel of its name); a scene camera named "Main Camera" is there.</summary>
     T Open<T>(string name, int items, Action<T> setup = null, int totalLv = 5) where T : SXBasePanel
     {
-        Build<T>(name + "Panel", items, p => { p.totalLv = totalLv; setup?.Invoke(p); }).progressImg.fillAmount = 0;
+        Build<T>(name + "Panel", items, p => { p.curLv = 1; p.totalLv = totalLv; setup?.Invoke(p); }).progressImg.fillAmount = 0;
         EndPrefab();
         Enter(4);
         new GameObject("Main Camera").AddComponent<Camera>();
@@ -507,5 +507,254 @@ public class SXTests : TestKit
     {
         var lv = Middle8();
         TapRounds(lv, () => F<int>(lv, "selectIndex"), lv.selectObjList, 1.5f);
+    }
+
+    // ---------- big levels ----------
+
+    [Fact]
+    public void BigLevel1_CountTheBeads()
+    {
+        var lv = Open<BigLevel1Panel>("BigLevel1", 10, p =>
+        {
+            p.numObjList.RemoveRange(3, 7);
+            NumberButtons(p.numObjList);
+            p.bead.transform.SetParent(Child(p.gameObject, "beads").transform);
+        });
+        TapRounds(lv, () => F<int>(lv, "selectIndex"), lv.numObjList, 1.5f);
+    }
+
+    [Fact]
+    public void BigLevel2_TapTheNextInTheSequence()
+    {
+        var lv = Open<BigLevel2Panel>("BigLevel2", 10, p =>
+        {
+            p.bl2NumList.RemoveRange(3, 7);
+            p.numList.RemoveRange(3, 7);
+            NumberButtons(p.numList);
+        });
+        TapRounds(lv, () => F<int>(lv, "selectIndex"), lv.numList, 3.5f);
+    }
+
+    [Fact]
+    public void BigLevel8_TapTheResultOfTheSum()
+    {
+        var lv = Open<BigLevel8Panel>("BigLevel8", 12, p =>
+        {
+            p.numImgList.RemoveRange(5, 7);
+            p.numImgList.ForEach(i => Sub<Number>(i, "num"));
+            p.numBtnList.RemoveRange(3, 9);
+            p.numBtnList.ForEach(b => { Add<Image>(b.gameObject); Sub<Number>(b, "num"); b.transform.SetParent(p.frame.transform); });
+        });
+        TapRounds(lv, () => F<int>(lv, "resultIndex"), Objects(lv.numBtnList), 2.5f);
+    }
+
+    // ---------- synthesis levels ----------
+
+    /// <summary>Opens a synthesis level; its opening animation then ends (the prefab's animation
+    /// event calls StartAnimComplete).</summary>
+    T OpenLevel<T>(string name, int items, Action<T> setup = null, int totalLv = 5) where T : SXBasePanel
+    {
+        var lv = Open(name, items, setup, totalLv);
+        Run(1);
+        lv.StartAnimComplete();
+        return lv;
+    }
+
+    [Fact]
+    public void Level2_TrainAndPlaneNumbers()
+    {
+        var lv = OpenLevel<Level2>("Level2", 5, p =>
+        {
+            foreach (Vehicle v in new Vehicle[] { p.train, p.plane })
+            {
+                foreach (var l in new System.Collections.IList[] { v.btnSprite, v.btnList, v.dropList, v.effectList }) while (l.Count > 3) l.RemoveAt(3);
+                for (int i = 0; i < 5; i++) v.dragList[i].num = 6 + i;
+            }
+        });
+        for (int r = 0; r < 5; r++)
+        {
+            Vehicle v = r % 2 == 0 ? (Vehicle)lv.train : lv.plane;
+            Until(() => v.moveComplete);
+            float fill = lv.progressImg.fillAmount;
+            if (r < 2)
+            {
+                var nums = F<List<int>>(v, "curNumList");
+                int k = nums.IndexOf(F<int>(v, "needClickNum"));
+                Click(v.btnList[(k + 1) % 3]);
+                Assert.True(v.moveComplete);
+                Click(v.btnList[k]);
+                Assert.False(v.moveComplete);
+            }
+            else
+            {
+                Run(1.2f);
+                var open = v.dropList.Where(d => !d.isIn).ToList();
+                DragTo(v.dragList.First(d => d.num != open[0].num), open[0]);
+                Assert.False(open[0].isIn);
+                foreach (var d in open) DragTo(v.dragList.Single(g => g.num == d.num), d);
+            }
+            Assert.Equal(fill, lv.progressImg.fillAmount);
+            Until(() => lv.progressImg.fillAmount > fill);
+        }
+        Until(() => Ended);
+    }
+
+    [Fact]
+    public void Level3_FeedThePigTheSums()
+    {
+        var lv = OpenLevel<Level3>("Level3", 5, p =>
+        {
+            p.doughnut.plateList.RemoveRange(3, 2);
+            p.fries.friesBoxList.RemoveRange(3, 2);
+            foreach (var plate in p.doughnut.plateList)
+                foreach (var food in plate.doughnutList)
+                {
+                    for (int i = 0; i < 3; i++) Sub<Image>(food.transform, "piece" + i);
+                    food.SetActive(false);
+                }
+        });
+        for (int r = 1; r <= 5; r++)
+        {
+            Run(1.5f);
+            float fill = lv.progressImg.fillAmount;
+            var need = new List<int>(F<List<int>>(lv.pig, "list"));
+            var items = r % 2 == 1 ? lv.doughnut.plateList.Select(x => (Component)x).ToList() : Objects(lv.fries.friesBoxList).Select(x => (Component)x.transform).ToList();
+            Func<Component, int> num = c => c is Plate pl ? pl.selfNum : c.GetComponent<FriesBox>().selfNum;
+            DragTo(items.First(c => !need.Contains(num(c))), lv.pig);
+            Run(1.2f);
+            foreach (int n in need)
+            {
+                Assert.Equal(fill, lv.progressImg.fillAmount);
+                var item = items.First(c => num(c) == n && c.gameObject.activeSelf);
+                DragTo(item, lv.pig);
+                if (item is Plate) items.Remove(item);
+                Until(() => !F<bool>(lv.pig, "isEat"));
+            }
+            Until(() => lv.progressImg.fillAmount > fill);
+        }
+        Until(() => Ended);
+    }
+
+    [Fact]
+    public void Level4_DragTigersToMakeTheSum()
+    {
+        var lv = OpenLevel<Level4>("Level4", 10, p =>
+        {
+            p.tigerDragList.RemoveRange(6, 4);
+            p.tigerDragList.ForEach(t => Add<TigerDrag>(t));
+            Add<DG.Tweening.DOTweenAnimation>(p.cameraImage);
+        });
+        for (int r = 0; r < 5; r++)
+        {
+            float fill = lv.progressImg.fillAmount;
+            int n = F<int>(lv.tigerDrop, "need") - F<int>(lv.tigerDrop, "have");
+            for (int i = 0; i < n; i++)
+            {
+                Assert.Equal(fill, lv.progressImg.fillAmount);
+                DragTo(lv.tigerDragList.First(t => t.activeSelf).transform, lv.tigerDrop);
+            }
+            Assert.True(lv.progressImg.fillAmount > fill);
+            Run(1);
+            lv.CameraMoveComplete();
+            Run(4.5f);
+        }
+        Assert.True(Ended);
+    }
+
+    [Fact]
+    public void Level5_FishTheSum()
+    {
+        var lv = OpenLevel<Level5>("Level5", 10, p =>
+        {
+            p.fishList.RemoveRange(5, 5);
+            Add<DG.Tweening.DOTweenAnimation>(p.moveFishImg.gameObject);
+            Add<DG.Tweening.DOTweenPath>(p.moveFishImg.gameObject);
+        });
+        for (int r = 0; r < 5; r++)
+        {
+            Run(1.5f);
+            float fill = lv.progressImg.fillAmount;
+            var fish = lv.fishList.Where(f => f.gameObject.activeSelf).ToList();
+            Click(fish.First(f => f.selfNum != F<int>(lv, "needNum")).button);
+            Run(3.5f);
+            Assert.Equal(fill, lv.progressImg.fillAmount);
+            Click(fish.Single(f => f.selfNum == F<int>(lv, "needNum")).button);
+            Until(() => lv.progressImg.fillAmount > fill);
+        }
+        Until(() => Ended);
+    }
+
+    [Fact]
+    public void Level6_HitTheHamsterWithTheDifference()
+    {
+        var lv = OpenLevel<Level6>("Level6", 10, p => p.pigList.RemoveRange(7, 3));
+        for (int r = 0; r < 5; r++)
+        {
+            Run(1);
+            float fill = lv.progressImg.fillAmount;
+            var up = lv.pigList.Where(h => h.gameObject.activeSelf).ToList();
+            Assert.Equal(3, up.Count);
+            up.First(h => !F<bool>(h, "isRight")).OnPointerClick(new PointerEventData());
+            Run(1.5f);
+            Assert.Equal(fill, lv.progressImg.fillAmount);
+            up.Single(h => F<bool>(h, "isRight")).OnPointerClick(new PointerEventData());
+            Until(() => lv.progressImg.fillAmount > fill);
+        }
+        Until(() => Ended);
+    }
+
+    [Fact]
+    public void Level7_CatchDollsOfTheLitColourThenRubTheirStickersFree()
+    {
+        var lv = OpenLevel<Level7>("Level7", 6, p =>
+        {
+            p.dollMachine.dollBtnList.RemoveRange(4, 2);
+            p.dollMachine.dollBtnList.ForEach(b => Add<Image>(b.gameObject));
+            p.dollMachine.lightList.RemoveRange(2, 4);
+            p.stickerPanel.drapList.RemoveRange(3, 3);
+            p.stickerPanel.drapList.ForEach(d => Add<Image>(d.gameObject));
+            p.stickerPanel.dropList.RemoveRange(3, 3);
+            p.stickerPanel.gameObject.SetActive(false);
+        }, 2);
+        var dm = lv.dollMachine;
+        var caught = F<Dictionary<int, List<int>>>(lv, "randColorIndexDic");
+        for (int page = 1; page <= 2; page++)
+        {
+            while (!lv.stickerPanel.gameObject.activeSelf)
+            {
+                int key = F<int>(dm, "lightKey"), count = caught.Sum(c => c.Value.Count);
+                var slots = F<List<int>>(dm, "slotDollList");
+                int wrong = slots.FindIndex(d => d >= 0 && d / 3 != key);
+                if (wrong >= 0)
+                {
+                    Click(dm.dollBtnList[wrong]);
+                    Run(2.7f);
+                    Assert.Equal(count, caught.Sum(c => c.Value.Count));
+                }
+                Click(dm.dollBtnList[slots.FindIndex(d => d >= 0 && d / 3 == key)]);
+                Run(2.2f);
+                Assert.Equal(count + 1, caught.Sum(c => c.Value.Count));
+            }
+            Frames(2);
+            var sticker = lv.stickerPanel;
+            for (int i = 0; i < 3; i++)
+            {
+                DragTo(sticker.drapList[i], sticker.dropList[i]);
+                Assert.True(sticker.erasure.gameObject.activeSelf);
+                Vector3 at = sticker.erasure.transform.position;
+                StandIn.MouseButton = true;
+                for (int x = -50; x <= 50 && sticker.erasure.gameObject.activeSelf; x += 20)
+                    for (int y = -50; y <= 50; y += 20)
+                    {
+                        StandIn.MousePosition = at + new Vector3(x, y);
+                        Frames();
+                    }
+                StandIn.MouseButton = false;
+                Assert.False(sticker.erasure.gameObject.activeSelf);
+                Run(2.2f);
+            }
+            Assert.Equal(page / 2f, lv.progressImg.fillAmount);
+        }
+        Until(() => Ended);
     }
 }
