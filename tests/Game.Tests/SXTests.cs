@@ -757,4 +757,171 @@ public class SXTests : TestKit
         }
         Until(() => Ended);
     }
+
+    [Fact]
+    public void Level8_FitTheToysIntoTheirShadows()
+    {
+        var lv = OpenLevel<Level8>("Level8", 8, p =>
+        {
+            p.toyDrap.RemoveRange(6, 2);
+            p.toyDrop.RemoveRange(3, 5);
+            for (int i = 0; i < 8; i++) p.toyInfo[i].tag = i;
+            Child(p.gameObject, "Target");
+        });
+        int[] need = { 3, 4, 6, 9, 12 };
+        for (int r = 0; r < 5; r++)
+        {
+            float fill = lv.progressImg.fillAmount;
+            for (int n = 0; n < need[r]; n++)
+            {
+                Assert.Equal(fill, lv.progressImg.fillAmount);
+                var shadow = lv.toyDrop.First(d => d.shadow.gameObject.activeSelf);
+                int tag = F<int>(shadow, "selfTag");
+                if (n == 0)
+                {
+                    DragTo(lv.toyDrap.First(t => t.gameObject.activeSelf && t.selfTag != tag), shadow);
+                    Run(1.2f);
+                    Assert.True(shadow.shadow.gameObject.activeSelf);
+                }
+                DragTo(lv.toyDrap.First(t => t.gameObject.activeSelf && t.selfTag == tag), shadow);
+                Run(1.2f);
+            }
+            Assert.True(lv.progressImg.fillAmount > fill);
+            Run(1.2f);
+        }
+        Until(() => Ended);
+    }
+
+    [Fact]
+    public void Level9_TheRabbitCrossesOnStumpsThatKeepThePattern()
+    {
+        var lv = OpenLevel<Level9>("Level9", 6, p =>
+        {
+            p.shapeList.RemoveRange(3, 3);
+            p.downStumpList.ForEach(d => d.isClick = true);
+        });
+        bool wrongDone = false;
+        while (!Ended)
+        {
+            float fill = lv.progressImg.fillAmount;
+            int hole = lv.topStumpList.FindIndex(t => !t.gameObject.activeSelf);
+            Until(() => hole < 0 ? lv.progressImg.fillAmount > fill || Ended
+                : lv.downStumpList.Any(d => d.gameObject.activeSelf && F<bool>(d, "moveComplete")), 60);
+            if (hole < 0) continue;
+            int shape = F<List<int>>(lv, "curRandList")[hole];
+            var offer = lv.downStumpList.Where(d => d.gameObject.activeSelf && F<bool>(d, "moveComplete")).ToList();
+            var pick = offer.FirstOrDefault(d => (d.selfIndex == shape) != !wrongDone);
+            if (pick == null) { Run(1); continue; }
+            Click(pick.button);
+            if (!wrongDone)
+            {
+                wrongDone = true;
+                Run(5.5f);
+                Assert.Equal(fill, lv.progressImg.fillAmount);
+                Assert.False(lv.topStumpList[hole].gameObject.activeSelf);
+            }
+            else Run(1.5f);
+        }
+        Assert.Equal(1, lv.progressImg.fillAmount);
+    }
+
+    [Fact]
+    public void Level11_ShopThenPayWithCoins()
+    {
+        var lv = OpenLevel<Level11>("Level11", 12, p =>
+        {
+            Add<DG.Tweening.DOTweenAnimation>(p.shopPanel.gameObject);
+            Add<DG.Tweening.DOTweenAnimation>(p.payPanel.gameObject);
+            p.shopPanel.tragetList = new List<Vector3> { new Vector3(-300, 0), new Vector3(0, 0), new Vector3(300, 0) };
+            var pay = p.payPanel;
+            pay.tNumList.RemoveRange(2, 10);
+            pay.cNumList.RemoveRange(2, 10);
+            pay.goldDragList.RemoveRange(4, 8);
+            int[] coins = { 1, 2, 5, 10 };
+            for (int i = 0; i < 4; i++)
+            {
+                pay.goldDragList[i].price = coins[i];
+                pay.goldDragList[i].transform.SetParent(pay.goldPanel.transform);
+            }
+            pay.slotGold.btnList.RemoveRange(6, 6);
+        });
+        var shop = lv.shopPanel;
+        var payPanel = lv.payPanel;
+        for (int r = 1; r <= 5; r++)
+        {
+            Run(1.2f);
+            float fill = lv.progressImg.fillAmount;
+            foreach (var tool in shop.toolList.OrderBy(t => t.priceNum).Take(3).ToList()) Click(tool.button);
+            Run(1.2f);
+            payPanel.PayMoveComplete();
+            int owed = F<int>(payPanel, "needGold");
+            Component target = r <= 3 ? (Component)payPanel.goldDrop : payPanel.slotGold;
+            bool tried = r > 1;
+            while (F<int>(payPanel, "curGold") < owed)
+            {
+                int paid = F<int>(payPanel, "curGold");
+                if (!tried && owed - paid < 10)
+                {
+                    // A coin more than what is left is not taken.
+                    tried = true;
+                    DragTo(payPanel.goldDragList.Single(g => g.price == 10), target);
+                    Assert.Equal(paid, F<int>(payPanel, "curGold"));
+                }
+                var coin = payPanel.goldDragList.Where(g => g.price <= owed - paid && g.gameObject.activeSelf).OrderBy(g => -g.price).First();
+                DragTo(coin, target);
+                Frames();
+            }
+            Assert.Equal(owed, F<int>(payPanel, "curGold"));
+            Assert.Equal(fill, lv.progressImg.fillAmount);
+            Until(() => lv.progressImg.fillAmount > fill);
+        }
+        Until(() => Ended);
+    }
+
+    [Fact]
+    public void Level12_CompleteTheClockThenSetTheTimes()
+    {
+        var lv = OpenLevel<Level12>("Level12", 12, p =>
+        {
+            for (int i = 0; i < 12; i++) p.numList[i].num = i + 1;
+            p.numDragList.RemoveRange(4, 8);
+            p.numDragList.ForEach(d => Add<Image>(d.gameObject));
+            p.minuteDrop.num = 12;
+            p.hourDrop.num = 3;
+            p.minuteDrag.num = 12;
+            p.hourDrag.num = 3;
+            p.minuteDrop.isIn = p.hourDrop.isIn = false;
+            Add<Rotate>(p.rotClock);
+            p.targetList = Enumerable.Range(0, 4).Select(i => new Vector3(i * 100, 0)).ToList();
+            p.timeNumList = Enumerable.Range(1, 12).Select(h => (450 - h * 30) % 360).ToList();
+        });
+        var drops = lv.numList.Where(d => !d.isIn).ToList();
+        Assert.Equal(4, drops.Count);
+        DragTo(lv.numDragList.First(d => d.num != drops[0].num), drops[0]);
+        Assert.False(drops[0].isIn);
+        foreach (var drop in drops) DragTo(lv.numDragList.Single(d => d.num == drop.num), drop);
+        DragTo(lv.minuteDrag, lv.minuteDrop);
+        Assert.Equal(0, lv.progressImg.fillAmount);
+        DragTo(lv.hourDrag, lv.hourDrop);
+        Until(() => lv.progressImg.fillAmount > 0);
+        var rotate = lv.rotClock.GetComponent<Rotate>();
+        for (int r = 2; r <= 5; r++)
+        {
+            Until(() => lv.rotClock.activeInHierarchy, 10);
+            Run(0.5f);
+            float fill = lv.progressImg.fillAmount;
+            float right = lv.timeNumList[F<int>(lv, "timeNum") - 1];
+            foreach (float angle in new[] { right + 90, right })
+            {
+                var e = new PointerEventData { position = rotate.transform.position + Quaternion.Euler(0, 0, angle) * Vector3.right * 100 };
+                rotate.OnBeginDrag(e);
+                rotate.OnDrag(e);
+                rotate.OnEndDrag(e);
+                Run(0.5f);
+                if (angle != right) Assert.Equal(fill, lv.progressImg.fillAmount);
+            }
+            Until(() => lv.progressImg.fillAmount > fill);
+        }
+        Until(() => Ended);
+    }
 }
