@@ -90,6 +90,8 @@ public class SmallLevel2Panel : SXBasePanel
         for (int i = 0; i < boxList.Count; i++)
         {
             dropList[i].gameObject.SetActive(false);
+            dragList[i].gameObject.SetActive(false);
+            animalList[i].gameObject.SetActive(true);
         }
         SoundManager.Instance.PlaySound(
              nameSpace: "SXSounds",
