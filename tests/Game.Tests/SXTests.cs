@@ -76,6 +76,15 @@ public class SXTests : TestKit
 
     static bool Ended => Panel("EndPanel") != null;
 
+    /// <summary>Waits for the end's buttons and taps Restart.</summary>
+    void Restart()
+    {
+        Run(9);
+        Click(Panel("EndPanel").GetComponent<EndPanel>().returnMain);
+        Frames(2);
+        Assert.False(Ended);
+    }
+
     /// <summary>Runs frames until cond holds (at most max seconds) and asserts it.</summary>
     void Until(Func<bool> cond, float max = 30)
     {
@@ -217,10 +226,7 @@ public class SXTests : TestKit
         Frames(2);
         var end = Panel("EndPanel").GetComponent<EndPanel>();
         Assert.False(end.returnMain.gameObject.activeSelf);
-        Run(9);
-        Click(end.returnMain);
-        Frames(2);
-        Assert.False(Ended);
+        Restart();
         Assert.Equal(0, lv.progressImg.fillAmount);
         Assert.Equal(0, F<int>(lv, "completeNum"));
         Assert.NotNull(Panel("MiddleLevel8Panel"));
@@ -232,6 +238,16 @@ public class SXTests : TestKit
         Assert.NotNull(Panel("SmallListPanel"));
         Assert.Null(Panel("MiddleLevel8Panel"));
         Assert.False(Ended);
+    }
+
+    [Fact]
+    public void ALevelsReturnGoesBackToTheList()
+    {
+        var lv = Middle8();
+        Click(lv.returnBtn);
+        Frames(3);
+        Assert.NotNull(Panel("SmallListPanel"));
+        Assert.Null(Panel("MiddleLevel8Panel"));
     }
 
     // ---------- small levels ----------
@@ -294,6 +310,10 @@ public class SXTests : TestKit
             Assert.Equal((r + 1) / 5f, lv.progressImg.fillAmount);
         }
         Until(() => Ended);
+        // Restart goes back to the tapping rounds: the animals show again, the seats' animals don't.
+        Restart();
+        Assert.All(lv.animalList, a => Assert.True(a.activeSelf));
+        Assert.All(lv.dragList, d => Assert.False(d.gameObject.activeSelf));
     }
 
     [Fact]
