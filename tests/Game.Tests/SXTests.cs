@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
-using Object = UnityEngine.Object;
 
 /// <summary>Maths (SX, issue 7): the level list and every level, played from its opening to its EndPanel.</summary>
 public class SXTests : TestKit
@@ -38,7 +37,7 @@ public class SXTests : TestKit
 
     static T Add<T>(GameObject go) where T : Component => go.GetComponent<T>() ?? go.AddComponent<T>();
 
-    /// <summary>A child with a T under go.</summary>
+    /// <summary>A child named name, with a T, under parent.</summary>
     static T Sub<T>(Component parent, string name) where T : Component => Add<T>(Child(parent.gameObject, name));
 
     /// <summary>A private field of the game, read as the player would read the screen.</summary>
@@ -527,6 +526,9 @@ public class SXTests : TestKit
     {
         var lv = Middle8();
         TapRounds(lv, () => F<int>(lv, "selectIndex"), lv.selectObjList, 1.5f);
+        // The progress is reported to the phone app in steps.
+        Assert.Equal(new[] { "bplay_item_s2", "bplay_item_s3", "bplay_item_s4", "bplay_item_s5" },
+            Sent("ta_statistics").Select(m => (string)m["data"]["ta_key"]).Where(k => k.StartsWith("bplay_item")));
     }
 
     // ---------- big levels ----------
@@ -763,6 +765,9 @@ public class SXTests : TestKit
                 Assert.True(sticker.erasure.gameObject.activeSelf);
                 Vector3 at = sticker.erasure.transform.position;
                 StandIn.MouseButton = true;
+                StandIn.MousePosition = at;
+                Frames();
+                Assert.True(sticker.erasure.gameObject.activeSelf);
                 for (int x = -50; x <= 50 && sticker.erasure.gameObject.activeSelf; x += 20)
                     for (int y = -50; y <= 50; y += 20)
                     {
