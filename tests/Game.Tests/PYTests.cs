@@ -306,4 +306,130 @@ public class PYTests : TestKit
         }
         EndsInBalancePanel(2, 9);
     }
+
+    static bool Enabled(Component c) => (bool)Field(c, "clickEnabled");
+
+    /// <summary>Picks the right answer of a tap-to-answer practice panel for its rounds.</summary>
+    void Pick(Pinyin_Pra_Click panel, int rounds)
+    {
+        for (int round = 0; round < rounds; round++)
+        {
+            Until(() => panel == null || Enabled(panel) && (int)Field(panel, "level") == round);
+            if (panel == null) return;
+            string answer = (string)Field(panel, "answer");
+            Click(panel.selectBtns.First(b => b.transform.Find("Text").GetComponent<Text>().text == answer));
+            Frames();
+        }
+    }
+
+    static GameObject Spine(GameObject go)
+    {
+        go.AddComponent<Spine.Unity.SkeletonGraphic>();
+        return go;
+    }
+
+    [Fact]
+    public void TheLessonGoesThroughItsFiveStagesToTheBalancePanel()
+    {
+        // PYRSXL: the progress bar and the five stages' parents, switched on one by one.
+        GameObject progress = StandIn.Prefab("ProgressBar");
+        GameObject steps = Child(progress, "ProgressPanel");
+        for (int i = 0; i < 5; i++) Child(steps, "Step" + i).AddComponent<Button>();
+        var rsxl = Prefab<RSXLManager>("RSXLManager");
+        rsxl.parents = Enumerable.Range(0, 5).Select(i => Child(rsxl.gameObject, "Stage" + i).transform).ToArray();
+        foreach (Transform t in rsxl.parents) t.gameObject.SetActive(false);
+        var know = Child(rsxl.parents[0].gameObject, "KnowManger").AddComponent<KnowManager>();
+        know.panelParent = Child(know.gameObject, "Panels").transform;
+        know.knowWordPanel = Child(rsxl.parents[0].gameObject, "KnowWordPanel");
+        know.knowWordPanel.SetActive(false);
+        var words = know.knowWordPanel.AddComponent<KnowWordPanel>();
+        Fill(words);
+        foreach (GameObject go in new[] { words.word, words.card1, words.card2 }) { go.AddComponent<Image>(); go.AddComponent<ItemAnimation>(); }
+        Child(rsxl.parents[1].gameObject, "TongManager").AddComponent<Pinyin_TongManager>().panels = Child(rsxl.parents[1].gameObject, "Panels").transform;
+        Child(rsxl.parents[4].gameObject, "PracticeManager").AddComponent<Pinyin_PracticeManager>().panels = Child(rsxl.parents[4].gameObject, "Panels").transform;
+        PyScene("PYRSXL", rsxl, progress.transform);
+
+        // 1 Know ("v": the egg), 2 Tone ("v" is the sixth pinyin: the spiders), 3 Read, 4 Write, 5 Practice
+        // ("v": the storage boxes, then the fireworks).
+        var egg = Prefab<ClickEggPanel>("ClickEggPanel", 3);
+        egg.eggBtn.gameObject.AddComponent<Image>();
+        egg.eggBtn.gameObject.AddComponent<ItemAnimation>();
+        var tone = Prefab<Pinyin_Tong>("SpiderPanel", 4);
+        foreach (Button b in tone.clickBtns)
+        {
+            Spine(b.gameObject);
+            Child(b.gameObject, "Image").AddComponent<Image>();
+            b.transform.SetParent(Child(tone.gameObject, "Holder" + b.name).transform);
+        }
+        Spine(tone.trueEffect);
+        var read = Prefab<Read>("ReadPanel");
+        read.word.AddComponent<Image>();
+        var write = StandIn.Prefab("WritePanel");
+        var writer = Child(write, "WriteManager").AddComponent<WriteManager>();
+        Fill(writer, 3);
+        writer.bgGO.AddComponent<Image>();
+        GameObject stroke = Child(Child(Child(StandIn.Prefab("Word_v"), "Step1"), "Write"), "Stroke1");
+        stroke.SetActive(false);
+        Child(Child(stroke, "Objects"), "object1").AddComponent<Image>();
+        var fill = Child(stroke, "Fill").AddComponent<Image>();
+        fill.fillMethod = Image.FillMethod.Vertical;
+        Child(fill.gameObject, "Collider").AddComponent<PolygonCollider2D>();
+        var spline = Child(stroke, "GuideSpline").AddComponent<FluffyUnderware.Curvy.CurvyUISpline>();
+        Child(spline.gameObject, "P0");
+        Child(spline.gameObject, "P1").transform.localPosition = new Vector3(0, -200, 0);
+        GameObject guide = Child(spline.gameObject, "Guide");
+        guide.AddComponent<Image>();
+        guide.GetComponent<RectTransform>().sizeDelta = new Vector2(100, 100);
+        guide.AddComponent<FluffyUnderware.Curvy.Controllers.SplineController>();
+        guide.AddComponent<WriteGuide>();
+        var storage = Prefab<Pinyin_StoragePanel>("StoragePanel", 3);
+        foreach (Button b in storage.selectBtns)
+            foreach (string part in new[] { "Text", "Item", "Image" })
+                if (part == "Text") Child(b.gameObject, part).AddComponent<Text>(); else Child(b.gameObject, part).AddComponent<Image>();
+        foreach (GameObject end in storage.endPosGOs) end.AddComponent<Image>();
+        var fireworks = Prefab<Pinyin_FireWorksPanel>("FireWorksPanel", 4);
+        fireworks.praType = 2;
+        Spine(fireworks.trueEffect);
+        foreach (GameObject f in fireworks.fireworks) Spine(f);
+        foreach (Button b in fireworks.selectBtns) { Child(b.gameObject, "Text").AddComponent<Text>(); Child(b.gameObject, "Image").AddComponent<Image>(); }
+
+        Level(1, 5);
+        Assert.Equal("PYRSXL", LastScene);
+        Until(() => Live<ClickEggPanel>() != null);
+        Frames(2);
+        for (int i = 0; i < 3; i++)
+        {
+            Click(Live<ClickEggPanel>().eggBtn);
+            Run(0.4f);
+        }
+
+        Until(() => Live<Pinyin_Tong>() != null);
+        var tones = Live<Pinyin_Tong>();
+        foreach (Button animal in tones.clickBtns)
+        {
+            Until(() => Enabled(tones));
+            Click(animal);
+            Frames();
+        }
+
+        Until(() => Sent("get_record_permission").Count == 1);
+        Answer(Sent("get_record_permission")[0], "{\"type\":\"cb_get_record_permission\",\"data\":{}}");
+        Until(() => Sent("play_record").Count == 1);
+        Assert.Single(Sent("start_record"));
+
+        Until(() => Live<WriteGuide>() != null);
+        Frames(2);
+        var guideLive = Live<WriteGuide>();
+        Transform splineLive = guideLive.transform.parent;
+        Touch(guideLive.gameObject, "OnCollisionEnter2D", splineLive.parent.Find("Fill/Collider").gameObject);
+        Vector2 At(float tf) => splineLive.TransformPoint(new Vector3(0, -200 * tf, 0));
+        guideLive.OnBeginDrag(new PointerEventData { position = At(0) });
+        for (int i = 1; i <= 5; i++) guideLive.OnDrag(new PointerEventData { position = At(i * 0.2f) });
+
+        Until(() => Live<Pinyin_StoragePanel>() != null);
+        Pick(Live<Pinyin_StoragePanel>(), 3);
+        Until(() => Live<Pinyin_FireWorksPanel>() != null, 60);
+        Pick(Live<Pinyin_FireWorksPanel>(), 4);
+        EndsInBalancePanel(1, 5);
+    }
 }
