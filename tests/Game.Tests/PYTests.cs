@@ -432,4 +432,174 @@ public class PYTests : TestKit
         Pick(Live<Pinyin_FireWorksPanel>(), 4);
         EndsInBalancePanel(1, 5);
     }
+
+    // ---- the practice path ----
+
+    /// <summary>From the pinyin menu's practice button to the practice menu's lesson button (1 to 16),
+    /// bought, through the card scene (flip the cards, drag each word's letters home) to its game scene.</summary>
+    void Practice(int lesson, string game, params Component[] gameObjects)
+    {
+        var menu = Prefab<PinyinMenu>("PinyinMenu", 3);
+        foreach (Button b in menu.btnList) Child(b.gameObject, "Lock");
+        PyScene("PYMenu", menu);
+        var lianxi = Prefab<Pinyin_LianxiMenu>("LianxiMenu", 6);
+        foreach (Button b in lianxi.yButtons.Concat(lianxi.sButtons).Concat(lianxi.zButtons)) Child(b.gameObject, "Mask");
+        PyScene("PYLianxiMenu", lianxi);
+        var cards = Prefab<Pinyin_LianxiCardScene>("CardScene");
+        cards.cardGO.AddComponent<Image>();
+        Child(cards.cardGO, "Front").AddComponent<Image>();
+        Child(cards.cardGO, "Image");
+        PyScene("PYPracticeScene", cards);
+        foreach (string word in Enumerable.Range(1, 10).SelectMany(WordListInfo.GetWordList))
+            for (int k = 1; k <= 2; k++)
+            {
+                GameObject prefab = StandIn.Prefab("Word_" + word + k);
+                GameObject targets = Child(prefab, "TargetWord"), pieces = Child(prefab, "DragWord");
+                for (int i = 0; i < 2; i++)
+                {
+                    Child(targets, "L" + i).AddComponent<Image>().transform.localPosition = new Vector3(150 * i, 200, 0);
+                    GameObject piece = Child(pieces, "L" + i);
+                    piece.AddComponent<Image>().rectTransform.sizeDelta = new Vector2(100, 100);
+                    piece.transform.localPosition = new Vector3(150 * i, -200, 0);
+                    piece.AddComponent<PracticeSceneDrag>();
+                }
+            }
+        PyScene(game, gameObjects);
+        var lianBalance = Prefab<BalanceManager>("LianBalancePanel");
+        Child(lianBalance.gameObject, "Home").AddComponent<AudioSource>();
+        BalancePanel();
+
+        Enter(5);
+        Frames(2);
+        Click(Live<PinyinMenu>().practiceBtn);
+        Until(() => Live<Pinyin_LianxiMenu>() != null);
+        Frames(2);
+        var choice = Live<Pinyin_LianxiMenu>();
+        Click(choice.yButtons.Concat(choice.sButtons).Concat(choice.zButtons).ElementAt(lesson - 1));
+        Run(1);
+        Assert.Equal("PYLianxiMenu", LastScene);
+        Answer(Sent("get_one_lock_status").Last(), Json("cb_get_one_lock_status", "success"));
+        Until(() => LastScene == "PYPracticeScene");
+
+        var scene = Live<Pinyin_LianxiCardScene>();
+        Until(() => scene == null || GameObject.Find("DragWord") != null, 60);
+        while (LastScene == "PYPracticeScene")
+        {
+            Until(() => LastScene != "PYPracticeScene" || GameObject.Find("DragWord") != null, 10);
+            if (LastScene != "PYPracticeScene") break;
+            Frames(2);
+            Transform dragWord = GameObject.Find("DragWord").transform, targetWord = GameObject.Find("TargetWord").transform;
+            foreach (PracticeSceneDrag piece in dragWord.GetComponentsInChildren<PracticeSceneDrag>())
+            {
+                Vector2 home = targetWord.Find(piece.name).position;
+                piece.OnBeginDrag(new PointerEventData { position = piece.transform.position });
+                piece.OnDrag(new PointerEventData { position = home });
+                piece.OnEndDrag(new PointerEventData { position = home });
+            }
+            Until(() => GameObject.Find("DragWord") == null || LastScene != "PYPracticeScene", 5);
+        }
+        Assert.Equal(game, LastScene);
+        Assert.Equal("0", AppConst.trial);
+        Frames(2);
+    }
+
+    /// <summary>The game gave its five stars and ended in its results panel.</summary>
+    void EndsInPanel(string panel)
+    {
+        Until(() => Panel(panel) != null);
+        Assert.Equal(5, Stars);
+    }
+
+    [Fact]
+    public void PracticeTrainAfterTheCardSceneTakesFiveRightCarriages()
+    {
+        var train = Prefab<Pinyin_LianxiTrain>("Train", 5);
+        Spine(train.train);
+        Spine(train.trueEffect);
+        foreach (GameObject p in train.peoples) Spine(p);
+        foreach (GameObject q in train.quesWords)
+            for (int i = 1; i <= 3; i++) Child(Child(q, "Word" + i), "Image").AddComponent<Image>();
+        foreach (Button b in train.selectBtns) { Child(b.gameObject, "Text").AddComponent<Text>(); Child(b.gameObject, "Image").AddComponent<Image>(); }
+        Practice(1, "PYLianxiTrain", train);
+        Pick(Live<Pinyin_LianxiTrain>(), 5);
+        EndsInPanel("LianBalancePanel");
+    }
+
+    [Fact]
+    public void PracticeCandyTakesFiveRightCandies()
+    {
+        var candy = Prefab<Pinyin_LianxiCandy>("Candy", 5);
+        Spine(candy.trueEffect);
+        foreach (GameObject q in candy.quesWords) Child(q, "Image").AddComponent<Image>();
+        foreach (Button b in candy.selectBtns)
+        {
+            b.gameObject.AddComponent<Image>();
+            Child(b.gameObject, "Text").AddComponent<Text>();
+            Child(b.gameObject, "Image").AddComponent<Image>();
+        }
+        Practice(2, "PYLianxiCandy", candy);
+        Pick(Live<Pinyin_LianxiCandy>(), 5);
+        EndsInPanel("LianBalancePanel");
+    }
+
+    [Fact]
+    public void PracticeSeaCatchesFiveRightFish()
+    {
+        var sea = Prefab<Pinyin_LianxiSea>("Sea", 3);
+        GameObject cannon = Child(sea.gameObject, "Cannon");
+        sea.pao.transform.SetParent(cannon.transform);
+        sea.bubble.transform.SetParent(cannon.transform);
+        Spine(sea.bubble);
+        sea.startPos.transform.localPosition = new Vector3(-900, 0, 0);
+        sea.catchEndPos.transform.localPosition = new Vector3(0, 500, 0);
+        foreach (GameObject q in sea.quesWords) Child(q, "Image").AddComponent<Image>();
+        foreach (Button b in sea.selectBtns)
+        {
+            Spine(b.gameObject);
+            Child(b.gameObject, "Text").AddComponent<Text>();
+            Child(b.gameObject, "Image").AddComponent<Image>();
+        }
+        Practice(3, "PYLianxiSea", sea);
+        Pick(Live<Pinyin_LianxiSea>(), 5);
+        EndsInPanel("LianBalancePanel");
+    }
+
+    [Fact]
+    public void PracticeShootHitsFiveRightTargets()
+    {
+        var shoot = Prefab<Pinyin_LianxiShoot>("Shoot", 4);
+        Spine(shoot.Monster).AddComponent<AudioSource>();
+        shoot.fruit.AddComponent<Image>();
+        foreach (Button b in shoot.selectBtns)
+        {
+            Child(b.gameObject, "Text").AddComponent<Text>();
+            Child(b.gameObject, "Word").AddComponent<Image>();
+            Child(b.gameObject, "ShootArrow");
+        }
+        Practice(13, "PYShoot", shoot);
+        Pick(Live<Pinyin_LianxiShoot>(), 5);
+        EndsInPanel("BalancePanel");
+    }
+
+    [Fact]
+    public void PracticeWhacAMoleHitsFiveRightMoles()
+    {
+        var whac = Prefab<WhacAMoleManager>("WhacAMoleManager", 4);
+        for (int i = 0; i < 4; i++) whac.mousePosList[i].gameObject.AddComponent<ClickMouse>().clickIdx = i;
+        Child(whac.mouse, "Word").AddComponent<Image>();
+        Spine(Child(whac.mouse, "Mouse"));
+        Spine(Child(whac.hammer, "Hammer"));
+        Practice(14, "PYWhacAMole", whac);
+        var live = Live<WhacAMoleManager>();
+        for (int hit = 0; hit < 5; hit++)
+        {
+            Until(() => live.clickEnabled && live.targetWord.sprite != null && Stars == hit);
+            string pinyin = live.targetWord.sprite.name.Substring("dds_".Length);
+            Until(() => live.mousePosList.Any(p => p.childCount > 0 && p.GetChild(0).name == pinyin));
+            Transform hole = live.mousePosList.First(p => p.childCount > 0 && p.GetChild(0).name == pinyin);
+            hole.GetComponent<ClickMouse>().OnPointerDown(new PointerEventData { position = hole.position });
+            Until(() => Stars == hit + 1, 10);
+        }
+        EndsInPanel("BalancePanel");
+    }
 }
