@@ -209,6 +209,9 @@ public class PYTests : TestKit
             rocker.OnDrag(new PointerEventData { position = new Vector2(target < x ? 90 : 110, 0) });
             Until(() => Mathf.Abs(live.catchPosGO.transform.position.x - target) < 1f, 10);
             rocker.OnPointerUp(new PointerEventData());
+            float stopped = live.catchPosGO.transform.position.x;
+            Frames(3);
+            Assert.Equal(stopped, live.catchPosGO.transform.position.x);
             Click(live.confirmBtn);
             Until(() => Stars == round + 1, 10);
             Run(1.5f);
@@ -370,7 +373,11 @@ public class PYTests : TestKit
         writer.bgGO.AddComponent<Image>();
         GameObject stroke = Child(Child(Child(StandIn.Prefab("Word_v"), "Step1"), "Write"), "Stroke1");
         stroke.SetActive(false);
-        Child(Child(stroke, "Objects"), "object1").AddComponent<Image>();
+        GameObject thing = Child(Child(stroke, "Objects"), "object1");
+        thing.AddComponent<Image>();
+        thing.AddComponent<BoxCollider2D>();
+        thing.AddComponent<GOScaleAnimation>();
+        thing.AddComponent<GOMoveAnimaton>();
         var fill = Child(stroke, "Fill").AddComponent<Image>();
         fill.fillMethod = Image.FillMethod.Vertical;
         Child(fill.gameObject, "Collider").AddComponent<PolygonCollider2D>();
@@ -423,6 +430,11 @@ public class PYTests : TestKit
         Transform splineLive = guideLive.transform.parent;
         Touch(guideLive.gameObject, "OnCollisionEnter2D", splineLive.parent.Find("Fill/Collider").gameObject);
         Vector2 At(float tf) => splineLive.TransformPoint(new Vector3(0, -200 * tf, 0));
+        // Drawing through the stroke's picture sends it off.
+        GameObject picture = splineLive.parent.Find("Objects/object1").gameObject;
+        Touch(guideLive.gameObject, "OnCollisionEnter2D", picture);
+        Run(1.1f);
+        Assert.False(picture.activeSelf);
         guideLive.OnBeginDrag(new PointerEventData { position = At(0) });
         for (int i = 1; i <= 5; i++) guideLive.OnDrag(new PointerEventData { position = At(i * 0.2f) });
 
@@ -601,5 +613,145 @@ public class PYTests : TestKit
             Until(() => Stars == hit + 1, 10);
         }
         EndsInPanel("BalancePanel");
+    }
+
+    // ---- rules and branches the jobs rest on ----
+
+    [Fact]
+    public void TheBalancePanelReplaysALevelAndAfterASectionsLastLevelOrThePhoneAppsBackCallGoesToTheLevelMenu()
+    {
+        BalancePanel();
+        LevelMenu(10);
+        PyScene("PYCandy");
+        Enter(5);
+        AppConst.sec_id = 2;
+        Pinyin_Const.levelName = "Candy";
+        Open("PYCandy");
+        Until(() => LastScene == "PYCandy");
+        Frames(2);
+        UnitySingleton<PanelManager>.Instance.OpenPanel("PYPrefabs", "BalancePanel");
+        Until(() => Panel("BalancePanel") != null);
+        Frames(2);
+        Assert.Equal(10, PlayerPrefs.GetInt("Level2"));
+        Panel("BalancePanel").GetComponent<BalanceManager>().Restart();
+        Until(() => StandIn.LoadedScenes.Count(n => n == "PYCandy") == 2);
+
+        UnitySingleton<PanelManager>.Instance.OpenPanel("PYPrefabs", "BalancePanel");
+        Until(() => Panel("BalancePanel") != null);
+        Panel("BalancePanel").SendMessage("callBackFunc", "{\"type\":\"callBackUnity\",\"data\":3}");
+        Until(() => LastScene == "PYLevelMenu");
+        Assert.Equal(3, PlayerPrefs.GetInt("PicktureBookStar"));
+        Assert.Equal(5, PlayerPrefs.GetInt("CandyLevel"));
+
+        Open("PYCandy");
+        Until(() => LastScene == "PYCandy");
+        UnitySingleton<PanelManager>.Instance.OpenPanel("PYPrefabs", "BalancePanel");
+        Until(() => Panel("BalancePanel") != null);
+        Frames(2);
+        Panel("BalancePanel").GetComponent<BalanceManager>().Next();
+        Until(() => LastScene == "PYLevelMenu");
+        Assert.Equal("Candy", Pinyin_Const.levelName);
+    }
+
+    [Fact]
+    public void SectionElevensLevelsOpenTheirPracticeOnlyWhenThePhoneAppSaysBoughtOrTrial()
+    {
+        LevelMenu(5);
+        PyScene("PYPracticeScene");
+        Enter(5);
+        AppConst.sec_id = 11;
+        Open("PYLevelMenu");
+        Until(() => Live<Pinyin_LevelMenuManager>() != null);
+        Frames(2);
+        Click(Live<Pinyin_LevelMenuManager>().levelBtns[2]);
+        Frames(2);
+        JsonData ask = Sent("getOneSceneStatus").Single();
+        Assert.Equal("3", (string)ask["data"]["item_id"]);
+        Answer(ask, Json("callBackOneSceneStatus", "fail"));
+        Run(1);
+        Assert.Equal("PYLevelMenu", LastScene);
+        Answer(ask, Json("callBackOneSceneStatus", "success"));
+        Until(() => LastScene == "PYPracticeScene");
+        Assert.Equal("0", AppConst.trial);
+    }
+
+    [Theory]
+    [InlineData("PYLianxiMenu", "PYMenu")]
+    [InlineData("PYShoot", "PYLianxiMenu")]
+    [InlineData("PYDoll", "PYLevelMenu")]
+    public void HomeGoesBackOneMenu(string from, string to)
+    {
+        GameObject home = StandIn.Prefab("Home");
+        home.AddComponent<AudioSource>();
+        home.AddComponent<HomeManger>();
+        PyScene(from, home.transform);
+        Enter(5);
+        Open(from);
+        Until(() => LastScene == from);
+        Frames(2);
+        Live<HomeManger>().Back();
+        Until(() => LastScene == to);
+    }
+
+    [Fact]
+    public void TheUserCentreOpensOnlyForTheRightProduct()
+    {
+        var menu = Prefab<PinyinMenu>("PinyinMenu", 3);
+        foreach (Button b in menu.btnList) Child(b.gameObject, "Lock");
+        PyScene("PYMenu", menu);
+        var gate = Prefab<Pinyin_LockManager>("LockPanel");
+        Child(gate.gameObject, "BG");
+        Enter(5);
+        Frames(2);
+        Live<PinyinMenu>().UserCenterFunc();
+        Until(() => Panel("LockPanel") != null);
+        Frames(2);
+        var live = Panel("LockPanel").GetComponent<Pinyin_LockManager>();
+        int product = int.Parse(live.text1.text) * int.Parse(live.text2.text);
+        int wrong = product == 99 ? 98 : product + 1;
+        live.setAnswer(wrong / 10);
+        live.setAnswer(wrong % 10);
+        Run(1);
+        Assert.Empty(Sent("open_native_window"));
+        Assert.Equal("?", live.answerText.text);
+        product = int.Parse(live.text1.text) * int.Parse(live.text2.text);
+        live.setAnswer(product / 10);
+        live.setAnswer(product % 10);
+        Run(1);
+        Assert.Equal("user_center", (string)Sent("open_native_window").Single()["data"]["window_name"]);
+        Assert.Null(Panel("LockPanel"));
+    }
+
+    [Fact]
+    public void APuzzlePieceFitsOnlyItsOwnSlot()
+    {
+        var puzzle = Prefab<PuzzleManager>("PuzzleManager", 4);
+        puzzle.puzzleBG.AddComponent<Image>();
+        puzzle.puzzleGO.AddComponent<Image>();
+        puzzle.puzzleGO.AddComponent<PuzzleDrag>();
+        for (int i = 0; i < 4; i++)
+        {
+            puzzle.posGOs[i].name = "Pos" + (i + 1);
+            puzzle.posGOs[i].AddComponent<PuzzleCheck>();
+        }
+        PyScene("PYPuzzle", puzzle);
+        Level(1, 7);
+        var live = Live<PuzzleManager>();
+        Until(() => live.selectPanel.GetComponentsInChildren<PuzzleDrag>().Length == 4);
+        PuzzleDrag piece = live.selectPanel.GetComponentsInChildren<PuzzleDrag>().First();
+        Vector3 start = piece.transform.localPosition;
+        GameObject other = live.posGOs.First(p => p.name.Last() != piece.name.Last());
+        GameObject own = live.posGOs.Single(p => p.name.Last() == piece.name.Last());
+        piece.OnBeginDrag(new PointerEventData { position = piece.transform.position });
+        piece.OnDrag(new PointerEventData { position = other.transform.position });
+        Touch(other, "OnCollisionEnter2D", piece.gameObject);
+        // Passing over its own slot and off again does not count either.
+        Touch(own, "OnCollisionEnter2D", piece.gameObject);
+        Touch(own, "OnCollisionExit2D", piece.gameObject);
+        piece.OnEndDrag(new PointerEventData { position = other.transform.position });
+        Run(0.5f);
+        Assert.Equal(start, piece.transform.localPosition);
+        Assert.NotNull(piece.GetComponent<PuzzleDrag>());
+        Assert.Equal(0, (int)Field(live, "puzzleCount"));
     }
 }
