@@ -297,7 +297,7 @@ public class WhacAMoleManager : MonoBehaviour {
             
             if (level < 4)
             {
-              ShuShuFunc("bplay_item_s" + (selectedList.Count + 1));
+              ShuShuFunc("bplay_item_s" + (level + 1));
             }else if (level == 5)
             {
               ShuShuFunc("bplay_item_s5");
