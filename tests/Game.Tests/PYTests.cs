@@ -602,6 +602,7 @@ public class PYTests : TestKit
         Spine(Child(whac.mouse, "Mouse"));
         Spine(Child(whac.hammer, "Hammer"));
         Practice(14, "PYWhacAMole", whac);
+        int told = Sent("ta_statistics").Count;
         var live = Live<WhacAMoleManager>();
         for (int hit = 0; hit < 5; hit++)
         {
@@ -613,6 +614,9 @@ public class PYTests : TestKit
             Until(() => Stars == hit + 1, 10);
         }
         EndsInPanel("BalancePanel");
+        // The phone app hears the steps of hits one to three and the last hit.
+        Assert.Equal(new[] { "bplay_item_s2", "bplay_item_s3", "bplay_item_s4", "bplay_item_s5" },
+            Sent("ta_statistics").Skip(told).Take(4).Select(m => (string)m["data"]["ta_key"]));
     }
 
     // ---- rules and branches the jobs rest on ----
