@@ -99,7 +99,14 @@ public class PYTests : TestKit
         return balance;
     }
 
-    Pinyin_LevelMenuManager LevelMenu(int levels)
+    void Menu()
+    {
+        var menu = Prefab<PinyinMenu>("PinyinMenu", 3);
+        foreach (Button b in menu.btnList) Child(b.gameObject, "Lock");
+        PyScene("PYMenu", menu);
+    }
+
+    void LevelMenu(int levels)
     {
         var menu = Prefab<Pinyin_LevelMenuManager>("LevelMenu", levels);
         foreach (Button b in menu.levelBtns)
@@ -108,7 +115,6 @@ public class PYTests : TestKit
             Child(b.gameObject, "Lock");
         }
         PyScene("PYLevelMenu", menu);
-        return menu;
     }
 
     // ---- jobs ----
@@ -116,9 +122,7 @@ public class PYTests : TestKit
     [Fact]
     public void AMenuSectionOpensItsLevelMenuOnlyWhenThePhoneAppSaysBoughtOrTrial()
     {
-        var menu = Prefab<PinyinMenu>("PinyinMenu", 3);
-        foreach (Button b in menu.btnList) Child(b.gameObject, "Lock");
-        PyScene("PYMenu", menu);
+        Menu();
         LevelMenu(8);
         Enter(5);
         Click(Live<PinyinMenu>().btnList[1]);
@@ -219,8 +223,8 @@ public class PYTests : TestKit
         EndsInBalancePanel(1, 6);
     }
 
-    [Fact]
-    public void PuzzleFitsFourPiecesIntoEachOfFivePictures()
+    /// <summary>Starts the Puzzle level of section 1: four pieces, four slots named by their piece's number.</summary>
+    void Puzzle()
     {
         var puzzle = Prefab<PuzzleManager>("PuzzleManager", 4);
         puzzle.puzzleBG.AddComponent<Image>();
@@ -233,6 +237,12 @@ public class PYTests : TestKit
         }
         PyScene("PYPuzzle", puzzle);
         Level(1, 7);
+    }
+
+    [Fact]
+    public void PuzzleFitsFourPiecesIntoEachOfFivePictures()
+    {
+        Puzzle();
         Assert.Equal("PYPuzzle", LastScene);
         var live = Live<PuzzleManager>();
         for (int round = 0; round < 5; round++)
@@ -317,8 +327,7 @@ public class PYTests : TestKit
     {
         for (int round = 0; round < rounds; round++)
         {
-            Until(() => panel == null || Enabled(panel) && (int)Field(panel, "level") == round);
-            if (panel == null) return;
+            Until(() => Enabled(panel) && (int)Field(panel, "level") == round);
             string answer = (string)Field(panel, "answer");
             Click(panel.selectBtns.First(b => b.transform.Find("Text").GetComponent<Text>().text == answer));
             Frames();
@@ -448,12 +457,10 @@ public class PYTests : TestKit
     // ---- the practice path ----
 
     /// <summary>From the pinyin menu's practice button to the practice menu's lesson button (1 to 16),
-    /// bought, through the card scene (flip the cards, drag each word's letters home) to its game scene.</summary>
-    void Practice(int lesson, string game, params Component[] gameObjects)
+    /// bought, through the card scene (flip the cards, drag each of its words' letters home) to its game scene.</summary>
+    void Practice(int lesson, int words, string game, params Component[] gameObjects)
     {
-        var menu = Prefab<PinyinMenu>("PinyinMenu", 3);
-        foreach (Button b in menu.btnList) Child(b.gameObject, "Lock");
-        PyScene("PYMenu", menu);
+        Menu();
         var lianxi = Prefab<Pinyin_LianxiMenu>("LianxiMenu", 6);
         foreach (Button b in lianxi.yButtons.Concat(lianxi.sButtons).Concat(lianxi.zButtons)) Child(b.gameObject, "Mask");
         PyScene("PYLianxiMenu", lianxi);
@@ -493,11 +500,11 @@ public class PYTests : TestKit
         Answer(Sent("get_one_lock_status").Last(), Json("cb_get_one_lock_status", "success"));
         Until(() => LastScene == "PYPracticeScene");
 
-        var scene = Live<Pinyin_LianxiCardScene>();
-        Until(() => scene == null || GameObject.Find("DragWord") != null, 60);
-        while (LastScene == "PYPracticeScene")
+        // The cards show themselves; then each of the lesson's words is built by dragging its letters.
+        int built = 0;
+        while (true)
         {
-            Until(() => LastScene != "PYPracticeScene" || GameObject.Find("DragWord") != null, 10);
+            Until(() => LastScene != "PYPracticeScene" || GameObject.Find("DragWord") != null, 60);
             if (LastScene != "PYPracticeScene") break;
             Frames(2);
             Transform dragWord = GameObject.Find("DragWord").transform, targetWord = GameObject.Find("TargetWord").transform;
@@ -508,8 +515,10 @@ public class PYTests : TestKit
                 piece.OnDrag(new PointerEventData { position = home });
                 piece.OnEndDrag(new PointerEventData { position = home });
             }
-            Until(() => GameObject.Find("DragWord") == null || LastScene != "PYPracticeScene", 5);
+            built++;
+            Until(() => GameObject.Find("DragWord") == null, 5);
         }
+        Assert.Equal(words, built);
         Assert.Equal(game, LastScene);
         Assert.Equal("0", AppConst.trial);
         Frames(2);
@@ -532,7 +541,7 @@ public class PYTests : TestKit
         foreach (GameObject q in train.quesWords)
             for (int i = 1; i <= 3; i++) Child(Child(q, "Word" + i), "Image").AddComponent<Image>();
         foreach (Button b in train.selectBtns) { Child(b.gameObject, "Text").AddComponent<Text>(); Child(b.gameObject, "Image").AddComponent<Image>(); }
-        Practice(1, "PYLianxiTrain", train);
+        Practice(1, 3, "PYLianxiTrain", train);
         Pick(Live<Pinyin_LianxiTrain>(), 5);
         EndsInPanel("LianBalancePanel");
     }
@@ -549,7 +558,7 @@ public class PYTests : TestKit
             Child(b.gameObject, "Text").AddComponent<Text>();
             Child(b.gameObject, "Image").AddComponent<Image>();
         }
-        Practice(2, "PYLianxiCandy", candy);
+        Practice(2, 3, "PYLianxiCandy", candy);
         Pick(Live<Pinyin_LianxiCandy>(), 5);
         EndsInPanel("LianBalancePanel");
     }
@@ -571,7 +580,7 @@ public class PYTests : TestKit
             Child(b.gameObject, "Text").AddComponent<Text>();
             Child(b.gameObject, "Image").AddComponent<Image>();
         }
-        Practice(3, "PYLianxiSea", sea);
+        Practice(3, 4, "PYLianxiSea", sea);
         Pick(Live<Pinyin_LianxiSea>(), 5);
         EndsInPanel("LianBalancePanel");
     }
@@ -588,7 +597,7 @@ public class PYTests : TestKit
             Child(b.gameObject, "Word").AddComponent<Image>();
             Child(b.gameObject, "ShootArrow");
         }
-        Practice(13, "PYShoot", shoot);
+        Practice(13, 4, "PYShoot", shoot);
         Pick(Live<Pinyin_LianxiShoot>(), 5);
         EndsInPanel("BalancePanel");
     }
@@ -601,7 +610,7 @@ public class PYTests : TestKit
         Child(whac.mouse, "Word").AddComponent<Image>();
         Spine(Child(whac.mouse, "Mouse"));
         Spine(Child(whac.hammer, "Hammer"));
-        Practice(14, "PYWhacAMole", whac);
+        Practice(14, 4, "PYWhacAMole", whac);
         int told = Sent("ta_statistics").Count;
         var live = Live<WhacAMoleManager>();
         for (int hit = 0; hit < 5; hit++)
@@ -700,9 +709,7 @@ public class PYTests : TestKit
     [Fact]
     public void TheUserCentreOpensOnlyForTheRightProduct()
     {
-        var menu = Prefab<PinyinMenu>("PinyinMenu", 3);
-        foreach (Button b in menu.btnList) Child(b.gameObject, "Lock");
-        PyScene("PYMenu", menu);
+        Menu();
         var gate = Prefab<Pinyin_LockManager>("LockPanel");
         Child(gate.gameObject, "BG");
         Enter(5);
@@ -729,17 +736,7 @@ public class PYTests : TestKit
     [Fact]
     public void APuzzlePieceFitsOnlyItsOwnSlot()
     {
-        var puzzle = Prefab<PuzzleManager>("PuzzleManager", 4);
-        puzzle.puzzleBG.AddComponent<Image>();
-        puzzle.puzzleGO.AddComponent<Image>();
-        puzzle.puzzleGO.AddComponent<PuzzleDrag>();
-        for (int i = 0; i < 4; i++)
-        {
-            puzzle.posGOs[i].name = "Pos" + (i + 1);
-            puzzle.posGOs[i].AddComponent<PuzzleCheck>();
-        }
-        PyScene("PYPuzzle", puzzle);
-        Level(1, 7);
+        Puzzle();
         var live = Live<PuzzleManager>();
         Until(() => live.selectPanel.GetComponentsInChildren<PuzzleDrag>().Length == 4);
         PuzzleDrag piece = live.selectPanel.GetComponentsInChildren<PuzzleDrag>().First();
