@@ -755,4 +755,34 @@ public class PYTests : TestKit
         Assert.NotNull(piece.GetComponent<PuzzleDrag>());
         Assert.Equal(0, (int)Field(live, "puzzleCount"));
     }
+
+    [Fact]
+    public void TheBalloonsOfTheKnowStageEndInTheWordPanelOnceTheLastIsTapped()
+    {
+        var know = Prefab<KnowManager>("KnowManger");
+        know.knowWordPanel.SetActive(false);
+        PyScene("PYRSXL", know);
+        var balloons = Prefab<Pinyin_BalloonPanel>("BalloonPanel");
+        balloons.itemTotalCount = 5;
+        balloons.gameObject.AddComponent<AudioSource>();
+        var item = Prefab<Pinyin_Item>("Balloon");
+        item.gameObject.AddComponent<Image>();
+        item.gameObject.AddComponent<Button>();
+        balloons.gameObject.AddComponent<ItemsPool>().itemObjs = new[] { item.gameObject };
+        Level(1, 0);
+        var live = Live<KnowManager>();
+        Until(() => Live<Pinyin_BalloonPanel>() != null);
+        Transform sky = Live<Pinyin_BalloonPanel>().itemsParent;
+        int tapped = 0;
+        Until(() =>
+        {
+            foreach (Transform b in sky.Cast<Transform>().Where(b => b.gameObject.activeSelf && b.localScale == Vector3.one).ToList())
+            {
+                Click(b.gameObject);
+                tapped++;
+            }
+            return live.knowWordPanel.activeSelf;
+        });
+        Assert.Equal(6, tapped);
+    }
 }
