@@ -84,9 +84,7 @@ public class PYTests : TestKit
     /// <summary>What the physics engine would report: a collision of other with receiver.</summary>
     static void Touch(GameObject receiver, string message, GameObject other)
     {
-        var collision = new Collision2D();
-        typeof(Collision2D).GetField("other", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(collision, other);
-        receiver.SendMessage(message, collision);
+        receiver.SendMessage(message, StandIn.Collision(other));
     }
 
     static string Json(string type, string status) => "{\"type\":\"" + type + "\",\"data\":{\"status\":\"" + status + "\"}}";
