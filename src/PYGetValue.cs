@@ -122,7 +122,6 @@ public class PYGetValue {
             case 72:
             case 73:
             case 74:
-                // Both 70-74 and 75-79 set sec_id 9, and each range gives items 1 to 5.
                 AppConst.sec_id = 9; 
                 AppConst.item_id = Index - 69;
                 PracticeSceneManager.PracticeSceneId = Index - 69;
@@ -132,7 +131,7 @@ public class PYGetValue {
             case 77:
             case 78:
             case 79:
-                AppConst.sec_id = 9;
+                AppConst.sec_id = 10;
                 AppConst.item_id = Index - 74;
                 PracticeSceneManager.PracticeSceneId = Index - 74;
                 break;

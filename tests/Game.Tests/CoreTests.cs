@@ -127,11 +127,16 @@ public class CoreTests : TestKit
     [Fact]
     public void EveryPinyinItemHasItsLevelAndEveryPinyinItsBundle()
     {
+        // The 79 items are the ten sections' levels, each once.
+        var levels = new HashSet<int>();
         for (int index = 1; index <= 79; index++)
         {
             PYGetValue.SetPYClassValue(index);
             Assert.InRange(AppConst.item_id, 1, WordListInfo.GetLevelList(AppConst.sec_id).Count);
+            levels.Add(AppConst.sec_id * 100 + AppConst.item_id);
         }
+        Assert.Equal(79, levels.Count);
+        Assert.Equal(79, Enumerable.Range(1, 10).Sum(sec => WordListInfo.GetLevelList(sec).Count));
         AppConst.cate_id = 5;
         for (AppConst.sec_id = 1; AppConst.sec_id <= 10; AppConst.sec_id++)
         {
