@@ -555,7 +555,7 @@ namespace UnityEngine
             var l = new List<FieldInfo>();
             for (Type k = t; k != null && k != typeof(Object) && k != typeof(object); k = k.BaseType)
                 foreach (var f in k.GetFields(Declared))
-                    if (!f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized
+                    if (!f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false)
                         && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Serializable(f.FieldType, true))
                         l.Add(f);
             return fieldCache[t] = l.ToArray();
@@ -568,7 +568,7 @@ namespace UnityEngine
             if (t.IsArray) return allowCollection && t.GetArrayRank() == 1 && Serializable(t.GetElementType(), false);
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return allowCollection && Serializable(t.GetGenericArguments()[0], false);
             if (typeof(Delegate).IsAssignableFrom(t) || typeof(Events.UnityEventBase).IsAssignableFrom(t)) return false;
-            return t.IsClass && !t.IsAbstract && t.IsSerializable && !(t.Namespace ?? "").StartsWith("System");
+            return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !(t.Namespace ?? "").StartsWith("System");
         }
 
         static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth)
