@@ -59,9 +59,7 @@ public class CardCongIndex : MonoBehaviour
         json["data"]["window_name"] = windowName;
         json["data"]["cate_id"] = AppConst.cate_id;
         json["obj_name"] = gameObject.name;
-        // This names "callBackFunc", but the handler in this class is NativeCallBackFunc, so the
-        // host reply does not reach it by that name.
-        json["func_name"] = "callBackFunc";
+        json["func_name"] = "NativeCallBackFunc";
 
         String jsonStr = json.ToJson();
         Debug.Log("openNativeWindow--------"+jsonStr);

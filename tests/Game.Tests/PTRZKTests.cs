@@ -260,6 +260,19 @@ public class PTRZKTests : TestKit
         Assert.Equal("MainScene", StandIn.LoadedScenes.Last());
     }
 
+    [Fact]
+    public void RZK_TheIndexStartsItsMusicAgainWhenThePhoneAppsWindowCloses()
+    {
+        Scene("CardCongIndex", Prefab<CardCongIndex>("CardCongIndex"));
+        Enter(11);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("CardCongIndex");
+        Frames(2);
+        Click(GameObject.Find("CardCongIndex").GetComponent<CardCongIndex>().videoBtn);
+        Answer(Sent("open_native_window").Single(), "{\"type\":\"cb_open_native_window\"}");
+        Frames(2);
+        Assert.Contains(UnitySingleton<SoundManager>.Instance.GetComponentsInChildren<AudioSource>(), s => s.isPlaying && s.clip.name == "background");
+    }
+
     // The gift tip asks for the next section, 12 wrapping to 1; a refused section still opens the game.
     [Fact]
     public void RZK_TheGiftTipAsksTheNextSectionAfterTwelveTheFirst()
