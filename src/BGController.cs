@@ -212,9 +212,9 @@ public class BGController : MonoBehaviour
                     ran = UnityEngine.Random.Range(0, 8);
                 }
                 Debug.Log("num:" + ran + "," + thiefGO.transform.position.x + "," + transform.position.x);
-                // Unlike the first spawn, this adds the current scroll offset to the table entry,
-                // while the visibility check above uses the entry plus the offset.
-                thisX = thiefX[ran] + transform.localPosition.x;
+                // Like the first spawn, the table entry is used as the local position, while the
+                // visibility check above uses the entry plus the offset.
+                thisX = thiefX[ran];
                 thiefGO.transform.localPosition = new Vector3(thisX, -77f, thiefGO.transform.localPosition.z);
                 thiefGO.transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(0f, 0f, 0f), Time.deltaTime * 600f);
                 // thiefCount is already incremented in CatchThief, so 3 here means the third catch
