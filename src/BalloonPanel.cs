@@ -244,8 +244,8 @@ public class BalloonPanel : MonoBehaviour
             isStop = true;
             time = -1;
             flashing.SetActive(false);
-            // numText must hold a number at this point.
-            endPanel.SetCurNum(Convert.ToInt32(numText.text));
+            // An empty label counts as 0.
+            endPanel.SetCurNum(string.IsNullOrEmpty(numText.text) ? 0 : Convert.ToInt32(numText.text));
             endPanel.gameObject.SetActive(true);
             if (GameInstance.Instance.IsPlatform)
             {

@@ -166,6 +166,16 @@ public class LegacyTests : TestKit
     }
 
     [Fact]
+    public void ARoundWithNoBalloonPoppedStillEndsOnTheEndPanelWithZero()
+    {
+        BalloonPanel panel = BalloonGame(2);
+        panel.numText.text = "";
+        Run(6);
+        Assert.True(panel.endPanel.gameObject.activeSelf);
+        Assert.True(panel.endPanel.homeBtn.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void ARoundBelowTheBestLeavesTheSavedScore()
     {
         PlayerPrefs.SetInt("Score", 5);
