@@ -67,7 +67,8 @@ public class BigLevel2Panel : SXBasePanel {
 		bl2NumList [symbolIndex].number.gameObject.SetActive (false);
 
 		for (int i = 0; i < bl2NumList.Count; i++) {
-			
+			bl2NumList [i].symbol.SetActive (i == symbolIndex);
+			bl2NumList [i].number.gameObject.SetActive (i != symbolIndex);
 			bl2NumList [i].number.SetNumInfo (sprList, numsIF [i]);
 		}
 
@@ -79,6 +80,7 @@ public class BigLevel2Panel : SXBasePanel {
 		removeNums.Add(numsIF[symbolIndex]);
 		for (int i = 0; i < numList.Count; i++) {
 			numList [i].SetActive (true);
+			numList [i].GetComponent<Button> ().interactable = true;
 			if (i != selectIndex) {
 				int n = Util.Random (21, 100, removeNums);
 				removeNums.Add (n);
@@ -100,11 +102,13 @@ public class BigLevel2Panel : SXBasePanel {
 	}
 
 	/// <summary>
-	/// There is no click lock here, so taps during the "go" animation still reach this handler.
+	/// The right button turns non-interactable until Init, so a second tap during the "go"
+	/// animation cannot count twice; wrong buttons still reach this handler.
 	/// </summary>
 	void OnClickNum (int index) {	
 		if (selectIndex == index) {
 			UnitySingleton<SoundManager>.Instance.PlaySound ("SXSounds", new string[] { "se_right" });
+			numList [index].GetComponent<Button> ().interactable = false;
 			completeNum ++;
 			SetProgress (completeNum / 5f);
 			bl2NumList[symbolIndex].symbol.SetActive(false);
