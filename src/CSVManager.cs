@@ -63,7 +63,7 @@ public class CSVManager : UnitySingleton<CSVManager>
     // 基于ID查找CSV数据
     private string GetDataByIdAndName(int id, string name, string[][] array)
     {
-        if(array.Length == 0)
+        if(array == null || array.Length == 0)
         {
             return "";
         }
