@@ -354,7 +354,7 @@ public class CardClickManager : MonoBehaviour
     {
         Sequence s = DOTween.Sequence();
         // Turns 90 degrees, swaps faces while edge-on so the swap can't be seen, then turns the
-        // remaining 180.
+        // remaining 90.
         s.Append(btnTransform.DORotate(new Vector3(0f, 90, 0), 0.3f, RotateMode.LocalAxisAdd)
             .OnComplete(() => {
                 btnTransform.Find("Back").localScale = Vector3.zero;
@@ -362,7 +362,7 @@ public class CardClickManager : MonoBehaviour
 
             }));
 
-        s.Append(btnTransform.DORotate(new Vector3(0, 180, 0), 0.3f, RotateMode.LocalAxisAdd)
+        s.Append(btnTransform.DORotate(new Vector3(0, 90, 0), 0.3f, RotateMode.LocalAxisAdd)
             .OnComplete(() => {
             }));
 
@@ -386,7 +386,7 @@ public class CardClickManager : MonoBehaviour
                 btnTransform.Find("Front").localScale = Vector3.zero;
             }));
 
-        s.Append(btnTransform.DORotate(new Vector3(0, 0, 0), 0.3f, RotateMode.LocalAxisAdd)
+        s.Append(btnTransform.DORotate(new Vector3(0, 90, 0), 0.3f, RotateMode.LocalAxisAdd)
             .OnComplete(() => {
             }));
 
