@@ -87,6 +87,7 @@ public class DownLoadFile : MonoBehaviour
             {
                 www.Dispose();
                 btnGO.GetComponent<Image>().fillAmount = 0;
+                yield break;
             }
 
             yield return www;
