@@ -10,7 +10,7 @@ public class FingerPointOut : MonoBehaviour
 {
     /// <summary>
     /// Control points of the curve in order; Init needs at least 5 entries and InitS at least 8,
-    /// and the last entry is the point where the finger's trip ends.
+    /// and the last entry the curve uses is the point where the finger's trip ends.
     /// </summary>
     public List<Transform> gameOjbet_tran = new List<Transform>();
     public GameObject finger;
@@ -136,10 +136,10 @@ public class FingerPointOut : MonoBehaviour
             Debug.Log(Vector3.Distance(finger.transform.position, gameOjbet_tran[gameOjbet_tran.Count - 1].position));
             Debug.Log(theIndex);
             Debug.Log(point.Count);
-            // The finger counts as finished once it is within 0.01 of the last control point, and
+            // The finger counts as finished once it is within 0.01 of the curve's end point, and
             // while it is there it fades out over frames.
             if (Vector3.Distance(finger.transform.position,
-                    gameOjbet_tran[gameOjbet_tran.Count - 1].position) < 0.01f)
+                    point[point.Count - 1]) < 0.01f)
             {
                 if (finger.GetComponent<CanvasGroup>().alpha > 0)
                 {
