@@ -10,6 +10,11 @@ public class FriesBox : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     public List<Sprite> spriteList;
     public Vector3 sourePos;
     public int selfNum = 0;
+    void Awake () {
+        // Captures the home spot on activation, so SetNum called before Start uses it.
+        sourePos = transform.localPosition;
+    }
+
     void Start () {
         // Records the laid-out position as the home spot, replacing any inspector value.
         sourePos = transform.localPosition;
