@@ -63,9 +63,9 @@ public class GoodsScaleController : MonoBehaviour
             InitPrefab(TownSceneNameManager.GetBundleName(), "StarGO", transform, new Vector3(transform.position.x, transform.position.y, 0), Vector3.one, null, null, (obj, objLocalPos, objLocalScale) =>
             {
                 obj.transform.position = new Vector3(transform.position.x, transform.position.y, obj.transform.position.z);
-                // The callback's second parameter carries goLocalPos, so the star's scale is set
-                // from the position vector passed in, not from goLocalScale.
-                obj.transform.localScale = objLocalPos;
+                // The callback's third parameter carries goLocalScale, so the star's scale is set
+                // from the scale vector passed in.
+                obj.transform.localScale = objLocalScale;
                 return;
             });
 
