@@ -82,6 +82,8 @@ public class Level8 : SXBasePanel
         base.OnRestart();
         showDropNum = 0;
         curLv = 1;
+        toyRandlist.Clear();
+        locationList.Clear();
         Begin();
         curPlaceNum = 0;
         box.SetActive(true);
@@ -268,14 +270,14 @@ public class Level8 : SXBasePanel
                 showToyDropList.Add(toyDrop[0]);
                 break;
             case 2:
-                // Shifts are relative to the current position, so calling this twice in a row with
-                // 2 drifts the slots another 50 apart.
-                float x = toyDrop[1].transform.localPosition.x;
-                float y = toyDrop[1].transform.localPosition.y;
+                // Shifts are relative to the original positions, so calling this twice in a row with
+                // 2 gives the same layout.
+                float x = drop1Pos.x;
+                float y = drop1Pos.y;
                 toyDrop[1].transform.localPosition = new Vector3(x + 50, y, 0);
 
-                float x1 = toyDrop[2].transform.localPosition.x;
-                float y1 = toyDrop[2].transform.localPosition.y;
+                float x1 = drop2Pos.x;
+                float y1 = drop2Pos.y;
                 toyDrop[2].transform.localPosition = new Vector3(x1 - 50, y1, 0);
                 toyDrop[1].SetOffset(50);
                 toyDrop[2].SetOffset(-50);
@@ -284,7 +286,7 @@ public class Level8 : SXBasePanel
                 break;
             case 3:
                 toyDrop[0].shadow.transform.localPosition = new Vector3(130, 320, 0);
-                toyDrop[1].transform.localPosition = new Vector3(130, 320, 0);
+                toyDrop[0].transform.localPosition = new Vector3(130, 320, 0);
                 toyDrop[1].transform.localPosition = drop1Pos;
                 toyDrop[2].transform.localPosition = drop2Pos;
 
