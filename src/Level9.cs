@@ -125,6 +125,9 @@ public class Level9 : SXBasePanel
         base.OnRestart();
         endImage.SetActive(false);
         curLv = 1;
+        rabbitIndex = 0;
+        isSelect = false;
+        rabbit.transform.parent = stumpPanel.transform;
         SoundManager.Instance.PlaySound("SXSounds", new string[] { "l09_q01" }, SoundType.Scene, true);
         Begin();
         BeginJump();
