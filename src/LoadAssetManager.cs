@@ -52,7 +52,7 @@ public class LoadAssetManager{
             }
             else
             {
-                AssetBundle bundle = www.assetBundle;
+                bundle = www.assetBundle;
 
             }
         }
