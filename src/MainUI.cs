@@ -160,8 +160,8 @@ public class MainUI : MonoBehaviour
     }
     
     /// <summary>
-    /// Downloads scene.unity3d into the cache, or reads it from there. Taps are re-enabled only
-    /// when the load reports no error.
+    /// Downloads scene.unity3d into the cache, or reads it from there. Taps are re-enabled once
+    /// the load has finished, whether or not it reports an error.
     /// </summary>
     IEnumerator LoadScene()
     {
@@ -176,6 +176,13 @@ public class MainUI : MonoBehaviour
             }
             isClick = false;
             AssetBundle bundle = www2.assetBundle;
+            www2.Dispose();
+        }
+        else
+        {
+            Debug.Log(www2.error);
+            loading.gameObject.SetActive(false);
+            isClick = false;
             www2.Dispose();
         }
     }
