@@ -23,6 +23,7 @@ public class MiddleLevel2Panel : SXBasePanel
 
     int completeNum;
     int selectIndex;
+    bool answered;
 
     public override void Start()
     {
@@ -83,6 +84,8 @@ public class MiddleLevel2Panel : SXBasePanel
     {
         resultImg.sprite = resultSpr;
         resultImg.SetNativeSize();
+
+        answered = false;
 
         operationObj.SetActive(false);
 
@@ -177,8 +180,14 @@ public class MiddleLevel2Panel : SXBasePanel
     void OnClickNum(int index)
     {
         // A correct pick advances progress by a fifth; five correct rounds end the game.
+        if (answered)
+        {
+            return;
+        }
+
         if (selectIndex == index)
         {
+            answered = true;
             completeNum++;
             SetProgress(completeNum / 5f);
 
