@@ -139,8 +139,12 @@ public class MiddleLevel7Panel : SXBasePanel
 
     void OnClickTime(int index)
     {
+        if (isClick)
+            return;
+
         if (selectIndex == index)
         {
+            isClick = true;
             frameObj.transform.DOLocalMoveX(-2000, 0.5f).OnComplete(() =>
             {
                 // After leaving to the left, the frame jumps to the right so the next round's move
@@ -160,7 +164,7 @@ public class MiddleLevel7Panel : SXBasePanel
 
     void OnClickSelectTime(int index)
     {
-        // Only the two-clock rounds use isClick; the written-time choices have no click guard.
+        // isClick blocks further choices until the round's success animation ends.
         if (isClick)
             return;
 
