@@ -95,8 +95,11 @@ public class MiddleLevel8Panel : SXBasePanel
 
     private void OnClickShape(int index)
     {
+        if (selectIndex < 0)
+            return;
         if (selectIndex == index)
         {
+            selectIndex = -1;
             SoundManager.Instance.PlaySound("SXSounds", new string[] {"se_right" }, SoundType.Operate, false);
             SoundManager.Instance.PlaySound("SXSounds", new string[] { "Cheer" },SoundType.Scene,false);
             completeNum++;

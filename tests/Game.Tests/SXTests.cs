@@ -531,6 +531,21 @@ public class SXTests : TestKit
             Sent("ta_statistics").Select(m => (string)m["data"]["ta_key"]).Where(k => k.StartsWith("bplay_item")));
     }
 
+    [Fact]
+    public void MiddleLevel8_ADoubleTapOnTheResultCountsOnceAndTheLevelEnds()
+    {
+        var lv = Middle8();
+        for (int r = 0; r < 5; r++)
+        {
+            Run(1.5f);
+            var right = lv.selectObjList[F<int>(lv, "selectIndex")];
+            Click(right);
+            Click(right);
+            Assert.Equal((r + 1) / 5f, lv.progressImg.fillAmount);
+        }
+        Until(() => Ended);
+    }
+
     // ---------- big levels ----------
 
     [Fact]
