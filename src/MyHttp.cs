@@ -55,7 +55,10 @@ public class MyHttp
         else
         {
             //走开走开。。。
-            ListQueue.Add(qi);
+            lock (ListQueue)
+            {
+                ListQueue.Add(qi);
+            }
             ListComplete.Add(qi);
             addAssets(url, qi);
         }
@@ -71,9 +74,14 @@ public class MyHttp
         //只要有任务，就一直下载=_=
         while (true)
         {
-            for (int i = 0; i < ListQueue.Count; i++)
+            ListInfo[] tasks;
+            lock (ListQueue)
             {
-                ListQueue[i].DownLoadandUnzip();
+                tasks = ListQueue.ToArray();
+            }
+            for (int i = 0; i < tasks.Length; i++)
+            {
+                tasks[i].DownLoadandUnzip();
             }
         }
     }
@@ -113,6 +121,9 @@ public class MyHttp
     public void Clear()
     {
         m_http.Clear();
-        ListQueue.Clear();
+        lock (ListQueue)
+        {
+            ListQueue.Clear();
+        }
     }
 }
