@@ -33,8 +33,8 @@ public class OutFireController : MonoBehaviour
     }
     private void OnCollisionStay2D(Collision2D coll)
     {
-        // Fresh on every call, so this check never blocks; any repeat is stopped only because the
-        // fire is destroyed.
+        // Fresh on every call, so this check never blocks; any repeat is stopped because the
+        // timer restarts once a fire is destroyed.
         bool boolflag = true;
         if (stayTime < 2f)
         {
@@ -45,6 +45,7 @@ public class OutFireController : MonoBehaviour
             if (boolflag)
             {
                 boolflag = false;
+                stayTime = 0;
                 fireGO = coll.gameObject.transform.parent;
                 Destroy(coll.gameObject);
                 transform.Find("OnfireGO").GetComponent<AudioSource>().Stop();
