@@ -191,8 +191,9 @@ namespace PT
             LoadPuzzle(selectTag, puzzleIndex);
             ShowPuzzle(defaultNum);
 
-            // All three larger layouts are loaded as well, so switching needs no new request. The
-            // 4-piece set is requested only when it is the chosen count.
+            // The other layouts are loaded as well, so switching needs no new request. The
+            // 4-piece set is requested here when it is not the chosen count.
+            if (selectTag != 4) LoadPuzzle(4, puzzleIndex);
             LoadPuzzle(6, puzzleIndex);
             LoadPuzzle(9, puzzleIndex);
             LoadPuzzle(16, puzzleIndex);
@@ -315,9 +316,8 @@ namespace PT
         }
 
         /// <summary>
-        /// This overload takes sprites directly. It keeps the current selectPuzzleIndex and still
-        /// starts a 4-piece load from resources, whose callbacks can overwrite the sprites set
-        /// here.
+        /// This overload takes sprites directly. It keeps the current selectPuzzleIndex and starts
+        /// a 4-piece load from resources only when dic supplies no 4-piece sprites.
         /// </summary>
         public void InitPuzzleSprite(int themeId, Sprite bg, Dictionary<int, List<Sprite>> dic)
         {
@@ -337,7 +337,7 @@ namespace PT
                     }
                 }
             }
-            LoadPuzzle(defaultNum, selectPuzzleIndex);
+            if (!dic.ContainsKey(defaultNum)) LoadPuzzle(defaultNum, selectPuzzleIndex);
         }
 
         private void OnClickToggle(Toggle toggle, bool actvie)
