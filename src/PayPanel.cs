@@ -80,6 +80,7 @@ public class PayPanel : MonoBehaviour
     {
         curLv = lv;
         curGold = 0;
+        goldPriceList.Clear();
         // Parks the panel and the coin panel off to the right so the tweens can slide them in.
         transform.localPosition = new Vector3(2208, 0, 0);
         goldPanel.transform.localPosition = new Vector3(1300f, 0, 0);
