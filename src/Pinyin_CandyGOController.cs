@@ -45,6 +45,7 @@ public class Pinyin_CandyGOController : MonoBehaviour
     {
         // This tween goes to local Y -1000 over 10 seconds; from the spawn height of 942.5 that is
         // about 194 units per second, and it returns the candy to the pool if nothing catches it.
+        transform.DOKill();
         transform.DOLocalMoveY(-1000, 10).SetEase(Ease.Linear).OnComplete(() =>
         {
             ItemsPool.itemsPoolInstance.DestroyByPos(gameObject);

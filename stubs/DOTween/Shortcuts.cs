@@ -140,6 +140,8 @@ namespace DG.Tweening
 
         // Pauses the running tweens of this target; gives how many.
         public static int DOPause(this Component target) => DOTweenRunner.Pause(target);
+        // Kills the running tweens of this target, without completing them; gives how many.
+        public static int DOKill(this Component target) => DOTweenRunner.Kill(target);
     }
 
     public static class TweenSettingsExtensions

@@ -118,6 +118,14 @@ namespace DG.Tweening
             return n;
         }
 
+        internal static int Kill(object target)
+        {
+            int n = 0;
+            foreach (var t in tweens)
+                if (ReferenceEquals(t.target, target) && !t.inSequence && !t.Dead) { t.killed = true; n++; }
+            return n;
+        }
+
         void Update()
         {
             float dt = Time.deltaTime;
