@@ -57,10 +57,10 @@ public class Pinyin_LianxiCardScene : MonoBehaviour
         else
         {
             trueWordList.Clear();
-            // levelType 2 takes the second half. The start index is Count - Count / 2, so with an
-            // odd count the middle word goes here. With 7 words the loop starts at 4 and covers
-            // indices 4 to 6.
-            for (int i = wordList.Count - wordList.Count / 2; i < wordList.Count; i++)
+            // levelType 2 takes the second half. The start index is Count / 2, so with an
+            // odd count the middle word goes here. With 7 words the loop starts at 3 and covers
+            // indices 3 to 6.
+            for (int i = wordList.Count / 2; i < wordList.Count; i++)
             {
                 Debug.Log(wordList[i]);
                 trueWordList.Add(wordList[i]);
