@@ -25,6 +25,7 @@ public class PracticePanel : MonoBehaviour
 	private int selectIndex;
 	private int cur;
 	private int correctRate;
+	private bool answering;
 	private List<Image> fruitsList = new List<Image>();
 	private List<Vector3> vectorList = new List<Vector3>();
 	private List<int> randList = new List<int>();
@@ -81,6 +82,11 @@ public class PracticePanel : MonoBehaviour
 
 	void OnClickNum(int index,GameObject go)
 	{
+		if (answering)
+		{
+			return;
+		}
+		answering = true;
 		if (index == selectIndex)
 		{
 			//答题正确音效
@@ -199,6 +205,7 @@ public class PracticePanel : MonoBehaviour
 		SetFruitesImg(num,fruitsSprite[Random.Range(0,fruitsSprite.Count)]);
 		cur ++;
 		scoreText.text = cur + "/" + total;
+		answering = false;
 	}
 
 	private void SetFruitesImg(int count,Sprite sprite)

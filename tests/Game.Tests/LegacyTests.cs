@@ -98,6 +98,47 @@ public class LegacyTests : TestKit
         Assert.True(gate == null);
     }
 
+    // The counting practice (PracticePanel from the menu): ten fruits, three choices of two digit images each.
+    PracticePanel Practice()
+    {
+        PracticePanel p = Prefab<PracticePanel>("PracticePanel", 10);
+        p.selectBtnList.RemoveRange(3, 7);
+        p.selectNumList.RemoveRange(3, 7);
+        for (int i = 0; i < 10; i++) Child(p.imgGrid, "Fruit" + i).AddComponent<Image>();
+        Child(p.slotObj, "Anim").AddComponent<Spine.Unity.SkeletonGraphic>();
+        GameObject target = Child(p.slotObj, "Num");
+        foreach (GameObject row in p.selectNumList.Append(target))
+            for (int d = 0; d < 2; d++) Child(row, "Digit" + d).AddComponent<Image>();
+        p.endObj.SetActive(false);
+        Click(MathApp().practiceBtn);
+        Frames(2);
+        return (PracticePanel)Object.FindObjectOfType(typeof(PracticePanel));
+    }
+
+    // The digits a row of digit images shows, as the player reads them.
+    static string Shown(GameObject row)
+    {
+        return string.Concat(row.GetComponentsInChildren<Image>().Select(i => i.sprite.name));
+    }
+
+    [Fact]
+    public void APracticeRoundTakesOneAnswerEvenWhenAWrongButtonIsTappedTwice()
+    {
+        PracticePanel p = Practice();
+        Assert.Equal("1/10", p.scoreText.text);
+        string target = Shown(p.slotObj.transform.GetChild(1).gameObject);
+        Button wrong = p.selectBtnList[Enumerable.Range(0, 3).First(i => Shown(p.selectNumList[i]) != target)];
+        Click(wrong);
+        Click(wrong);
+        Run(1.5f);
+        Assert.Equal("2/10", p.scoreText.text);
+        // The next round takes its right answer as before.
+        target = Shown(p.slotObj.transform.GetChild(1).gameObject);
+        Click(p.selectBtnList[Enumerable.Range(0, 3).First(i => Shown(p.selectNumList[i]) == target)]);
+        Run(3);
+        Assert.Equal("3/10", p.scoreText.text);
+    }
+
     // The balloon game's panel (scene Game_Balloon) with balloon, bomb and time item prefabs.
     BalloonPanel BalloonGame(int time)
     {
