@@ -32,6 +32,9 @@ public class S2Drop : MonoBehaviour,IDropHandler {
     public void OnDrop(PointerEventData eventData)
     {
 
+        var item = eventData.pointerDrag.GetComponent<S2Drag>();
+        if (!item.isDrag)
+            return;
         // An item already in the slot is shown again and made draggable before the new one takes
         // its place.
         if (isIn && haveDrag != null)
@@ -40,7 +43,6 @@ public class S2Drop : MonoBehaviour,IDropHandler {
             haveDrag.ResetVector(true);
         }
         obj.SetActive(false);
-        var item = eventData.pointerDrag.GetComponent<S2Drag>();
         // The dragged item is hidden and locked, and its skeleton is copied into this slot.
         item.gameObject.SetActive(false);
         haveDrag = item;
