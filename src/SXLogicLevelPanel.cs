@@ -173,6 +173,7 @@ public class LogicLevelPanel : SXBasePanel
                 if (vecList.Contains(a))
                 {
                     Image result = logicImg[i].resultImg[j];
+                    SetDrop(dropIndex, a, null);
                     result.gameObject.SetActive(true);
                     result.sprite = logicSpr[i].resultList[drIndexList[j]];
                 }
@@ -180,6 +181,7 @@ public class LogicLevelPanel : SXBasePanel
                 {
                     // The sprite's name is passed as the drop's match key, so two result sprites
                     // that share a name would be accepted in either cell.
+                    logicImg[i].resultImg[j].gameObject.SetActive(false);
                     SetDragImg(dragIndex, logicSpr[i].resultList[drIndexList[j]], dropIndex);
                     Vector2 vec = new Vector2(i, j);
                     SetDrop(dropIndex, vec, logicSpr[i].resultList[drIndexList[j]].name);
