@@ -25,6 +25,7 @@ public class MiddleLevel1Panel : SXBasePanel
     private int symbolIndex;
     private int selectIndex;
     private int completeNum;
+    private bool answered;
 
     public override void Start()
     {
@@ -56,6 +57,7 @@ public class MiddleLevel1Panel : SXBasePanel
     private void Init()
     {
         SoundManager.Instance.PlaySound("SXSounds", new string[] { "m01_begin" }, SoundType.Scene, true, null);
+        answered = false;
 
         rocketSG.AnimationState.SetAnimation(1, "came", false).Complete += delegate
         {
@@ -94,6 +96,8 @@ public class MiddleLevel1Panel : SXBasePanel
         for (int i = 0; i < mlNumList.Count; i++)
         {
             mlNumList[i].effectImg.transform.localScale = new Vector3(0, 0, 1);
+            mlNumList[i].symbolImg.SetActive(i == index);
+            mlNumList[i].number.gameObject.SetActive(i != index);
             // Each slot gets its real number even when hidden, so revealing it on a correct click
             // only needs a toggle.
             mlNumList[i].number.SetNumInfo(sprNumList, temp[i]);
@@ -146,8 +150,13 @@ public class MiddleLevel1Panel : SXBasePanel
 
     private void OnClickNum(int index)
     {
+        if (answered)
+        {
+            return;
+        }
         if (index == selectIndex)
         {
+            answered = true;
             SoundManager.Instance.PlaySound("SXSounds", new string[] { "se_right" }, SoundType.Scene, false, null);
             mlNumList[symbolIndex].symbolImg.SetActive(false);
             mlNumList[symbolIndex].number.gameObject.SetActive(true);
