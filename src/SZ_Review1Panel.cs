@@ -331,6 +331,8 @@ public class SZ_Review1Panel : MonoBehaviour {
     /// <param name="index"></param>
     private void OnClickBossWords(int index) {
         // The count rises on every boss answer. Three answers, right or wrong, end the boss round.
+        if (isClick) return;
+        isClick = true;
         bossCompleteNum++;
 
         // The answer frame slides out to the left and jumps to the right, so the next
@@ -365,6 +367,7 @@ public class SZ_Review1Panel : MonoBehaviour {
                         sg.AnimationState.SetAnimation(1, "stand" + (rightNum + 1), true);
                         InitBossWords();
                     }
+                    isClick = false;
                 };
             } else {
                 UnitySingleton<SoundManager>.Instance.PlaySound("SZSounds", new string[] { "review01_missed" }, SoundType.Operate);
@@ -378,6 +381,7 @@ public class SZ_Review1Panel : MonoBehaviour {
                     } else {
                         InitBossWords();
                     }
+                    isClick = false;
                 };
             }
         };
@@ -419,6 +423,7 @@ public class SZ_Review1Panel : MonoBehaviour {
             score.text = completeNum + "/10";
             // The boss is moved back to its start position so the 18-second crossing begins from
             // the same point again.
+            bossRatObj.transform.DOKill();
             bossRatObj.transform.localPosition = new Vector3(-280, 0, 0);
             frameObj.gameObject.SetActive(false);
             cannonSG.gameObject.transform.GetChild(0).GetComponent<Text>().text = string.Empty;

@@ -336,8 +336,9 @@ public class SZTests : TestKit
         Until(() => Panel("SZ_ReviewEndPanel")?.GetComponent<SZ_ReviewEndPanel>().rateText.text == "90%", 20);
     }
 
-    [Fact]
-    public void TheRatReviewEndsWithItsRightAndWrongCount()
+    /// <summary>Opens the rat review and plays its rat round (the first shot a miss, then eight
+    /// hits) up to the boss, whose word is then the cannon's.</summary>
+    SZ_Review1Panel RatRoundToTheBoss()
     {
         SZ_Review1Panel r = Prefab<SZ_Review1Panel>("SZ_Review1Panel", 3);
         GameObject rat = With<Button>(r.ratObj);
@@ -367,13 +368,40 @@ public class SZTests : TestKit
             Run(2.5f);
         }
         Assert.True(r.bossRatObj.activeSelf);
-        frame = r.frameObj.transform.GetChild(0).gameObject;
         Assert.Equal(Word(10), target.text);
+        return r;
+    }
+
+    static Button BossWord(SZ_Review1Panel r)
+    {
+        string word = r.cannonSG.transform.GetChild(0).GetComponent<Text>().text;
+        return r.frameObj.transform.GetChild(0).GetComponentsInChildren<Button>().First(b => LabelOf(b) == word);
+    }
+
+    [Fact]
+    public void TheRatReviewEndsWithItsRightAndWrongCount()
+    {
+        SZ_Review1Panel r = RatRoundToTheBoss();
         for (int i = 0; i < 3; i++)
         {
-            Click(frame.GetComponentsInChildren<Button>().First(b => LabelOf(b) == target.text));
+            Click(BossWord(r));
             Run(2.5f);
         }
+        UntilNinetyPercent();
+    }
+
+    // A second tap while the cannon fires is not a fourth boss answer: the round still ends after three.
+    [Fact]
+    public void TheRatReviewsBossRoundEndsAfterThreeAnswersThoughOneIsTappedTwice()
+    {
+        SZ_Review1Panel r = RatRoundToTheBoss();
+        for (int i = 0; i < 2; i++)
+        {
+            Click(BossWord(r));
+            Run(2.5f);
+        }
+        Click(BossWord(r));
+        Click(BossWord(r));
         UntilNinetyPercent();
     }
 
@@ -409,12 +437,8 @@ public class SZTests : TestKit
         UntilNinetyPercent();
     }
 
-    [Theory]
-    [InlineData(3)]
-    [InlineData(4)]
-    [InlineData(5)]
-    [InlineData(6)]
-    public void AReviewOfFourChoicesEndsWithItsRightAndWrongCount(int n)
+    /// <summary>Opens review n (3 to 6) of four choices, its buttons labelled.</summary>
+    SZ_Review FourChoiceReview(int n)
     {
         SZ_Review r = n == 3 ? Prefab<SZ_Review3Panel>("SZ_Review3Panel", 4)
             : n == 4 ? Prefab<SZ_Review4Panel>("SZ_Review4Panel", 4)
@@ -428,7 +452,17 @@ public class SZTests : TestKit
             for (int i = 4; i < 10; i++) r5.sunSGList.Add(Child(r5.gameObject, "sun" + i).AddComponent<SkeletonGraphic>());
         }
 
-        r = OpenReview(n).GetComponent<SZ_Review>();
+        return OpenReview(n).GetComponent<SZ_Review>();
+    }
+
+    [Theory]
+    [InlineData(3)]
+    [InlineData(4)]
+    [InlineData(5)]
+    [InlineData(6)]
+    public void AReviewOfFourChoicesEndsWithItsRightAndWrongCount(int n)
+    {
+        SZ_Review r = FourChoiceReview(n);
         List<Button> buttons = Field<List<Button>>(r, "btnList");
         Button voice = Field<Button>(r, "voiceBtn");
         Text score = Field<Text>(r, "scoreTxt");
@@ -445,6 +479,28 @@ public class SZTests : TestKit
             Assert.Equal(k + 1 + "/10", score.text);
         }
         UntilNinetyPercent();
+    }
+
+    // A right choice tapped twice counts once, so the ten words still end the review.
+    [Theory]
+    [InlineData(3)]
+    [InlineData(4)]
+    [InlineData(5)]
+    public void ARightChoiceTappedTwiceCountsOnce(int n)
+    {
+        SZ_Review r = FourChoiceReview(n);
+        List<Button> buttons = Field<List<Button>>(r, "btnList");
+        Button voice = Field<Button>(r, "voiceBtn");
+        Text score = Field<Text>(r, "scoreTxt");
+        for (int k = 0; k < 10; k++)
+        {
+            Until(() => voice.gameObject.activeSelf, 40);
+            Button right = buttons.First(b => LabelOf(b) == Word(k + 1));
+            Click(right);
+            Click(right);
+            Assert.Equal(k + 1 + "/10", score.text);
+        }
+        Until(() => Panel("SZ_ReviewEndPanel")?.GetComponent<SZ_ReviewEndPanel>().rateText.text == "100%", 20);
     }
 
     // ---------------------------------------------------------------- the copybook
