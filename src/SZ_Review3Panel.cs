@@ -87,6 +87,7 @@ public class SZ_Review3Panel : SZ_Review
     {
         // wordsIndex is reserved so distractors never repeat the answer. Util.Random(0, 9,
         // indexList) presumably excludes listed indexes; reviewList needs at least ten entries.
+        isClick = false;
         List<int> indexList = new List<int>();
         indexList.Add(wordsIndex);
         // The correct answer's slot is 0..3, so btnList is expected to hold four buttons.
@@ -130,12 +131,13 @@ public class SZ_Review3Panel : SZ_Review
     /// <param name="index"></param>
     private void OnClickWords(int index)
     {
-        // isClick here means "locked": it is set during the wrong-answer sound so extra taps are
-        // ignored.
+        // isClick here means "locked": it is set during the wrong-answer sound, and from a right
+        // answer until the next Init, so extra taps are ignored.
         if (isClick)return;
         //选择正确
         if (index == selectIndex)
         {
+            isClick = true;
             voiceBtn.gameObject.SetActive(false);
             UnitySingleton<SoundManager>.Instance.PlaySound("SZSounds", new string[] { "pangu_lift" }, SoundType.Effect);
             //夸奖
