@@ -113,6 +113,7 @@ public class SZ_Review4Panel : SZ_Review
     { 
         // Seeding the exclusion list with the current word keeps distractors from repeating it,
         // and adding each pick keeps the four choices distinct.
+        isClick = false;
         List<int> wordsIndexList = new List<int>();
         wordsIndexList.Add(wordsIndex);
         // The answer slot is picked at random from 0-3, which assumes btnList holds four buttons.
@@ -151,7 +152,8 @@ public class SZ_Review4Panel : SZ_Review
     }
 
     /// <summary>
-    /// Set while the wrong-answer sound plays, so further taps are ignored until it ends.
+    /// Set while the wrong-answer sound plays, or from a correct answer until the next round
+    /// starts, so further taps are ignored until then.
     /// </summary>
     bool isClick;
 
@@ -164,6 +166,7 @@ public class SZ_Review4Panel : SZ_Review
         }
         if (index == selectIndex)
         {
+            isClick = true;
             voiceBtn.gameObject.SetActive(false);
             string str = "right" + Random.Range(1, 5);
             UnitySingleton<SoundManager>.Instance.PlaySound("SZSounds", new string[] { str }, SoundType.Operate, false, null);
