@@ -121,6 +121,7 @@ public class SZ_Review5Panel : SZ_Review
     { 
         List<int> wordsIndexList = new List<int>();
         wordsIndexList.Add(wordsIndex);
+        isClick = false;
         // The answer slot is picked from 0-3, which assumes four buttons.
         selectIndex = Random.Range(0, 4);
         for (int i = 0; i < btnList.Count; i++)
@@ -157,7 +158,8 @@ public class SZ_Review5Panel : SZ_Review
     }
 
     /// <summary>
-    /// Set during the fail animation, so taps are ignored until the character is back to stand.
+    /// Set during the fail animation, so taps are ignored until the character is back to stand,
+    /// and after a correct answer until the next round is initialised.
     /// </summary>
     bool isClick;
 
@@ -170,6 +172,7 @@ public class SZ_Review5Panel : SZ_Review
         }
         if (index == selectIndex)
         {
+            isClick = true;
             voiceBtn.gameObject.SetActive(false);
             string str = "right" + Random.Range(1, 5);
             UnitySingleton<SoundManager>.Instance.PlaySound("SZSounds", new string[] { str }, SoundType.Operate, false, null);
