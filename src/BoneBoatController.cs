@@ -32,7 +32,7 @@ public class BoneBoatController : MonoBehaviour
 
     void Update()
     {
-        // SeaGame keeps raising audioStep while it swings after the last bone, so this runs once.
+        // SeaGame raises audioStep once after the last bone; endFlag makes this run once.
         if (audioStep > 0 && !endFlag)
         {
             endFlag = true;

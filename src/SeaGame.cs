@@ -10,6 +10,7 @@ public class SeaGame : MonoBehaviour
     public GameObject circleGO1;
     private float rota = 0.3f;
     public int boneCount;
+    private bool allBonesCaught;
     public float Nonespeed = 0.005f;
     private GameObject lineGO;
     private GameObject gouziGO;
@@ -26,10 +27,11 @@ public class SeaGame : MonoBehaviour
     {
         if (GameState == state.STOP)
         {
-            // Checked every frame while in STOP; with boneCount staying 5 this increments
-            // audioStep repeatedly.
-            if (boneCount == 5)
+            // Checked every frame while in STOP; audioStep is incremented only once when
+            // boneCount reaches 5.
+            if (boneCount == 5 && !allBonesCaught)
             {
+                allBonesCaught = true;
                 Debug.Log("恭喜你全部挖到了~~~~~~~~~~~~~~~~~");
                 GameState = state.STOP;
                 GameObject.Find("VelvaviaGO").GetComponent<BoneBoatController>().audioStep += 1;
