@@ -104,8 +104,8 @@ public class Ship : MonoBehaviour
 		if (!isBalloon)
 		{
 			// Without balloons the count starts with the five slots minus those listed in haveNum,
-			// so fewer ducks have to board.
-			aboardNum = 5 - haveNum.Count;
+			// so fewer ducks have to board; an empty haveNum marks no slot, so the count starts at zero.
+			aboardNum = haveNum.Count > 0 ? 5 - haveNum.Count : 0;
 			numImg.gameObject.SetActive(false);
 			handSkeleton.gameObject.SetActive(false);
 		}
