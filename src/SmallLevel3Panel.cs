@@ -66,6 +66,7 @@ public class SmallLevel3Panel : SXBasePanel
     public override void OnRestart()
     {
         base.OnRestart();
+        isClick = false;
         completeNum = 0;
         SoundManager.Instance.PlaySound(
               nameSpace: "SXSounds",
