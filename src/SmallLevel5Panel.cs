@@ -200,9 +200,9 @@ public class SmallLevel5Panel : SXBasePanel
 
         isClick = true;
 
-        // The correct ball is the ball index stored in randList at completeNum, the ball that
-        // holds the item that has just been prompted.
-        if (randList[completeNum] == index)
+        // The correct ball is the one whose item in randList matches the item at completeNum, the
+        // ball that holds the item that has just been prompted.
+        if (randList[index] == randList[completeNum])
         {
             UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[] { "se_right" }, SoundType.Operate);
             UnitySingleton<SoundManager>.Instance.PlaySound("SXSounds", new string[] { "s05_right" }, SoundType.Scene);

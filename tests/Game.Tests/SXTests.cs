@@ -339,7 +339,8 @@ public class SXTests : TestKit
     public void SmallLevel5_BreakTheNamedBall()
     {
         var lv = Open<SmallLevel5Panel>("smalllevel5", 5);
-        TapRounds(lv, () => F<List<int>>(lv, "randList")[F<int>(lv, "completeNum")], Objects(lv.ballList.Select(b => b.button)), 6);
+        SkeletonDataAsset named() => lv.itemList[F<List<int>>(lv, "randList")[F<int>(lv, "completeNum")]];
+        TapRounds(lv, () => lv.ballList.FindIndex(b => b.itemSG.skeletonDataAsset == named()), Objects(lv.ballList.Select(b => b.button)), 6);
     }
 
     [Fact]
