@@ -68,6 +68,7 @@ public class SmallLevel7Panel : SXBasePanel
     {
         base.OnRestart();
         levelNum = 0;
+        dropNum = 0;
         Init();
     }
 
@@ -134,8 +135,7 @@ public class SmallLevel7Panel : SXBasePanel
                 drag.gameObject.SetActive(false);
                 drag.Reset();
 
-                // Reset here because Init does not clear it; a restart during a round keeps the
-                // old count.
+                // Reset here because Init does not clear it; OnRestart clears it on its own.
                 dropNum = 0;
 
                 levelNum++;
