@@ -36,6 +36,8 @@ public class SmallLevel8Panel : SXBasePanel
 
     int levelNum;
 
+    bool isAnswered;
+
     public override void Start()
     {
         base.Start();
@@ -75,6 +77,7 @@ public class SmallLevel8Panel : SXBasePanel
         box.transform.localPosition = new Vector3(1800, box.transform.localPosition.y);
         skeletonGraphic.gameObject.transform.localPosition = new Vector3(-824, 205);
         skeletonGraphic.AnimationState.SetAnimation(1, "stand", true);
+        isAnswered = false;
 
         int rand1 = Random.Range(1, 6);
         int rand2 = Util.Random(1, 6, rList);
@@ -85,9 +88,9 @@ public class SmallLevel8Panel : SXBasePanel
 
         for (int i = 0; i < indexList.Count; i++)
         {
-            // Hides marks up to the target and shows only those past it; e.g. with 2+3 marks 0 to
-            // 4 are hidden.
-            indexList[i].gameObject.SetActive(i > (rand1 + rand2) - 1);
+            // Hides marks before the target and shows the target and those past it; e.g. with 2+3
+            // marks 0 to 3 are hidden.
+            indexList[i].gameObject.SetActive(i >= (rand1 + rand2) - 1);
         }
 
         int index = Random.Range(0, 3);
@@ -137,8 +140,13 @@ public class SmallLevel8Panel : SXBasePanel
 
     void OnClickNum(int index)
     {
+        if (isAnswered)
+        {
+            return;
+        }
         if (index == selectIndex)
         {
+            isAnswered = true;
             levelNum++;
             SetProgress(levelNum / 5f);
             box.transform.DOLocalMoveX(-1800, 1f);
