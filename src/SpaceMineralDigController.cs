@@ -89,7 +89,7 @@ public class SpaceMineralDigController : MonoBehaviour, IPointerUpHandler, IEven
 
 			// The sprite loads asynchronously, so this object may already be destroyed when the
 			// callback runs.
-			if (this == null) {
+			if (this == null || go == null) {
 				return;
 			}
 			go.GetComponent<Image>().sprite = s;
