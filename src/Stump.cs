@@ -86,7 +86,7 @@ public class Stump : MonoBehaviour
     public void MoveTopAnim(bool isDown)
     {
         moveComplete = false;
-        gameObject.transform.DOLocalMoveY(0, 1).OnComplete(delegate ()
+        tweener = gameObject.transform.DOLocalMoveY(0, 1).OnComplete(delegate ()
         {
             moveComplete = true;
             StandAnim();
@@ -147,7 +147,8 @@ public class Stump : MonoBehaviour
 
     public void Hide()
     {
-        tweener.Kill();
+        if(tweener != null)
+            tweener.Kill();
         Vector3 pos = gameObject.transform.localPosition;
         gameObject.transform.localPosition = new Vector3(pos.x, -300, 0);
         gameObject.SetActive(false);
