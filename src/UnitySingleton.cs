@@ -31,7 +31,7 @@ public class UnitySingleton<T> : MonoBehaviour where T : Component
         if(_Instance == null)
         {
             _Instance = this as T;
-        }else{
+        }else if(_Instance != this){
             Destroy(gameObject);
         }
     }
