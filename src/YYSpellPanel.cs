@@ -113,6 +113,10 @@ public class YYSpellPanel : MonoBehaviour
         {
             return;
         }
+        if (selectItems[index].transform.childCount == 0)
+        {
+            return;
+        }
         clickEnabled = false;
 
         // The letter is matched by its GameObject name, set to the character earlier, not by its
