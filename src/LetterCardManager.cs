@@ -167,8 +167,8 @@ public class LetterCardManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Turns 90°, swaps Front and Back at the edge-on point so the swap isn't seen, then turns 180°
-    /// more. That is 270° of relative local rotation in all.
+    /// Turns 90°, swaps Front and Back at the edge-on point so the swap isn't seen, then turns 90°
+    /// more. That is 180° of relative local rotation in all.
     /// </summary>
     void FlipFront(int cardNum) {
         Transform btnTransform = transform.Find ("Card" + cardNum).transform;
@@ -178,7 +178,7 @@ public class LetterCardManager : MonoBehaviour {
             btnTransform.Find ("Front").localScale = Vector3.one;
             btnTransform.Find ("Back").localScale = Vector3.zero;
         }));
-        tempSeq.Append(btnTransform.DORotate (new Vector3 (0, 180, 0), 0.3f, RotateMode.LocalAxisAdd).OnComplete (() => {
+        tempSeq.Append(btnTransform.DORotate (new Vector3 (0, 90, 0), 0.3f, RotateMode.LocalAxisAdd).OnComplete (() => {
         }));
         tempSeq.SetLoops(1).SetEase (Ease.Linear).OnComplete (() => {
             DoComplete (cardNum, true);
@@ -188,8 +188,8 @@ public class LetterCardManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// The second tween adds zero degrees, so it only holds the card for 0.3 s. The side swap is
-    /// what makes the card look face down.
+    /// Turns 90°, swaps the sides at the edge-on point, then turns 90° more, so the card ends face
+    /// on with its back showing.
     /// </summary>
     void FlipBack(int cardNum) {
 		Transform btnTransform = transform.Find ("Card" + cardNum).transform;
@@ -200,7 +200,7 @@ public class LetterCardManager : MonoBehaviour {
             btnTransform.Find ("Front").localScale = Vector3.zero;
             btnTransform.Find ("Back").localScale = Vector3.one;
         }));
-        tempSeq.Append(btnTransform.DORotate (new Vector3 (0, 0, 0), 0.3f, RotateMode.LocalAxisAdd).OnComplete (() => {
+        tempSeq.Append(btnTransform.DORotate (new Vector3 (0, 90, 0), 0.3f, RotateMode.LocalAxisAdd).OnComplete (() => {
         }));
         // Finishing through DoComplete with false is what turns clicking back on.
         tempSeq.SetDelay(2f).SetLoops(1).SetEase (Ease.Linear).OnComplete (() => {
