@@ -34,8 +34,8 @@ public class Pinyin_LianxiSea : Pinyin_Pra_Click
             trueWordList.Clear();
             if (Pinyin_LianxiMenu.sceneLevel <= 6)
             {
-                // Type 1 at levels 1-6 asks only the first half, e.g. 3 of 7 words. Line 54 takes
-                // the last Count/2 entries, e.g. indexes 4-6 of 7.
+                // Type 1 at levels 1-6 asks only the first half, e.g. 3 of 7 words. The other
+                // type takes the rest from Count/2, e.g. indexes 3-6 of 7.
                 for (int i = 0; i < wordList.Count / 2; i++)
                 {
                     Debug.Log(wordList[i]);
@@ -53,7 +53,7 @@ public class Pinyin_LianxiSea : Pinyin_Pra_Click
         }
         else
         {
-            for (int i = wordList.Count - wordList.Count / 2; i < wordList.Count; i++)
+            for (int i = wordList.Count / 2; i < wordList.Count; i++)
             {
                 Debug.Log(wordList[i]);
                 trueWordList.Add(wordList[i]);

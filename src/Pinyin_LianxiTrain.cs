@@ -63,7 +63,7 @@ public class Pinyin_LianxiTrain : Pinyin_Pra_Click
 		}
 		else
 		{
-			for(int i=wordList.Count - wordList.Count/2;i<wordList.Count;i++)
+			for(int i=wordList.Count/2;i<wordList.Count;i++)
 			{
 				Debug.Log(wordList[i]);
 				trueWordList.Add(wordList[i]);
