@@ -192,7 +192,7 @@ public class SpacePlantController : MonoBehaviour,IPointerUpHandler,IPointerDown
             /// 如果缓存下来的 icon 资源为 null ，则跳过，防止内存崩溃
             if (sprite == null) { return; }
             /// 当前脚本是否被销毁
-            if (this == null) { return; }
+            if (this == null || go == null) { return; }
             go.GetComponent<UnityEngine.UI.Image>().sprite = sprite;
             go.GetComponent<UnityEngine.UI.Image>().SetNativeSize();
         });
