@@ -44,10 +44,16 @@ public class Plate : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHan
     //炸薯条个数
     private int objCount;
 
+    void Awake()
+    {
+        // Captures the home spot on activation, so SetNum called before Start uses it.
+        sourePos = transform.localPosition;
+    }
+
     // Use this for initialization
     void Start()
     {
-        // Captured once in Start; SetNum and drag end both snap back to this position.
+        // SetNum and drag end both snap back to this position.
         sourePos = transform.localPosition;
     }
 
