@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The game's core (issue 5) and the start (issue 6), driven as the phone app and the player do.</summary>
+/// <summary>The game's core and the start, driven as the phone app and the player do.</summary>
 public class CoreTests : TestKit
 {
     [Theory]

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>The older apps (issue 13): the maths app (MainUI, balloons, bath counting) and the older town loader.</summary>
+/// <summary>The older apps: the maths app (MainUI, balloons, bath counting) and the older town loader.</summary>
 public class LegacyTests : TestKit
 {
     // The maths app's menu (scene MainLevel) with its 12 levels, Lock1..Lock12 frames, the gate and pay prefabs.

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The jigsaw (PT, cate 10), the cognition cards (RZK, cate 11) and XZYYS's panels (cate 6), issue 12.</summary>
+/// <summary>The jigsaw (PT, cate 10), the cognition cards (RZK, cate 11) and XZYYS's panels (cate 6).</summary>
 public class PTRZKTests : TestKit
 {
     const string Success = "{\"type\":\"cb_get_one_lock_status\",\"data\":{\"status\":\"success\"}}";

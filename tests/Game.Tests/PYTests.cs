@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Pinyin (issue 9): the menus, the lesson, the four games and the practice path, played as the
+/// <summary>Pinyin: the menus, the lesson, the four games and the practice path, played as the
 /// phone app and the child do.</summary>
 public class PYTests : TestKit
 {

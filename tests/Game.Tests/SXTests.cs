@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Maths (SX, issue 7): the level list and every level, played from its opening to its EndPanel.</summary>
+/// <summary>Maths (SX): the level list and every level, played from its opening to its EndPanel.</summary>
 public class SXTests : TestKit
 {
     // ---------- shared helpers ----------

@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Chinese characters (issue 8): the list, a lesson, the practices, the reviews and the
+/// <summary>Chinese characters: the list, a lesson, the practices, the reviews and the
 /// copybook, entered as the phone app does (cate 3) with the panels' prefabs registered.</summary>
 public class SZTests : TestKit
 {

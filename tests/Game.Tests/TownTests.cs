@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>The town of jobs (issue 11): the menu, the fitting room and the eight jobs, entered from
+/// <summary>The town of jobs: the menu, the fitting room and the eight jobs, entered from
 /// TownSceneManager's buttons. The scenes are built with only what the scripts look up.</summary>
 public class TownTests : TestKit
 {

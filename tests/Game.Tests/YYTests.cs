@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>English letters (YY) and sight words (SW), issue 10: the group menu, the letter
+/// <summary>English letters (YY) and sight words (SW): the group menu, the letter
 /// adventure, the practice games, the sight-word topics and the older menus.</summary>
 public class YYTests : TestKit
 {
