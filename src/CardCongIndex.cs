@@ -19,7 +19,7 @@ public class CardCongIndex : MonoBehaviour
     void Awake(){
         // Category 11 is also set by the menu; lock checks and statistics all read this shared
         // value.
-        AppConst.cate_id = 11;
+        AppConst.cate_id = AppConst.cate_rzk;
         Util.ResType = "CardCong";
     }
 

@@ -20,7 +20,7 @@ public class CardCongMenu : MonoBehaviour {
 
 		UnitySingleton<SoundManager>.Instance.StopAllSound();
 
-		AppConst.cate_id = 11;
+		AppConst.cate_id = AppConst.cate_rzk;
 
 		Debug.Log("MENU");
 		UnitySingleton<ResLoadingManager>.Instance.HideLoadingImg();
@@ -78,7 +78,7 @@ public class CardCongMenu : MonoBehaviour {
     }
 
 	void BackHome() {
-		UnitySingleton<GameManager>.Instance.Return(11);
+		UnitySingleton<GameManager>.Instance.Return(AppConst.cate_rzk);
     }
 
 	public void InitLock() {

@@ -138,7 +138,7 @@ public class GetYYDownloadBundleList : MonoBehaviour
 				strList.Add("cardscene");
 			}
 		}
-		else if(AppConst.cate_id == 5)
+		else if(AppConst.cate_id == AppConst.cate_py)
 		{
 			// Each phonics section lists its sound packages first, then a mini-game package, the
 			// level package and the shared lesson packages.
@@ -558,7 +558,7 @@ public class GetYYDownloadBundleList : MonoBehaviour
 				strList.Add("cardscene");
 			}
 		}
-		else if(AppConst.cate_id == 5)
+		else if(AppConst.cate_id == AppConst.cate_py)
 		{
 			// Phonics sections here keep the sound, mini-game and level packages of GetBundleList.
 			// They then add the section's level list, "pyrsxl", the read and write panels, and the
@@ -1088,7 +1088,7 @@ public class GetYYDownloadBundleList : MonoBehaviour
 				}
 			}
 		}
-		else if(AppConst.cate_id == 5)
+		else if(AppConst.cate_id == AppConst.cate_py)
 		{
 			if(AppConst.sec_id == 11)
 			{

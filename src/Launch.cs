@@ -30,36 +30,36 @@ public class Launch : UnitySingleton<Launch>, IReturnInterface
             UnitySingleton<SoundManager>.Instance.StopAllSound();
             switch (cate)
             {
-                case 2:
+                case AppConst.cate_yy:
                     ReturnMainLevel();
                     break;
-                case 3:
+                case AppConst.cate_sz:
                     UnitySingleton<PanelManager>.Instance.ClosePanel("SZ_ListPanel");
                     NativeManager.NativeFunc("get_unity_quit", gameObject.name, "CallBackUnityQuit");
                     break;
-                case 4:
+                case AppConst.cate_sx:
                     UnitySingleton<PanelManager>.Instance.ClosePanel("SmallListPanel");
                     NativeManager.NativeFunc("get_unity_quit", gameObject.name, "CallBackUnityQuit");
                     break;
-                case 5:
+                case AppConst.cate_py:
                     ReturnMainLevel();
                     break;
-                case 6:
+                case AppConst.cate_xzyys:
                     UnitySingleton<PanelManager>.Instance.ClosePanel("ShapeListPanel");
                     NativeManager.NativeFunc("get_unity_quit", gameObject.name, "CallBackUnityQuit");
                     break;
-                case 7:
+                case AppConst.cate_bbty:
                     break;
-                case 8:
+                case AppConst.cate_blhxz:
                     ReturnMainLevel();
                     break;
-                case 9:
+                case AppConst.cate_klg:
                     break;
-                case 10:
+                case AppConst.cate_pt:
                     UnitySingleton<PanelManager>.Instance.ClosePanel("ThemePanel");
                     NativeManager.NativeFunc("get_unity_quit", gameObject.name, "CallBackUnityQuit");
                     break;
-                case 11:
+                case AppConst.cate_rzk:
                     ReturnMainLevel();
                     break;
             }
@@ -366,7 +366,7 @@ public class Launch : UnitySingleton<Launch>, IReturnInterface
     {
         UnitySingleton<GameManager>.Instance.OpenProject(pName, () =>
         {
-            AppConst.cate_id = 5;
+            AppConst.cate_id = AppConst.cate_py;
             UnitySingleton<LoadSceneManager>.Instance.OpenScene("PYMenu", () =>
             {
 
@@ -640,7 +640,7 @@ public class Launch : UnitySingleton<Launch>, IReturnInterface
                 }
                 break;
             case 5://拼音
-                AppConst.cate_id = 5;
+                AppConst.cate_id = AppConst.cate_py;
                 Util.CurSelectType = "PY";
                 Util.SubjectType = Util.Subject.PY;
                 PYGetValue.SetPYClassValue(item_id);

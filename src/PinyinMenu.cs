@@ -26,7 +26,7 @@ public class PinyinMenu : MonoBehaviour
     void Start()
     {
         UnitySingleton<ResLoadingManager>.Instance.HideLoadingImg();
-        AppConst.cate_id = 5;
+        AppConst.cate_id = AppConst.cate_py;
         if (isFirstEnter)
         {
             isFirstEnter = false;
@@ -289,6 +289,6 @@ public class PinyinMenu : MonoBehaviour
         // Resetting the flag makes the next entry play the welcome sound again and skip restoring
         // the scroll position.
         isFirstEnter = true;
-        UnitySingleton<GameManager>.Instance.Return(5);
+        UnitySingleton<GameManager>.Instance.Return(AppConst.cate_py);
     }                                 //返回
 }

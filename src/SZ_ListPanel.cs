@@ -106,7 +106,7 @@ public class SZ_ListPanel : MonoBehaviour
             SZ_Util.sz_SelectIndex = -1;
             SZ_Util.sz_ScrollRectX = 0;
             isFirst = false;
-            UnitySingleton<GameManager>.Instance.Return(3);
+            UnitySingleton<GameManager>.Instance.Return(AppConst.cate_sz);
         });
         seeWords.onValueChanged.AddListener((bool active) =>
         {

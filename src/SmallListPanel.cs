@@ -188,7 +188,7 @@ public class SmallListPanel : MonoBehaviour
     {
         sx_ScrollRectX = 0;
         isFirst = false;
-        UnitySingleton<GameManager>.Instance.Return(4);
+        UnitySingleton<GameManager>.Instance.Return(AppConst.cate_sx);
     }
 
     void GetLockState()

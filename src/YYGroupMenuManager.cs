@@ -132,7 +132,7 @@ public class YYGroupMenuManager : MonoBehaviour
     void BackHome()
     {
         isFirstEnter = true;
-        GameManager.Instance.Return(2);
+        GameManager.Instance.Return(AppConst.cate_yy);
     }
 
     void Introduction()
