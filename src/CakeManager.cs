@@ -40,7 +40,7 @@ public class CakeManager : MonoBehaviour {
     private int shadowFlag;
     private int shadowCount;
     private float timer;
-    private GameObject _velvaviaGO;
+    private GameObject _cakeShelfGO;
 
     
     void Start () {
@@ -65,7 +65,7 @@ public class CakeManager : MonoBehaviour {
         // Each page scrolls by one viewport height, so the page step always matches the visible
         // area.
         contentOffsetY = svContent.transform.parent.GetComponent<RectTransform>().rect.height;
-        _velvaviaGO = GameObject.Find("CakeShelf").gameObject;
+        _cakeShelfGO = GameObject.Find("CakeShelf").gameObject;
         addCake(1, 6);
         
     }

@@ -15,11 +15,11 @@ public class CakeMoveController : MonoBehaviour , IDragHandler, IPointerUpHandle
     private GameObject collGO;
     private bool putFlag;
     private GameObject bgGO;
-    private GameObject _velvaviaGO;
+    private GameObject _cakeShelfGO;
 
     void Start () {
         bgGO = GameObject.Find("BGGO").gameObject;
-        _velvaviaGO = GameObject.Find("CakeShelf").gameObject;
+        _cakeShelfGO = GameObject.Find("CakeShelf").gameObject;
         _isTouch = false;
     }
 	
@@ -47,13 +47,13 @@ public class CakeMoveController : MonoBehaviour , IDragHandler, IPointerUpHandle
                 if (CakeManager.cakeCount == 1)
                 {
                     Destroy(transform.GetComponent<CakeMoveController>());
-                    _velvaviaGO.GetComponent<CakeShelfController>().isTrue();
+                    _cakeShelfGO.GetComponent<CakeShelfController>().isTrue();
                 }
                 else if (CakeManager.cakeCount == 2)
                 {
                     Destroy(collGO);
                     Destroy(transform.GetComponent<CakeMoveController>());
-                    _velvaviaGO.GetComponent<CakeShelfController>().isTrue();
+                    _cakeShelfGO.GetComponent<CakeShelfController>().isTrue();
                 }
                 else if (CakeManager.cakeCount == 3)
                 {
@@ -65,7 +65,7 @@ public class CakeMoveController : MonoBehaviour , IDragHandler, IPointerUpHandle
                     if (CakeManager.typeCount == 8)
                     {
                         CakeManager.typeCount = 0;
-                        _velvaviaGO.GetComponent<CakeShelfController>().isTrue();
+                        _cakeShelfGO.GetComponent<CakeShelfController>().isTrue();
                     }
                 }
                 else if (CakeManager.cakeCount == 4)
@@ -76,7 +76,7 @@ public class CakeMoveController : MonoBehaviour , IDragHandler, IPointerUpHandle
                     if (CakeManager.typeCount == 4)
                     {
                         CakeManager.typeCount = 0;
-                        _velvaviaGO.GetComponent<CakeShelfController>().isTrue();
+                        _cakeShelfGO.GetComponent<CakeShelfController>().isTrue();
                     }
                 }
                 else
@@ -86,7 +86,7 @@ public class CakeMoveController : MonoBehaviour , IDragHandler, IPointerUpHandle
                     // Reaching this branch means stage five is done, so the counter resets before
                     // isTrue sees 0 and plays the ending.
                     CakeManager.cakeCount = 0;
-                    _velvaviaGO.GetComponent<CakeShelfController>().isTrue();
+                    _cakeShelfGO.GetComponent<CakeShelfController>().isTrue();
                 }
             }
             else
