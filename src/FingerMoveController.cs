@@ -130,13 +130,13 @@ public class FingerMoveController : MonoBehaviour
 
 	public void moveReset2()
 	{
-		GameObject gameObject = GameObject.Find("UpPos").gameObject;
-		GameObject gameObject2 = GameObject.Find("DownPos").gameObject;
+		GameObject upPos = GameObject.Find("UpPos").gameObject;
+		GameObject downPos = GameObject.Find("DownPos").gameObject;
 		_step = 1;
 		_alpha = 0f;
 		_timer = 1f;
-		_pos11 = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, base.transform.position.z);
-		_pos22 = new Vector3(gameObject2.transform.position.x, gameObject2.transform.position.y, base.transform.position.z);
+		_pos11 = new Vector3(upPos.transform.position.x, upPos.transform.position.y, base.transform.position.z);
+		_pos22 = new Vector3(downPos.transform.position.x, downPos.transform.position.y, base.transform.position.z);
 		base.transform.position = _pos11;
 		base.transform.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, _alpha);
 	}
