@@ -32,10 +32,10 @@ public class ItemsPool : MonoBehaviour
 
 		for (int i = 0; i < pooledAmount; i++)
 		{
-			GameObject gameObject = Instantiate(itemObjs[itemType]);
+			GameObject item = Instantiate(itemObjs[itemType]);
 
-			gameObject.SetActive(false);
-			pooledObjects.Add(gameObject);
+			item.SetActive(false);
+			pooledObjects.Add(item);
 
 		}
 	}
@@ -63,9 +63,9 @@ public class ItemsPool : MonoBehaviour
 		// callers get null.
 		if (!lockPoolSize)
 		{
-			GameObject gameObject2 = Instantiate(itemObjs[itemType]);
-			pooledObjects.Add(gameObject2);
-			return gameObject2;
+			GameObject item = Instantiate(itemObjs[itemType]);
+			pooledObjects.Add(item);
+			return item;
 		}
 		return null;
 	}
