@@ -172,14 +172,14 @@ public class Level1Previous : MonoBehaviour
 
 	private void InitShip(int num, List<int> haveNum, bool isBalloon)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(ship.gameObject);
-		gameObject.transform.parent = base.gameObject.transform;
-		gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-		gameObject.SetActive(value: true);
-		Ship component = gameObject.GetComponent<Ship>();
-		component.SetInfo(num, haveNum, isBalloon);
-		component.OnComplete = OnShipComplete;
+		GameObject shipGO = UnityEngine.Object.Instantiate(ship.gameObject);
+		shipGO.transform.parent = base.gameObject.transform;
+		shipGO.transform.localPosition = new Vector3(0f, 0f, 0f);
+		shipGO.transform.localScale = new Vector3(1f, 1f, 1f);
+		shipGO.SetActive(value: true);
+		Ship newShip = shipGO.GetComponent<Ship>();
+		newShip.SetInfo(num, haveNum, isBalloon);
+		newShip.OnComplete = OnShipComplete;
 	}
 
 	private void OnShipComplete(GameObject obj)
