@@ -169,8 +169,8 @@ public class SpaceClothMoveController : MonoBehaviour, IDragHandler, IPointerUpH
     /// skins to that kind's slots on the character.
     /// </summary>
     void ChangeSkin() {
-        string flag = this.name.Substring(0,5);
-        if (flag.Equals("Cloth")) {
+        string kind = this.name.Substring(0,5);
+        if (kind.Equals("Cloth")) {
             // Each list gains an item once, on its first drop, so only items already worn once are
             // restored here.
             if (!velvaviaGO.GetComponent<SpaceClothManager>().clothList.Contains(this.gameObject)) {
@@ -195,7 +195,7 @@ public class SpaceClothMoveController : MonoBehaviour, IDragHandler, IPointerUpH
             StartCoroutine(velvaviaGO.GetComponent<SpaceClothManager>().ChangeCloths("leg_R"));
             StartCoroutine(velvaviaGO.GetComponent<SpaceClothManager>().ChangeCloths("leg_L"));
         }
-        else if (flag.Equals("HatGO")) {
+        else if (kind.Equals("HatGO")) {
             if (!velvaviaGO.GetComponent<SpaceClothManager>().hadList.Contains(this.gameObject)) {
                 velvaviaGO.GetComponent<SpaceClothManager>().hadList.Add(this.gameObject);
             }
@@ -208,7 +208,7 @@ public class SpaceClothMoveController : MonoBehaviour, IDragHandler, IPointerUpH
             velvaviaGO.GetComponent<SpaceClothManager>().hasHat = true;
             StartCoroutine(velvaviaGO.GetComponent<SpaceClothManager>().ChangeCloths("cap01"));
         }
-        else if (flag.Equals("Glove")) {
+        else if (kind.Equals("Glove")) {
             if (!velvaviaGO.GetComponent<SpaceClothManager>().gloveList.Contains(this.gameObject)) {
                 velvaviaGO.GetComponent<SpaceClothManager>().gloveList.Add(this.gameObject);
             }
