@@ -68,20 +68,20 @@ public class CSVManager : UnitySingleton<CSVManager>
             return "";
         }
 
-        int tempLength1 = array.Length;
-        int tempLength2 = array[0].Length; //遍历行：tempFor1表示CSV行数  
-        for (int tempFor1 = 1; tempFor1 < tempLength1; tempFor1++)
+        int rowCount = array.Length;
+        int columnCount = array[0].Length; //遍历行：row表示CSV行数  
+        for (int row = 1; row < rowCount; row++)
         {
             // Matches the "\n" + id form that the split leaves behind, for example "\n42".
             string str = string.Format("\n{0}", id);
             //遍历列：找指定ID和Name，确定列  
-            if (array[tempFor1][0] == str)
+            if (array[row][0] == str)
             {
-                for (int tempFor2 = 0; tempFor2 < tempLength2; tempFor2++)
+                for (int column = 0; column < columnCount; column++)
                 {
-                    if (array[0][tempFor2] == name)
+                    if (array[0][column] == name)
                     {
-                        return array[tempFor1][tempFor2];
+                        return array[row][column];
                     }
                 }
             }
