@@ -34,19 +34,19 @@ public class SmallLevel1Panel : SXBasePanel
     public override void Start()
     {
         base.Start();
-        List<int> temList = new List<int>();
-        temList.Add(0);
-        temList.Add(1);
-        temList.Add(2);
-        temList.Add(3);
-        temList.Add(4);
-        List<int> temList1 = ListRandom(temList);
-        for (int i = 0; i < temList1.Count; i++)
+        List<int> indices = new List<int>();
+        indices.Add(0);
+        indices.Add(1);
+        indices.Add(2);
+        indices.Add(3);
+        indices.Add(4);
+        List<int> boxOrder = ListRandom(indices);
+        for (int i = 0; i < boxOrder.Count; i++)
         {
-            boxList[i].transform.GetChild(0).GetComponent<Image>().sprite = boxImgList[temList1[i]];
+            boxList[i].transform.GetChild(0).GetComponent<Image>().sprite = boxImgList[boxOrder[i]];
             // Drop ids are 1-based, so the shuffled index plus one is stored for matching against
             // the drag side.
-            dropList[i].SetInfo(temList1[i] + 1, boxList[i].transform);
+            dropList[i].SetInfo(boxOrder[i] + 1, boxList[i].transform);
             dropList[i].OnDropComplete = OnDropComplete;
         }
         for (int i = 0; i < animalList.Count; i++)
