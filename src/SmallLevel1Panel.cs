@@ -83,20 +83,20 @@ public class SmallLevel1Panel : SXBasePanel
     /// </summary>
     void Init()
     {
-        List<int> temList = new List<int>();
-        temList.Add(0);
-        temList.Add(1);
-        temList.Add(2);
-        temList.Add(3);
-        temList.Add(4);
-        List<int> temList1 = ListRandom(temList);
-        for (int i = 0; i < temList1.Count; i++)
+        List<int> indices = new List<int>();
+        indices.Add(0);
+        indices.Add(1);
+        indices.Add(2);
+        indices.Add(3);
+        indices.Add(4);
+        List<int> colorOrder = ListRandom(indices);
+        for (int i = 0; i < colorOrder.Count; i++)
         {
-            colorList[i].sprite = imgList[temList1[i]];
+            colorList[i].sprite = imgList[colorOrder[i]];
             colorList[i].SetNativeSize();
         }
         // Keeps the shuffled order so later prompts can map colorIndex back to a colour sound.
-        colorIndexList = temList1;
+        colorIndexList = colorOrder;
 
         List<int> temList2 = new List<int>();
         temList2.Add(0);
@@ -107,10 +107,10 @@ public class SmallLevel1Panel : SXBasePanel
         List<int> temList3 = ListRandom(temList2);
         for (int i = 0; i < animalList.Count; i++)
         {
-            int tempV = int.Parse(animalList[i].name.Substring(15));
-            // Animal i takes colour temList1[i] + 1, the same 1-based numbering the drop targets
+            int animalNumber = int.Parse(animalList[i].name.Substring(15));
+            // Animal i takes colour colorOrder[i] + 1, the same 1-based numbering the drop targets
             // use.
-            animalList[i].GetComponent<S1Drag>().SetInfo(temList1[i] + 1, colorList[i].transform.parent.transform.gameObject);
+            animalList[i].GetComponent<S1Drag>().SetInfo(colorOrder[i] + 1, colorList[i].transform.parent.transform.gameObject);
         }
 
         SoundManager.Instance.PlaySound(
@@ -118,7 +118,7 @@ public class SmallLevel1Panel : SXBasePanel
            names: new string[]
            {
                "s01_begin",
-               GetColorSound(temList1[colorIndex]) + "_01"
+               GetColorSound(colorOrder[colorIndex]) + "_01"
            },
            type: SoundType.Scene,
            nextPlay: true,
