@@ -124,12 +124,12 @@ public class SmallLevel2Panel : SXBasePanel
         // used.
         if (levelNum < 2)
         {
-            SkeletonGraphic tempSG = animalList[0].GetComponent<SkeletonGraphic>();
-            tempSG.skeletonDataAsset = animalAssetList[compare1];
-            tempSG.Initialize(true);
-            SkeletonGraphic tempSG1 = animalList[1].GetComponent<SkeletonGraphic>();
-            tempSG1.skeletonDataAsset = animalAssetList[compare2];
-            tempSG1.Initialize(true);
+            SkeletonGraphic leftAnimalSG = animalList[0].GetComponent<SkeletonGraphic>();
+            leftAnimalSG.skeletonDataAsset = animalAssetList[compare1];
+            leftAnimalSG.Initialize(true);
+            SkeletonGraphic rightAnimalSG = animalList[1].GetComponent<SkeletonGraphic>();
+            rightAnimalSG.skeletonDataAsset = animalAssetList[compare2];
+            rightAnimalSG.Initialize(true);
             isClick = true;
             SoundManager.Instance.PlaySound(
             nameSpace: "SXSounds",
