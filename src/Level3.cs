@@ -16,8 +16,8 @@ public class Level3 : SXBasePanel
     private int equalNum;
     private NumType curType;
 
-    private List<int> resul1tList = new List<int>();
-    private List<int> resul2tList = new List<int>();
+    private List<int> result1List = new List<int>();
+    private List<int> result2List = new List<int>();
     private List<int> numList = new List<int>();
 
     public override void Start()
@@ -37,8 +37,8 @@ public class Level3 : SXBasePanel
     public override void OnRestart()
     {
         base.OnRestart();
-        resul1tList.Clear();
-        resul2tList.Clear();
+        result1List.Clear();
+        result2List.Clear();
         curLv = 1;
         equalNum = 0;
         curType = NumType.Type0;
@@ -113,10 +113,10 @@ public class Level3 : SXBasePanel
         }
         else if(curLv < 4)
         {
-            // Totals from 2 to 5 are drawn without repeats across levels 2 and 3. resul1tList only
+            // Totals from 2 to 5 are drawn without repeats across levels 2 and 3. result1List only
             // clears on restart.
-            int result = GetNum(resul1tList, 2, 6);
-            resul1tList.Add(result);
+            int result = GetNum(result1List, 2, 6);
+            result1List.Add(result);
 
             List<int> twoNum = GetAddNum(result);
             twoNum.Add(result);
@@ -139,8 +139,8 @@ public class Level3 : SXBasePanel
         }
         else
         {
-            int num = GetNum(resul2tList, 2, 6);
-            resul2tList.Add(num);
+            int num = GetNum(result2List, 2, 6);
+            result2List.Add(num);
 
             List<int> twoNum = GetAddNum(num);
             twoNum.Add(num);
