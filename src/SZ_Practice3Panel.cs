@@ -112,8 +112,8 @@ public class SZ_Practice3Panel : SZ_Practice {
         {
             // The integer overload gives 1 or 2, sending the wolf to the left or right edge so the
             // throw misses.
-            int lod = Random.Range(1, 3);
-            wolfSG.gameObject.transform.localPosition = new Vector3(lod == 1 ? -670 : 670, 85, 0);
+            int side = Random.Range(1, 3);
+            wolfSG.gameObject.transform.localPosition = new Vector3(side == 1 ? -670 : 670, 85, 0);
             SoundManager.Instance.PlaySound("SZSounds", new string[] { "wrong" });
         }
         SoundManager.Instance.PlaySound("SZSounds", new string[] { "practice03_throw" }, SoundType.Effect);
