@@ -388,9 +388,9 @@ public class SZ_ListPanel : MonoBehaviour
             data["data"]["progress"]["hz" + (i + 1)] = new JsonData();
             data["data"]["progress"]["hz" + (i + 1)] = learnIndex[i];
         }
-        string aa = data.ToJson();
-        Debug.Log(aa);
-        NativeManager.callNativeFunc(aa);
+        string json = data.ToJson();
+        Debug.Log(json);
+        NativeManager.callNativeFunc(json);
     }
     /// <summary>
     /// 回调 获取学习进度
