@@ -168,9 +168,9 @@ public class PropMoveController : MonoBehaviour, IDragHandler, IPointerUpHandler
             // instead of jumping it to the finger.
             vec3 = Camera.main.ScreenToWorldPoint(data.position);
 
-            Vector3 ww = Camera.main.ScreenToWorldPoint(data.position);
+            Vector3 worldPos = Camera.main.ScreenToWorldPoint(data.position);
 
-            Debug.Log("-------------" + ww.x + "," + ww.y);
+            Debug.Log("-------------" + worldPos.x + "," + worldPos.y);
             Debug.Log("+++++++++++++" + this.transform.position.x + "," + this.transform.position.y);
 
             pos = this.transform.GetComponent<RectTransform>().position;
