@@ -101,8 +101,8 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() { for (int i = 0; i < children.Count; i++) yield return children[i]; }
         public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
 
-        IList Siblings => m_Parent != null ? (IList)m_Parent.children : World.roots;
-        object Self => m_Parent != null ? (object)this : m_GameObject;
+        IList Siblings => m_Parent != null ? m_Parent.children : World.roots;
+        object Self => m_Parent != null ? this : m_GameObject;
         public int GetSiblingIndex() => Siblings.IndexOf(Self);
         public void SetSiblingIndex(int index)
         {
