@@ -130,8 +130,7 @@ namespace UnityEngine
         {
             get
             {
-                Rect pr = ParentRect;
-                Vector2 size = m_SizeDelta + Vector2Scale(m_AnchorMax - m_AnchorMin, pr.size);
+                Vector2 size = m_SizeDelta + Vector2Scale(m_AnchorMax - m_AnchorMin, ParentRect.size);
                 return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);
             }
         }
