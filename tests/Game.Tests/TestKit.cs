@@ -117,7 +117,7 @@ public abstract class TestKit
             Type itemType = type.IsArray ? type.GetElementType() : isList ? type.GetGenericArguments()[0] : null;
             if (itemType != null && Fillable(itemType))
             {
-                IList list = type.IsArray ? (IList)Array.CreateInstance(itemType, items) : (IList)(value ?? Activator.CreateInstance(type));
+                IList list = type.IsArray ? Array.CreateInstance(itemType, items) : (IList)(value ?? Activator.CreateInstance(type));
                 if (type.IsArray ? value != null && ((Array)value).Length > 0 : list.Count > 0) continue;
                 for (int i = 0; i < items; i++)
                 {
