@@ -896,7 +896,7 @@ public class SXTests : TestKit
             Run(1.2f);
             payPanel.PayMoveComplete();
             int owed = F<int>(payPanel, "needGold");
-            Component target = r <= 3 ? (Component)payPanel.goldDrop : payPanel.slotGold;
+            Component target = r <= 3 ? payPanel.goldDrop : payPanel.slotGold;
             bool tried = r > 1;
             while (F<int>(payPanel, "curGold") < owed)
             {
