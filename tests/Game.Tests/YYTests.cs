@@ -71,8 +71,7 @@ public class YYTests : TestKit
     [Fact]
     public void ABoughtLetterSectionFetchesItsSceneThenOpensIt()
     {
-        YYGroupMenuManager menu = GroupMenu();
-        Click(menu.enterSceneBtns[1]);
+        Click(GroupMenu().enterSceneBtns[1]);
         Answer(Sent("get_one_lock_status").Last(), Success);
         Run(1);
         Assert.Equal("YYScene2", Last);
@@ -133,8 +132,7 @@ public class YYTests : TestKit
             Child(b, "Flag", false);
         }
         CanvasScene("SubmenuScene", sub);
-        YYGroupMenuManager menu = GroupMenu();
-        Click(menu.enterSceneBtns[sec - 1]);
+        Click(GroupMenu().enterSceneBtns[sec - 1]);
         Answer(Sent("get_one_lock_status").Last(), status);
         Run(1);
         return GameObject.Find("SubmenuManager").GetComponent<SubmenuManager>();
@@ -175,8 +173,7 @@ public class YYTests : TestKit
     [Fact]
     public void AFinishedSongCountsAndItsNextOpensTheReadingStep()
     {
-        SubmenuManager sub = Submenu(12);
-        Click(sub.levelBtns[0]);
+        Click(Submenu(12).levelBtns[0]);
         JsonData video = Sent("open_native_window").Last();
         Assert.Equal(("video", "Fruit"), ((string)video["data"]["window_name"], YY_Util.levelName));
         Answer(video, "{\"type\":\"cb_next_level\"}");
@@ -764,8 +761,7 @@ public class YYTests : TestKit
         PlayerPrefs.SetInt("YY2", 1);
         (AppConst.sec_id, AppConst.item_id) = (2, 5);
         SW_ProgressDataManager.SetProgressData();
-        YYMainMenuManager main = OlderMenus();
-        Click(main.menuBtns[0]);
+        Click(OlderMenus().menuBtns[0]);
         Run(1);
         Transform honor = GameObject.Find("HonorPanel").transform;
         Answer(Sent("bookHonor").Last(), "{\"type\":\"callBackBookHonor\",\"data\":1}");
