@@ -166,8 +166,7 @@ public class SXTests : TestKit
     [InlineData("trial")]
     public void ALockedLevelAsksThePhoneAppAndOpensOnlyWhenBoughtOrOnTrial(string status)
     {
-        var list = List();
-        Click(list.middleList[0]);
+        Click(List().middleList[0]);
         Frames(3);
         var ask = Assert.Single(Sent("get_one_lock_status"));
         Assert.Equal("2", (string)ask["data"]["sec_id"]);
@@ -200,8 +199,7 @@ public class SXTests : TestKit
     [Fact]
     public void ReturnGoesBackToThePhoneApp()
     {
-        var list = List();
-        Click(list.returnBtn);
+        Click(List().returnBtn);
         Frames(2);
         Assert.Single(Sent("get_unity_quit"));
         Assert.Null(Panel("SmallListPanel"));
@@ -223,8 +221,7 @@ public class SXTests : TestKit
         Assert.Equal(0.2f, lv.progressImg.fillAmount);
         lv.ShowEndPanel(lv.gameObject.name, 8, "SmallList");
         Frames(2);
-        var end = Panel("EndPanel").GetComponent<EndPanel>();
-        Assert.False(end.returnMain.gameObject.activeSelf);
+        Assert.False(Panel("EndPanel").GetComponent<EndPanel>().returnMain.gameObject.activeSelf);
         Restart();
         Assert.Equal(0, lv.progressImg.fillAmount);
         Assert.Equal(0, F<int>(lv, "completeNum"));
@@ -242,8 +239,7 @@ public class SXTests : TestKit
     [Fact]
     public void ALevelsReturnGoesBackToTheList()
     {
-        var lv = Middle8();
-        Click(lv.returnBtn);
+        Click(Middle8().returnBtn);
         Frames(3);
         Assert.NotNull(Panel("SmallListPanel"));
         Assert.Null(Panel("MiddleLevel8Panel"));
