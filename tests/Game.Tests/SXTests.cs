@@ -41,7 +41,7 @@ public class SXTests : TestKit
     static T Sub<T>(Component parent, string name) where T : Component => Add<T>(Child(parent.gameObject, name));
 
     /// <summary>A private field of the game, read as the player would read the screen.</summary>
-    static V F<V>(object o, string field)
+    static V Field<V>(object o, string field)
     {
         for (Type t = o.GetType(); t != null; t = t.BaseType)
         {
@@ -217,14 +217,14 @@ public class SXTests : TestKit
     public void TheEndsRestartPlaysTheLevelAgainAndItsNextGoesBackToTheList()
     {
         var lv = Middle8();
-        Click(lv.selectObjList[F<int>(lv, "selectIndex")]);
+        Click(lv.selectObjList[Field<int>(lv, "selectIndex")]);
         Assert.Equal(0.2f, lv.progressImg.fillAmount);
         lv.ShowEndPanel(lv.gameObject.name, 8, "SmallList");
         Frames(2);
         Assert.False(Panel("EndPanel").GetComponent<EndPanel>().returnMain.gameObject.activeSelf);
         Restart();
         Assert.Equal(0, lv.progressImg.fillAmount);
-        Assert.Equal(0, F<int>(lv, "completeNum"));
+        Assert.Equal(0, Field<int>(lv, "completeNum"));
         Assert.NotNull(Panel("MiddleLevel8Panel"));
 
         lv.ShowEndPanel(lv.gameObject.name, 8, "SmallList");
@@ -335,7 +335,7 @@ public class SXTests : TestKit
     public void SmallLevel5_BreakTheNamedBall()
     {
         var lv = Open<SmallLevel5Panel>("smalllevel5", 5);
-        SkeletonDataAsset named() => lv.itemList[F<List<int>>(lv, "randList")[F<int>(lv, "completeNum")]];
+        SkeletonDataAsset named() => lv.itemList[Field<List<int>>(lv, "randList")[Field<int>(lv, "completeNum")]];
         TapRounds(lv, () => lv.ballList.FindIndex(b => b.itemSG.skeletonDataAsset == named()), Objects(lv.ballList.Select(b => b.button)), 6);
     }
 
@@ -347,7 +347,7 @@ public class SXTests : TestKit
             p.numList.RemoveRange(3, 3);
             PictureButtons(p.numList);
         });
-        TapRounds(lv, () => F<int>(lv, "selectIndex"), lv.numList, 6);
+        TapRounds(lv, () => Field<int>(lv, "selectIndex"), lv.numList, 6);
     }
 
     [Fact]
@@ -373,7 +373,7 @@ public class SXTests : TestKit
             p.numList.RemoveRange(3, 7);
             PictureButtons(p.numList);
         });
-        TapRounds(lv, () => F<int>(lv, "selectIndex"), lv.numList, 12);
+        TapRounds(lv, () => Field<int>(lv, "selectIndex"), lv.numList, 12);
     }
 
     // ---------- middle levels ----------
@@ -395,7 +395,7 @@ public class SXTests : TestKit
             p.mlNumList.ForEach(n => Add<Image>(n.symbolImg));
             NumberButtons(p.numList);
         });
-        TapRounds(lv, () => F<int>(lv, "selectIndex"), lv.numList, 4);
+        TapRounds(lv, () => Field<int>(lv, "selectIndex"), lv.numList, 4);
     }
 
     [Fact]
@@ -406,7 +406,7 @@ public class SXTests : TestKit
             p.selectObjList.RemoveRange(3, 7);
             PictureButtons(p.selectObjList);
         });
-        TapRounds(lv, () => F<int>(lv, "selectIndex"), lv.selectObjList, 3);
+        TapRounds(lv, () => Field<int>(lv, "selectIndex"), lv.selectObjList, 3);
     }
 
     [Fact]
@@ -417,7 +417,7 @@ public class SXTests : TestKit
             p.numBtnList.RemoveRange(3, 9);
             p.numberList.RemoveRange(3, 9);
         });
-        TapRounds(lv, () => F<int>(lv, "resultIndex"), Objects(lv.numBtnList), 2.5f);
+        TapRounds(lv, () => Field<int>(lv, "resultIndex"), Objects(lv.numBtnList), 2.5f);
     }
 
     [Fact]
@@ -497,7 +497,7 @@ public class SXTests : TestKit
         for (int r = 0; r < 5; r++)
         {
             Run(1.5f);
-            int need = F<int>(lv.drop, "dropIndex");
+            int need = Field<int>(lv.drop, "dropIndex");
             DragTo(lv.dragList.First(d => d.dragIndex != need), lv.drop);
             Assert.Equal(r / 5f, lv.progressImg.fillAmount);
             DragTo(lv.dragList.Single(d => d.dragIndex == need), lv.drop);
@@ -514,15 +514,15 @@ public class SXTests : TestKit
             p.selectObjList.RemoveRange(4, 4);
             PictureButtons(p.selectObjList);
         });
-        TapRounds(lv, () => F<int>(lv, "selectIndex"), lv.selectObjList, 1.5f, 3, false);
-        TapRounds(lv, () => F<int>(lv, "selectIndex") - 1, Objects(new[] { lv.selectBtn1, lv.selectBtn2 }), 1.5f, 2);
+        TapRounds(lv, () => Field<int>(lv, "selectIndex"), lv.selectObjList, 1.5f, 3, false);
+        TapRounds(lv, () => Field<int>(lv, "selectIndex") - 1, Objects(new[] { lv.selectBtn1, lv.selectBtn2 }), 1.5f, 2);
     }
 
     [Fact]
     public void MiddleLevel8_TapTheShapesResult()
     {
         var lv = Middle8();
-        TapRounds(lv, () => F<int>(lv, "selectIndex"), lv.selectObjList, 1.5f);
+        TapRounds(lv, () => Field<int>(lv, "selectIndex"), lv.selectObjList, 1.5f);
         // The progress is reported to the phone app in steps.
         Assert.Equal(new[] { "bplay_item_s2", "bplay_item_s3", "bplay_item_s4", "bplay_item_s5" },
             Sent("ta_statistics").Select(m => (string)m["data"]["ta_key"]).Where(k => k.StartsWith("bplay_item")));
@@ -535,7 +535,7 @@ public class SXTests : TestKit
         for (int r = 0; r < 5; r++)
         {
             Run(1.5f);
-            var right = lv.selectObjList[F<int>(lv, "selectIndex")];
+            var right = lv.selectObjList[Field<int>(lv, "selectIndex")];
             Click(right);
             Click(right);
             Assert.Equal((r + 1) / 5f, lv.progressImg.fillAmount);
@@ -554,7 +554,7 @@ public class SXTests : TestKit
             NumberButtons(p.numObjList);
             p.bead.transform.SetParent(Child(p.gameObject, "beads").transform);
         });
-        TapRounds(lv, () => F<int>(lv, "selectIndex"), lv.numObjList, 1.5f);
+        TapRounds(lv, () => Field<int>(lv, "selectIndex"), lv.numObjList, 1.5f);
     }
 
     [Fact]
@@ -566,7 +566,7 @@ public class SXTests : TestKit
             p.numList.RemoveRange(3, 7);
             NumberButtons(p.numList);
         });
-        TapRounds(lv, () => F<int>(lv, "selectIndex"), lv.numList, 3.5f);
+        TapRounds(lv, () => Field<int>(lv, "selectIndex"), lv.numList, 3.5f);
     }
 
     [Fact]
@@ -579,7 +579,7 @@ public class SXTests : TestKit
             p.numBtnList.RemoveRange(3, 9);
             p.numBtnList.ForEach(b => { Add<Image>(b.gameObject); Sub<Number>(b, "num"); b.transform.SetParent(p.frame.transform); });
         });
-        TapRounds(lv, () => F<int>(lv, "resultIndex"), Objects(lv.numBtnList), 2.5f);
+        TapRounds(lv, () => Field<int>(lv, "resultIndex"), Objects(lv.numBtnList), 2.5f);
     }
 
     // ---------- synthesis levels ----------
@@ -612,8 +612,8 @@ public class SXTests : TestKit
             float fill = lv.progressImg.fillAmount;
             if (r < 2)
             {
-                var nums = F<List<int>>(v, "curNumList");
-                int k = nums.IndexOf(F<int>(v, "needClickNum"));
+                var nums = Field<List<int>>(v, "curNumList");
+                int k = nums.IndexOf(Field<int>(v, "needClickNum"));
                 Click(v.btnList[(k + 1) % 3]);
                 Assert.True(v.moveComplete);
                 Click(v.btnList[k]);
@@ -651,7 +651,7 @@ public class SXTests : TestKit
         {
             Run(1.5f);
             float fill = lv.progressImg.fillAmount;
-            var need = new List<int>(F<List<int>>(lv.pig, "list"));
+            var need = new List<int>(Field<List<int>>(lv.pig, "list"));
             var items = r % 2 == 1 ? lv.doughnut.plateList.Select(x => (Component)x).ToList() : Objects(lv.fries.friesBoxList).Select(x => (Component)x.transform).ToList();
             Func<Component, int> num = c => c is Plate pl ? pl.selfNum : c.GetComponent<FriesBox>().selfNum;
             DragTo(items.First(c => !need.Contains(num(c))), lv.pig);
@@ -662,7 +662,7 @@ public class SXTests : TestKit
                 var item = items.First(c => num(c) == n && c.gameObject.activeSelf);
                 DragTo(item, lv.pig);
                 if (item is Plate) items.Remove(item);
-                Until(() => !F<bool>(lv.pig, "isEat"));
+                Until(() => !Field<bool>(lv.pig, "isEat"));
             }
             Until(() => lv.progressImg.fillAmount > fill);
         }
@@ -681,7 +681,7 @@ public class SXTests : TestKit
         for (int r = 0; r < 5; r++)
         {
             float fill = lv.progressImg.fillAmount;
-            int n = F<int>(lv.tigerDrop, "need") - F<int>(lv.tigerDrop, "have");
+            int n = Field<int>(lv.tigerDrop, "need") - Field<int>(lv.tigerDrop, "have");
             for (int i = 0; i < n; i++)
             {
                 Assert.Equal(fill, lv.progressImg.fillAmount);
@@ -709,10 +709,10 @@ public class SXTests : TestKit
             Run(1.5f);
             float fill = lv.progressImg.fillAmount;
             var fish = lv.fishList.Where(f => f.gameObject.activeSelf).ToList();
-            Click(fish.First(f => f.selfNum != F<int>(lv, "needNum")).button);
+            Click(fish.First(f => f.selfNum != Field<int>(lv, "needNum")).button);
             Run(3.5f);
             Assert.Equal(fill, lv.progressImg.fillAmount);
-            Click(fish.Single(f => f.selfNum == F<int>(lv, "needNum")).button);
+            Click(fish.Single(f => f.selfNum == Field<int>(lv, "needNum")).button);
             Until(() => lv.progressImg.fillAmount > fill);
         }
         Until(() => Ended);
@@ -728,10 +728,10 @@ public class SXTests : TestKit
             float fill = lv.progressImg.fillAmount;
             var up = lv.pigList.Where(h => h.gameObject.activeSelf).ToList();
             Assert.Equal(3, up.Count);
-            up.First(h => !F<bool>(h, "isRight")).OnPointerClick(new PointerEventData());
+            up.First(h => !Field<bool>(h, "isRight")).OnPointerClick(new PointerEventData());
             Run(1.5f);
             Assert.Equal(fill, lv.progressImg.fillAmount);
-            up.Single(h => F<bool>(h, "isRight")).OnPointerClick(new PointerEventData());
+            up.Single(h => Field<bool>(h, "isRight")).OnPointerClick(new PointerEventData());
             Until(() => lv.progressImg.fillAmount > fill);
         }
         Until(() => Ended);
@@ -751,13 +751,13 @@ public class SXTests : TestKit
             p.stickerPanel.gameObject.SetActive(false);
         }, 2);
         var dm = lv.dollMachine;
-        var caught = F<Dictionary<int, List<int>>>(lv, "randColorIndexDic");
+        var caught = Field<Dictionary<int, List<int>>>(lv, "randColorIndexDic");
         for (int page = 1; page <= 2; page++)
         {
             while (!lv.stickerPanel.gameObject.activeSelf)
             {
-                int key = F<int>(dm, "lightKey"), count = caught.Sum(c => c.Value.Count);
-                var slots = F<List<int>>(dm, "slotDollList");
+                int key = Field<int>(dm, "lightKey"), count = caught.Sum(c => c.Value.Count);
+                var slots = Field<List<int>>(dm, "slotDollList");
                 int wrong = slots.FindIndex(d => d >= 0 && d / 3 != key);
                 if (wrong >= 0)
                 {
@@ -813,7 +813,7 @@ public class SXTests : TestKit
             {
                 Assert.Equal(fill, lv.progressImg.fillAmount);
                 var shadow = lv.toyDrop.First(d => d.shadow.gameObject.activeSelf);
-                int tag = F<int>(shadow, "selfTag");
+                int tag = Field<int>(shadow, "selfTag");
                 if (n == 0)
                 {
                     DragTo(lv.toyDrap.First(t => t.gameObject.activeSelf && t.selfTag != tag), shadow);
@@ -843,10 +843,10 @@ public class SXTests : TestKit
             float fill = lv.progressImg.fillAmount;
             int hole = lv.topStumpList.FindIndex(t => !t.gameObject.activeSelf);
             Until(() => hole < 0 ? lv.progressImg.fillAmount > fill || Ended
-                : lv.downStumpList.Any(d => d.gameObject.activeSelf && F<bool>(d, "moveComplete")), 60);
+                : lv.downStumpList.Any(d => d.gameObject.activeSelf && Field<bool>(d, "moveComplete")), 60);
             if (hole < 0) continue;
-            int shape = F<List<int>>(lv, "curRandList")[hole];
-            var offer = lv.downStumpList.Where(d => d.gameObject.activeSelf && F<bool>(d, "moveComplete")).ToList();
+            int shape = Field<List<int>>(lv, "curRandList")[hole];
+            var offer = lv.downStumpList.Where(d => d.gameObject.activeSelf && Field<bool>(d, "moveComplete")).ToList();
             var pick = offer.FirstOrDefault(d => (d.selfIndex == shape) != !wrongDone);
             if (pick == null) { Run(1); continue; }
             Click(pick.button);
@@ -891,24 +891,24 @@ public class SXTests : TestKit
             foreach (var tool in shop.toolList.OrderBy(t => t.priceNum).Take(3).ToList()) Click(tool.button);
             Run(1.2f);
             payPanel.PayMoveComplete();
-            int owed = F<int>(payPanel, "needGold");
+            int owed = Field<int>(payPanel, "needGold");
             Component target = r <= 3 ? payPanel.goldDrop : payPanel.slotGold;
             bool tried = r > 1;
-            while (F<int>(payPanel, "curGold") < owed)
+            while (Field<int>(payPanel, "curGold") < owed)
             {
-                int paid = F<int>(payPanel, "curGold");
+                int paid = Field<int>(payPanel, "curGold");
                 if (!tried && owed - paid < 10)
                 {
                     // A coin more than what is left is not taken.
                     tried = true;
                     DragTo(payPanel.goldDragList.Single(g => g.price == 10), target);
-                    Assert.Equal(paid, F<int>(payPanel, "curGold"));
+                    Assert.Equal(paid, Field<int>(payPanel, "curGold"));
                 }
                 var coin = payPanel.goldDragList.Where(g => g.price <= owed - paid && g.gameObject.activeSelf).OrderBy(g => -g.price).First();
                 DragTo(coin, target);
                 Frames();
             }
-            Assert.Equal(owed, F<int>(payPanel, "curGold"));
+            Assert.Equal(owed, Field<int>(payPanel, "curGold"));
             Assert.Equal(fill, lv.progressImg.fillAmount);
             Until(() => lv.progressImg.fillAmount > fill);
         }
@@ -947,7 +947,7 @@ public class SXTests : TestKit
             Until(() => lv.rotClock.activeInHierarchy, 10);
             Run(0.5f);
             float fill = lv.progressImg.fillAmount;
-            float right = lv.timeNumList[F<int>(lv, "timeNum") - 1];
+            float right = lv.timeNumList[Field<int>(lv, "timeNum") - 1];
             foreach (float angle in new[] { right + 90, right })
             {
                 var e = new PointerEventData { position = rotate.transform.position + Quaternion.Euler(0, 0, angle) * Vector3.right * 100 };
