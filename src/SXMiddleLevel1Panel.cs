@@ -88,10 +88,10 @@ public class MiddleLevel1Panel : SXBasePanel
         symbolIndex = index;
         // The hidden slot starts at 1.2 so the pulse shrinks first; SymbolScale then loops forever
         // between 1 and 1.2.
-        mlNumList[(int)index].symbolImg.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
+        mlNumList[index].symbolImg.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
         SymbolScale(mlNumList[index].symbolImg.GetComponent<Image>());
-        mlNumList[(int)index].symbolImg.SetActive(true);
-        mlNumList[(int)index].number.gameObject.SetActive(false);
+        mlNumList[index].symbolImg.SetActive(true);
+        mlNumList[index].number.gameObject.SetActive(false);
 
         for (int i = 0; i < mlNumList.Count; i++)
         {
@@ -108,7 +108,7 @@ public class MiddleLevel1Panel : SXBasePanel
         selectIndex = Random.Range(0, 3);
         // The button at selectIndex holds the missing value; OnClickNum compares against this
         // index.
-        numList[(int)selectIndex].GetComponent<Number>().SetNumInfo(sprNumList, temp[index]);
+        numList[selectIndex].GetComponent<Number>().SetNumInfo(sprNumList, temp[index]);
         //错误选项赋值
         List<int> erroTempList = new List<int>();
         // The correct value is seeded here so the random wrong choices never repeat it or each
