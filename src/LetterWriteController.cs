@@ -121,7 +121,7 @@ public class LetterWriteController : MonoBehaviour, IDragHandler, IPointerUpHand
                 // the width and y = 0. GetAngle measures the finger and every piece against this
                 // same point, so their fill values can be compared directly.
                 Vector3 centerPos = new Vector3(-transform.parent.GetComponent<RectTransform>().rect.width/2, 0, 0);
-                fillCurrent = (float)GetAngle(fingerGO.transform.localPosition, centerPos) / 360f;
+                fillCurrent = GetAngle(fingerGO.transform.localPosition, centerPos) / 360f;
             }
 
 
@@ -166,7 +166,7 @@ public class LetterWriteController : MonoBehaviour, IDragHandler, IPointerUpHand
                 Vector3 centerPos = new Vector3(-transform.parent.GetComponent<RectTransform>().rect.width / 2, 0, 0);
                 float Angle = GetAngle(transform.localPosition, centerPos);
                 //当前进度值 - 当前进度对象的Angle
-                if (transform.parent.GetComponent<Image>().fillAmount - (float)Angle / 360f <= -0.5f)
+                if (transform.parent.GetComponent<Image>().fillAmount - Angle / 360f <= -0.5f)
                 {
                     transform.position -= deltaPos;
                     fingerGO.transform.position = transform.position;
@@ -305,14 +305,14 @@ public class LetterWriteController : MonoBehaviour, IDragHandler, IPointerUpHand
                     Vector3 centerPos = new Vector3(-transform.parent.GetComponent<RectTransform>().rect.width / 2, 0, 0);
                     //当前进度值 - 当前进度对象的Angle
                     float Angle = GetAngle(transform.localPosition, centerPos);
-                    transform.parent.GetComponent<Image>().fillAmount = (float)Angle / 360f;
+                    transform.parent.GetComponent<Image>().fillAmount = Angle / 360f;
                     Debug.Log("---------------------------Angle FillAmout" + transform.parent.GetComponent<Image>().fillAmount);
                     if (!GameObject.Find("WriteLetterPannel").GetComponent<LetterWriteManager>().theLetter.Equals("S"))
                     {
                         for (int i = 0; i < GameObject.Find("WriteLetterPannel").GetComponent<LetterWriteManager>().goChildList.Count; i++)
                         {
                             Transform go = GameObject.Find("WriteLetterPannel").GetComponent<LetterWriteManager>().goChildList[i];
-                            float goFillAmount = (float)GetAngle(go.localPosition, centerPos) / 360f;
+                            float goFillAmount = GetAngle(go.localPosition, centerPos) / 360f;
                             Debug.Log(transform.parent.GetComponent<Image>().fillAmount + "-------非s-------goFillAmount-----------" + goFillAmount);
                             if (goFillAmount < transform.parent.GetComponent<Image>().fillAmount)
                             {
@@ -338,7 +338,7 @@ public class LetterWriteController : MonoBehaviour, IDragHandler, IPointerUpHand
                             for (int i = 0; i < GameObject.Find("WriteLetterPannel").GetComponent<LetterWriteManager>().goChildList.Count - 2; i++)
                             {
                                 Transform go = GameObject.Find("WriteLetterPannel").GetComponent<LetterWriteManager>().goChildList[i];
-                                float goFillAmount = (float)GetAngle(go.localPosition, centerPos) / 360f;
+                                float goFillAmount = GetAngle(go.localPosition, centerPos) / 360f;
                                 Debug.Log(transform.parent.GetComponent<Image>().fillAmount + "-------S1-------goFillAmount-----------" + goFillAmount);
                                 if (goFillAmount < transform.parent.GetComponent<Image>().fillAmount && transform.parent.GetComponent<Image>().fillAmount == 1)
                                 {
@@ -361,7 +361,7 @@ public class LetterWriteController : MonoBehaviour, IDragHandler, IPointerUpHand
                             for (int i = 0; i < GameObject.Find("WriteLetterPannel").GetComponent<LetterWriteManager>().goChildList.Count; i++)
                             {
                                 Transform go = GameObject.Find("WriteLetterPannel").GetComponent<LetterWriteManager>().goChildList[i];
-                                float goFillAmount = (float)GetAngle(go.localPosition, centerPos) / 360f;
+                                float goFillAmount = GetAngle(go.localPosition, centerPos) / 360f;
                                 Debug.Log(transform.parent.GetComponent<Image>().fillAmount + "-------S2-------goFillAmount-----------" + goFillAmount);
                                 // On the second stroke of S, the loop collects pieces the fill has
                                 // passed while more than one remains. The final piece needs a fill
@@ -469,7 +469,7 @@ public class LetterWriteController : MonoBehaviour, IDragHandler, IPointerUpHand
                     Vector3 centerPos = new Vector3(-transform.parent.GetComponent<RectTransform>().rect.width / 2, 0, 0);
                     //当前进度值 - 当前进度对象的Angle
                     float Angle = GetAngle(transform.localPosition, centerPos);
-                    transform.parent.GetComponent<Image>().fillAmount = (float)Angle / 360f;
+                    transform.parent.GetComponent<Image>().fillAmount = Angle / 360f;
                    
                         
                 }
