@@ -326,7 +326,7 @@ public class WriteGuide : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 				Debug.Log("Angle:"+Angle);
 				// The angle from the bottom centre is divided by 360 even for Radial180, so
 				// fillAmount here stays at or below 1.
-				fillImage.fillAmount = (float)Angle / 360;
+				fillImage.fillAmount = Angle / 360;
 
 			} else if(fillImage.fillOrigin == 1) {
 				//fillOrigin == 1
@@ -337,7 +337,7 @@ public class WriteGuide : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 				Vector3 endPos = new Vector3(-x,y ,fingerGO.transform.localPosition.z);
 				float Angle = GetAngleLeft(fingerGO.transform.localPosition, endPos);
 
-				fillImage.fillAmount = (float)Angle / 360;
+				fillImage.fillAmount = Angle / 360;
 
 			} else if(fillImage.fillOrigin == 2) {
 				//开始于正上方，
@@ -349,7 +349,7 @@ public class WriteGuide : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 
 
 				Debug.Log("Angle:"+Angle);
-				fillImage.fillAmount = (float)Angle / 360;
+				fillImage.fillAmount = Angle / 360;
 
 			} else {
 				//开始于正右方，
@@ -358,7 +358,7 @@ public class WriteGuide : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 
 				Vector3 endPos = new Vector3(x ,y ,fingerGO.transform.localPosition.z);
 				float Angle = GetAngleRight(fingerGO.transform.localPosition, endPos);
-				fillImage.fillAmount = (float)Angle / 360;
+				fillImage.fillAmount = Angle / 360;
 
 
 			}
@@ -377,7 +377,7 @@ public class WriteGuide : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 				float Angle = GetAngleLeft(fingerGO.transform.localPosition, endPos);
 
 
-				fillImage.fillAmount = (float)Angle / 360;
+				fillImage.fillAmount = Angle / 360;
 
 			} else if(fillImage.fillOrigin == 1) {
 				//以左方为参照，
@@ -387,7 +387,7 @@ public class WriteGuide : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 				Vector3 endPos = new Vector3(-x,y ,fingerGO.transform.localPosition.z);
 				float Angle = GetAngleLeft(fingerGO.transform.localPosition, endPos);
 
-				fillImage.fillAmount = (float)Angle / 360;
+				fillImage.fillAmount = Angle / 360;
 
 			} else if(fillImage.fillOrigin == 2) {
 				//以右方为参照，
@@ -398,7 +398,7 @@ public class WriteGuide : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 				float Angle = GetAngleRight(fingerGO.transform.localPosition, endPos);
 
 
-				fillImage.fillAmount = (float)Angle / 360;
+				fillImage.fillAmount = Angle / 360;
 
 			} else {
 				//以右方为参照，
@@ -407,7 +407,7 @@ public class WriteGuide : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 
 				Vector3 endPos = new Vector3(x ,y ,fingerGO.transform.localPosition.z);
 				float Angle = GetAngleRight(fingerGO.transform.localPosition, endPos);
-				fillImage.fillAmount = (float)Angle / 360;
+				fillImage.fillAmount = Angle / 360;
 
 			}
 
