@@ -34,7 +34,7 @@ public class Pinyin_LevelMenuManager : MonoBehaviour
             Button levelBtn = levelBtns[i];
             // Every level button must have a child named "CheckBtn"; Find returns null without it,
             // and the GetComponent call then throws before the null check below.
-            Button checkBtn = ((Button)levelBtns[i].transform.Find("CheckBtn").GetComponent<Button>());
+            Button checkBtn = levelBtns[i].transform.Find("CheckBtn").GetComponent<Button>();
             if (levelBtn != null)
             {
                 // The loop index is copied so each lambda keeps its own value; capturing i
