@@ -42,11 +42,11 @@ public class Pinyin_PopCornPanel : Pinyin_Pra_Drag
 		selectList.Clear ();
 		// Int Range excludes 4, so the answer is "1" to "4"; answers already used are redrawn,
 		// which works for four rounds.
-		int number = (int)UnityEngine.Random.Range (0, 4);
+		int number = UnityEngine.Random.Range (0, 4);
 		answer = (number + 1) + "";
 		while(answerList.Contains (answer))
 		{
-			number = (int)UnityEngine.Random.Range (0, 4);
+			number = UnityEngine.Random.Range (0, 4);
 			answer = (number + 1) + "";	
 		}
 		selectList.Add (answer);
