@@ -186,7 +186,7 @@ public class Level1Previous : MonoBehaviour
 	{
 		curShipNum++;
 		// For example, after the third boat the size is 0.4.
-		scrollbar.size = 0.1f * (float)curShipNum + 0.1f;
+		scrollbar.size = 0.1f * curShipNum + 0.1f;
 		UnityEngine.Object.DestroyObject(obj);
 		if (curShipNum == 9)
 		{
