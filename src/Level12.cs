@@ -279,7 +279,7 @@ public class Level12 : SXBasePanel
 	{
 		for (int i = 0; i < timeNumList.Count; i++)
 		{
-			if ((float)timeNumList[i] - 15f < angles && angles < (float)timeNumList[i] + 15f && i + 1 == timeNum)
+			if (timeNumList[i] - 15f < angles && angles < timeNumList[i] + 15f && i + 1 == timeNum)
 			{
 				return true;
 			}
