@@ -15,7 +15,7 @@ public class Yingyu_GameCamera : MonoBehaviour {
 
         float nowSize = GetComponent<Camera>().orthographicSize;
 
-        float ws = (float) Screen.width / (float)Screen.height;
+        float ws = (float) Screen.width / Screen.height;
 
         // Visible width is size * 2 * aspect. Example: size 6.21 on 4:3 gives 16.56 < 22.08, so
         // size becomes 22.08 / 2.67 = 8.28.
