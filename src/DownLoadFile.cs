@@ -50,9 +50,9 @@ public class DownLoadFile : MonoBehaviour
     {
 
         //开启场景资源下载协程
-        if (!System.IO.File.Exists(Application.dataPath + name))
+        if (!System.IO.File.Exists(Application.persistentDataPath + name))
         {
-            Debug.Log("不存在，下载资源。。。" + Application.dataPath + name);
+            Debug.Log("不存在，下载资源。。。" + Application.persistentDataPath + name);
             StartCoroutine(loadBundle(path, name, version));
         }
         else
@@ -70,7 +70,7 @@ public class DownLoadFile : MonoBehaviour
     /// <returns></returns>
     private IEnumerator loadBundle(string path, string name, int version)
     {
-        string pathName = Application.dataPath + name;
+        string pathName = Application.persistentDataPath + name;
 
         string url = path + name;
 

@@ -418,7 +418,7 @@ public class LegacyTests : TestKit
         loader.BtnClick();
         Frames(3);
         Assert.Equal(1, loader.btnGO.GetComponent<Image>().fillAmount);
-        Assert.True(File.Exists(Application.dataPath + "/package1_puzzle3.zip"));
-        Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Application.dataPath + "/package1_puzzle3/piece1"));
+        Assert.True(File.Exists(Application.persistentDataPath + "/package1_puzzle3.zip"));
+        Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Application.persistentDataPath + "/package1_puzzle3/piece1"));
     }
 }
