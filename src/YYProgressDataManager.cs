@@ -43,9 +43,9 @@ public class YYProgressDataManager : MonoBehaviour {
 	public static void SetProgressDataByItemID(int value){
 
 		Debug.Log ("SetProgressData:YY" + AppConst.sec_id +AppConst.item_id);
-		// Ids are joined with no separator, so section 1 item 12 and section 11 item 2 both give
-		// "YY112".
-		PlayerPrefs.SetInt ("YY" + AppConst.sec_id + AppConst.item_id, value);
+		// The "_" keeps the ids apart, so section 1 item 12 ("YY1_12") is not section 11 item 2
+		// ("YY11_2"), and no item's key is a section's badge key.
+		PlayerPrefs.SetInt ("YY" + AppConst.sec_id + "_" + AppConst.item_id, value);
 
 	}
 
@@ -56,15 +56,15 @@ public class YYProgressDataManager : MonoBehaviour {
 	public static int GetProgressDataByItemID(){
 
 		Debug.Log ("GetProgressData1:YY" + AppConst.sec_id+AppConst.item_id);
-		return PlayerPrefs.GetInt ("YY" + AppConst.sec_id+AppConst.item_id);
+		return PlayerPrefs.GetInt ("YY" + AppConst.sec_id + "_" + AppConst.item_id);
 
 	}
 
 	public static int GetProgressDataByItemID(int secId,int itemId){
 
 		Debug.Log ("GetProgressData2:YY" + secId +itemId);
-		// Same key rule as the setter: "YY" + secId + itemId, and 0 when nothing is saved.
-		return PlayerPrefs.GetInt ("YY" + secId + itemId);
+		// Same key rule as the setter: "YY" + secId + "_" + itemId, and 0 when nothing is saved.
+		return PlayerPrefs.GetInt ("YY" + secId + "_" + itemId);
 
 	}
 

@@ -555,7 +555,7 @@ public class YYTests : TestKit
         Enter(1);
         AppConst.sec_id = n;
         AppConst.item_id = 1;
-        PlayerPrefs.SetInt("YY" + n + "1", savedEggs);
+        YYProgressDataManager.SetProgressDataByItemID(savedEggs);
         UnitySingleton<LoadSceneManager>.Instance.OpenScene("YYScene" + n, null);
         Frames(3);
         GameObject.Find("Rocker").GetComponent<RockerManager>().leftOrRight("Right");
@@ -565,16 +565,19 @@ public class YYTests : TestKit
     public void LetterAdventureSavesEachEggAndTheBadgeThenItsEndPanelAsksForTheNextSection()
     {
         AdventureScene(1, "C", "D");
+        AppConst.sec_id = 11;
+        YYProgressDataManager.SetBadgeDataBySceneID();
         StartAdventure(1, 2);
         PlayEgg();
-        Assert.Equal(3, PlayerPrefs.GetInt("YY11"));
+        Assert.Equal(3, YYProgressDataManager.GetProgressDataByItemID());
         Run(2);
         Transform honor = GameObject.Find("HonorCollection").transform;
         Assert.Null(honor.Find("Medal3"));
         Assert.Equal("medal_C01", honor.Find("Medal(Clone)").GetComponent<Image>().sprite.name);
         PlayEgg();
         Run(3);
-        Assert.Equal((0, 1), (PlayerPrefs.GetInt("YY11"), PlayerPrefs.GetInt("YY1")));
+        // Section 1's eggs and section 11's badge are kept apart.
+        Assert.Equal((0, 1, 1), (YYProgressDataManager.GetProgressDataByItemID(1, 1), PlayerPrefs.GetInt("YY1"), PlayerPrefs.GetInt("YY11")));
         Assert.Equal(2, Sent("play_record").Count);
         EndPanelManager end = GameObject.Find("EndPanel").GetComponent<EndPanelManager>();
         Assert.Equal("xunzhang_letter1_1", end.transform.Find("Honor").GetComponent<Image>().sprite.name);
