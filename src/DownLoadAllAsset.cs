@@ -49,15 +49,15 @@ public class DownLoadAllAsset : MonoBehaviour
 
         if (Application.platform == RuntimePlatform.Android)
         {
-            downloadPath = "http://res1.kidsapp.example/com.kidsapp.town.a/scene/";
+            downloadPath = "https://res1.kidsapp.example/com.kidsapp.town.a/scene/";
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            downloadPath = "http://res1.kidsapp.example/com.kidsapp.town/scene/";
+            downloadPath = "https://res1.kidsapp.example/com.kidsapp.town/scene/";
         }
         else
         {
-            downloadPath = "http://res1.kidsapp.example/com.kidsapp.town.a/scene/";
+            downloadPath = "https://res1.kidsapp.example/com.kidsapp.town.a/scene/";
         }
 
         targetPath = Application.persistentDataPath + "/";

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class DownLoadFile : MonoBehaviour
 {
 
-    private string path = "http://res1.kidsapp.example/com.kidsapp.jigsawpuzzle/asset/";
+    private string path = "https://res1.kidsapp.example/com.kidsapp.jigsawpuzzle/asset/";
     private int version = 1;
     private string name = "/package1_puzzle3.zip";
 

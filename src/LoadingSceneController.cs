@@ -44,15 +44,15 @@ public class LoadingSceneController : MonoBehaviour
 	{
 		if (Application.platform == RuntimePlatform.Android)
 		{
-			downloadPath = "http://res1.example/com.selrizo.VelvaviaTown.a/scene/";
+			downloadPath = "https://res1.example/com.selrizo.VelvaviaTown.a/scene/";
 		}
 		else if (Application.platform == RuntimePlatform.IPhonePlayer)
 		{
-			downloadPath = "http://res1.example/com.selrizo.VelvaviaTown/scene/";
+			downloadPath = "https://res1.example/com.selrizo.VelvaviaTown/scene/";
 		}
 		else
 		{
-			downloadPath = "http://res1.example/com.selrizo.VelvaviaTown.a/scene/";
+			downloadPath = "https://res1.example/com.selrizo.VelvaviaTown.a/scene/";
 		}
 		Debug.Log("Application.persistentDataPath:" + Application.persistentDataPath);
 		switch (EnterSceneController.sceneValue)

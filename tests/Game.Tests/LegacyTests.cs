@@ -312,7 +312,7 @@ public class LegacyTests : TestKit
         Assert.True(ship.dropList[1].isIn && ship.dropList[1].result);
     }
 
-    const string SpaceZip = "http://res1.example/com.selrizo.VelvaviaTown.a/scene/outerspacescene.zip";
+    const string SpaceZip = "https://res1.example/com.selrizo.VelvaviaTown.a/scene/outerspacescene.zip";
 
     // The older town's menu (EnterSceneController under its scroll content) and its LoadingScene.
     EnterSceneController TownMenu(Func<string, byte[]> zips)
@@ -323,7 +323,7 @@ public class LegacyTests : TestKit
         loader.netTip.SetActive(false);
         Scene("LoadingScene", loader);
         Func<string, byte[]> server = StandIn.Web;
-        StandIn.Web = url => url.StartsWith("http://res1.example/") ? zips(url) : server(url);
+        StandIn.Web = url => url.StartsWith("https://res1.example/") ? zips(url) : server(url);
         GameObject content = StandIn.Prefab("Content");
         var menu = new GameObject("EnterSceneGO");
         menu.transform.SetParent(content.transform);
@@ -410,7 +410,7 @@ public class LegacyTests : TestKit
     [Fact]
     public void TheJigsawButtonFetchesItsZipAndUnzipsItBesideIt()
     {
-        StandIn.Web = url => url == "http://res1.kidsapp.example/com.kidsapp.jigsawpuzzle/asset//package1_puzzle3.zip" ? Zip("piece1") : null;
+        StandIn.Web = url => url == "https://res1.kidsapp.example/com.kidsapp.jigsawpuzzle/asset//package1_puzzle3.zip" ? Zip("piece1") : null;
         DownLoadFile loader = Prefab<DownLoadFile>("DownLoadFile");
         loader.btnGO.AddComponent<Image>();
         loader.gameObject.AddComponent<SharpZip>();
