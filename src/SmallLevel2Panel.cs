@@ -91,6 +91,7 @@ public class SmallLevel2Panel : SXBasePanel
         {
             dropList[i].gameObject.SetActive(false);
             dragList[i].gameObject.SetActive(false);
+            boxList[i].SetActive(false);
             animalList[i].gameObject.SetActive(true);
         }
         SoundManager.Instance.PlaySound(

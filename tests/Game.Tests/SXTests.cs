@@ -305,10 +305,11 @@ public class SXTests : TestKit
             Assert.Equal((r + 1) / 5f, lv.progressImg.fillAmount);
         }
         Until(() => Ended);
-        // Restart goes back to the tapping rounds: the animals show again, the seats' animals don't.
+        // Restart goes back to the tapping rounds: the animals show again, the seats' animals and boxes don't.
         Restart();
         Assert.All(lv.animalList, a => Assert.True(a.activeSelf));
         Assert.All(lv.dragList, d => Assert.False(d.gameObject.activeSelf));
+        Assert.All(lv.boxList, b => Assert.False(b.activeSelf));
     }
 
     [Fact]
