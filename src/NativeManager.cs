@@ -70,11 +70,11 @@ public class NativeManager : MonoBehaviour {
     {
         JsonData jd = new JsonData();
         jd["type"] = "ta_statistics";
-        // With a null dataDic neither key nor any data is sent, and the JSON holds only "type".
+        jd["data"] = new JsonData();
+        jd["data"]["ta_key"] = key;
+        // With a null dataDic only the key is sent, with no "ta_value".
         if (dataDic != null)
         {
-            jd["data"] = new JsonData();
-            jd["data"]["ta_key"] = key;
             jd["data"]["ta_value"] = new JsonData();
             foreach (KeyValuePair<string, string> kv in dataDic)
             {

@@ -216,6 +216,21 @@ public class SZTests : TestKit
     }
 
     [Fact]
+    public void TheStageBarsNextButtonSkipsToTheWordStageAndTellsTheAppTheSkip()
+    {
+        Prefab<SZ_ZIPanel>("SZ_ZIPanel");
+        SZ_ListPanel list = EnterList();
+        Click(list.itemList[0]);
+        Click(list.wordsList[0]);
+        Until(() => Panel("SZ_HUDPanel") != null, 3);
+        Frames();
+        Click(Panel("SZ_HUDPanel").GetComponent<SZ_HUDPanel>().nextBtn);
+        Assert.Equal("bplay_skip1", (string)Sent("ta_statistics").Last()["data"]["ta_key"]);
+        Until(() => Panel("SZ_CIPanel") != null, 3);
+        Assert.Null(Panel("SZ_ZIPanel"));
+    }
+
+    [Fact]
     public void AnAlreadyLearnedCharacterEndsWithTheSealAndIsNotSavedAgain()
     {
         SZ_ListPanel list = EnterList(3);
