@@ -92,7 +92,8 @@ public class LinePanel : MonoBehaviour
 		int selectTag = Random.Range(1, 3);
 		Debug.Log(level);
 		// The first amount rounds pick new unused words; later rounds repeat earlier words in
-		// order and clear their matched names so they can be matched again.
+		// order (from the first again after the last) and clear their matched names so they can be
+		// matched again.
 		if (level < amount)
 		{
 			while (selectedList.Contains(levelName))
@@ -103,7 +104,7 @@ public class LinePanel : MonoBehaviour
 		}
 		else
         {
-			levelName = selectedList[level - amount];
+			levelName = selectedList[(level - amount) % selectedList.Count];
 			oldList.Remove(levelName+"1");
 			oldList.Remove(levelName+"2");
 		}

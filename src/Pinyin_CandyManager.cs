@@ -89,7 +89,7 @@ public class Pinyin_CandyManager : MonoBehaviour
         answer = wordList[Random.Range(wordListCount, wordList.Count)];
 
         // While unused answers remain, no answer repeats; after they run out, earlier answers are
-        // replayed in the order they were chosen.
+        // replayed in the order they were chosen, from the first again after the last.
         if (level < (wordList.Count - wordListCount))
         {
             while (selectedList.Contains(answer))
@@ -100,7 +100,7 @@ public class Pinyin_CandyManager : MonoBehaviour
         }
         else
         {
-            answer = selectedList[level - (wordList.Count - wordListCount)];
+            answer = selectedList[(level - (wordList.Count - wordListCount)) % selectedList.Count];
         }
 
         basket.Find("Text").GetComponent<Text>().text = answer;
