@@ -197,8 +197,8 @@ public class SZTests : TestKit
         Assert.Null(Panel("SZ_EndPanel"));
     }
 
-    [Fact]
-    public void TheStageBarsHomeButtonLeadsBackToTheList()
+    /// <summary>Opens the first character from the list and returns its stage bar.</summary>
+    SZ_HUDPanel FirstCharactersBar()
     {
         Prefab<SZ_ZIPanel>("SZ_ZIPanel");
         SZ_ListPanel list = EnterList();
@@ -206,7 +206,13 @@ public class SZTests : TestKit
         Click(list.wordsList[0]);
         Until(() => Panel("SZ_HUDPanel") != null, 3);
         Frames();
-        Click(Panel("SZ_HUDPanel").GetComponent<SZ_HUDPanel>().homeBtn);
+        return Panel("SZ_HUDPanel").GetComponent<SZ_HUDPanel>();
+    }
+
+    [Fact]
+    public void TheStageBarsHomeButtonLeadsBackToTheList()
+    {
+        Click(FirstCharactersBar().homeBtn);
         Frames(3);
         Assert.NotNull(Panel("SZ_ListPanel"));
         Assert.Null(Panel("SZ_ZIPanel"));
@@ -218,13 +224,7 @@ public class SZTests : TestKit
     [Fact]
     public void TheStageBarsNextButtonSkipsToTheWordStageAndTellsTheAppTheSkip()
     {
-        Prefab<SZ_ZIPanel>("SZ_ZIPanel");
-        SZ_ListPanel list = EnterList();
-        Click(list.itemList[0]);
-        Click(list.wordsList[0]);
-        Until(() => Panel("SZ_HUDPanel") != null, 3);
-        Frames();
-        Click(Panel("SZ_HUDPanel").GetComponent<SZ_HUDPanel>().nextBtn);
+        Click(FirstCharactersBar().nextBtn);
         Assert.Equal("bplay_skip1", (string)Sent("ta_statistics").Last()["data"]["ta_key"]);
         Until(() => Panel("SZ_CIPanel") != null, 3);
         Assert.Null(Panel("SZ_ZIPanel"));
